@@ -1,0 +1,56 @@
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using VelriFen.ControllerFrame.Control;
+using VelriFen.Frms;
+using VelriFen.ControllerFrame;
+using VelriFen.Globals;
+
+
+namespace CommManager.Frms
+{
+    /// <summary>
+    /// Borderless tool window sized to the hosted user control.
+    /// </summary>
+    public class FrmUCContainer : FrmBaseController
+    {
+        private System.ComponentModel.IContainer components = null;
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+
+            //
+            // FrmUCContainer
+            //
+            if (Cnt != null)
+                this.Size = Cnt.Size;
+            this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+
+            this.Text = "";
+            this.MaximizeBox = false;
+            this.MinimizeBox = false;
+            this.ShowIcon = false;
+            this.ShowInTaskbar = false;
+        }
+
+        public FrmUCContainer()
+        {
+            InitializeComponent();
+        }
+
+        public UserControl Cnt
+        {
+            get;
+            set;
+        }
+    }
+}

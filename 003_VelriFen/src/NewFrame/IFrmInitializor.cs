@@ -1,0 +1,10 @@
+namespace VelriFen.NewFrame
+{
+   /// <summary>
+   /// Attaches load-time event handlers to a form.
+   /// </summary>
+   public interface IFrmInitializor
+    {
+        void LoadEventHandler(FrmBase frm);
+    }
+}

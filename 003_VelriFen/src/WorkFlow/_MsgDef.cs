@@ -1,0 +1,138 @@
+using System;
+
+namespace VelriFen.WorkFlow
+{
+    /// <summary>
+    /// Messaging contracts: a broadcaster sends a CMsg, and each handler receives it.
+    /// </summary>
+    public interface IMsgBroadCastor
+    {
+        void BroadcastMsg(CMsg msg);
+    }
+
+    public interface IMsgHandler
+    {
+        void MsgHandler(CMsg msg);
+    }
+
+    public interface IWork
+    {
+        void Work(params object[] paras);
+
+    }
+    public interface IWork1Para
+    {
+        void Work(object para);
+    }
+    public interface IWork2Para
+    {
+        void Work(object para1, object para2);
+    }
+    public interface IWorkAndRet
+    {
+        object Work(params object[] paras);
+    }
+
+    public delegate void WorkBody(object para);
+    public delegate void afterProcess(object para, object retPara);
+    /// <summary>
+    /// Explicit, contiguous values, since messages may also carry the type as an int (MsgTypeInt).
+    /// New types should take new values, not reuse old ones.
+    /// </summary>
+    public enum EMsgType
+    {
+        InitialData = 0x01,
+        InitialEnvironment = 0x02,
+        ProtocalBag = 0x03,
+        None = 0x04,
+        ServerLog = 0x05,
+        DTULog = 0x06,
+        SendBag = 0x07,
+        Disconn = 0x08,
+        ConsoleServerLog = 0x09,
+        CloseSession = 0x0A,
+        AddDTU = 0x0B,
+        DTUAddResult = 0x0C,
+        AddDTUNoAlias = 0x0D,
+        DelDTU = 0x0E,
+        DTUDeletedResult = 0x0F,
+        UpdateDTU = 0x10,
+        UpdateDTUInDG = 0x11,
+        DTUUpdateResult = 0x12,
+        AddMapping = 0x13,
+        MappingAddResult = 0x14,
+        DelMapping = 0x15,
+        GetMappingList = 0x16,
+        MappingDelResult = 0x17,
+        RefreshServerState = 0x18,
+        DCCOnline = 0x19,
+        DCCOffline = 0x1A,
+        DTULogRefresh = 0x1B,
+        ServerLogRefresh = 0x1C,
+        DTUCmdResult = 0x1D,
+        NetServicesStatus = 0x1E,
+        UpdateServerOption = 0x1F,
+        Msg2Con = 0x20,
+        ConnectedToDCCServer = 0x21,
+        ConnectToServerFailed = 0x22,
+        DisConnectedToDCCServer = 0x23,
+        UserData = 0x24,
+        DTUCmdCom = 0x25,
+        DTUCmdComResult = 0x26,
+        DTUReadCfg = 0x27,
+        DTUReadCfgEachResult = 0x28,
+        DTUReadCfgResult = 0x29,
+        DTUWriteCfg = 0x2A,
+        DTUWriteCfgEachResult = 0x2B,
+        DTUWriteCfgResult = 0x2C,
+        DTUCmd = 0x2D,
+        IPCMsg = 0x2E,
+        ComCmd = 0x2F,
+        ComCmdNeedPostProccess = 0x30,
+        ComCmdResult = 0x31,
+        DataTransition = 0x32,
+        NoDataTransition = 0x33,
+        InteractionCtrlDataChanged = 0x34,
+        MemChanged = 0x35,
+        MemRefreshed=0x36,
+        RAMDataRefreshed=0x37,
+        LanguageChanged=0x38,
+        LoadFileChanged = 0x39,
+        SetModuleTime = 0x3A,
+        SetRunTime = 0x3B,
+        ComCmds = 0x3C,
+        ComCmdsOrdinal = 0x3D,
+
+        CoordinatePara=0x3E,
+        EnableForm =0x3F,
+        CurMonitorDTU = 0x40,
+
+        DCCLogonRet = 0x41,
+        DataChannelStatus = 0x42,
+        AfterFileOperation = 0x43,
+        FormLoadFinished = 0x44,
+        Custom = 0x45,
+        KVMemChanged = 0x46,   
+    }
+
+   
+
+    /// <summary>
+    /// Message envelope. PostProcessor runs after handling, BPostProMsgOrdinal selects ordered
+    /// post-processing, and Handled marks the message as consumed.
+    /// </summary>
+    public interface IMsg
+    {
+
+        EMsgType MsgType { get; set; }
+        int MsgTypeInt { get; set; }
+        string MsgTypeStr { get; set; }
+        Object MsgContent { get; set; }
+        bool BPostProMsgOrdinal { get; set; }
+        afterProcess PostProcessor { get; set; }
+        object Para { get; set; }
+        object FilterPara { get; set; }
+        object RetPara { get; set; }
+        bool Handled { get; set; }
+    }
+}

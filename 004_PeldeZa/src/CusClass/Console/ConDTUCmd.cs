@@ -1,0 +1,6 @@
+using System;
+using PeldeZa.CusClass.TransManager.DataStruct;
+
+namespace PeldeZa.CusClass.Console
+{
+}

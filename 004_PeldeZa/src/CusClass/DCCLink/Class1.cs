@@ -1,0 +1,9 @@
+namespace PeldeZa.CusClass.DCCLink
+{
+    /// <summary>
+    /// Empty class.
+    /// </summary>
+    class Class1
+    {
+    }
+}

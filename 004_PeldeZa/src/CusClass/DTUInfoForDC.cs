@@ -1,0 +1,8 @@
+using System.Net.Sockets;
+using PeldeZa.CusClass.DataStruct;
+using PeldeZa.CusClass;
+using PeldeZa.WorkFlow.Data;
+
+namespace PeldeZa.CusClass
+{
+}
