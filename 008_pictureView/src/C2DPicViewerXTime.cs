@@ -296,7 +296,7 @@ namespace pictureView
                 // The shift to the left is capped at the left margin, so a long axis name does not
                 // start left of the control.
                 graphicsObject.DrawString(yCoordinateFullName, yUnitStrStyle.Font, sbrForDrawing,
-                    drawRct.Left - ((sz.Width >= leftReminderOfDrawPart) ? leftReminderOfDrawPart : sz.Width), drawRct.Top - sz.Height);
+                    (float)(drawRct.Left - ((sz.Width >= leftReminderOfDrawPart) ? leftReminderOfDrawPart : sz.Width)), drawRct.Top - sz.Height);
                 if (picName != "")
                 {
                     sbrForDrawing.Color = picNameStrStyle.Color;

@@ -686,7 +686,7 @@ namespace pictureView
 			
 			sbrForDrawing.Color = yUnitStrStyle.Color;
 			sizeStr = graphicsObject.MeasureString( yCoordinateName + "/" + yCoordinateUnitName, yUnitStrStyle.Font);
-			graphicsObject.DrawString( yCoordinateName + "/" + yCoordinateUnitName, yUnitStrStyle.Font, sbrForDrawing, drawRct.Left - (sizeStr.Width >= leftReminderOfDrawPart ? leftReminderOfDrawPart : sizeStr.Width), drawRct.Top - sizeStr.Height);
+			graphicsObject.DrawString( yCoordinateName + "/" + yCoordinateUnitName, yUnitStrStyle.Font, sbrForDrawing, (float)(drawRct.Left - (sizeStr.Width >= leftReminderOfDrawPart ? leftReminderOfDrawPart : sizeStr.Width)), drawRct.Top - sizeStr.Height);
 
 			//picName
 			if( picName != "")

@@ -420,7 +420,7 @@ namespace pictureView.Pic2D
                 coordinateStrSize = graphicsObject.MeasureString(tmpString, yUnitStrStyle.Font);                   
                 // The y axis title is shifted left by its width, but never by more than the left
                 // margin, so it is not pushed off the control.
-                graphicsObject.DrawString(tmpString, yUnitStrStyle.Font, sbrForDrawing, drawRct.Left - (coordinateStrSize.Width >= leftReminderOfDrawPart ? leftReminderOfDrawPart : coordinateStrSize.Width), drawRct.Top - coordinateStrSize.Height);
+                graphicsObject.DrawString(tmpString, yUnitStrStyle.Font, sbrForDrawing, (float)(drawRct.Left - (coordinateStrSize.Width >= leftReminderOfDrawPart ? leftReminderOfDrawPart : coordinateStrSize.Width)), drawRct.Top - coordinateStrSize.Height);
             
                 if (picName != "")
                 {

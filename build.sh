@@ -1,0 +1,10 @@
+#!/bin/bash
+# Restores and builds every project; "./build.sh test" also runs the tests under Mono and Xvfb.
+set -e
+cd "$(dirname "$0")"
+dotnet build Tools.slnx -nologo -v q -clp:ErrorsOnly
+if [ "$1" = "test" ]; then
+  packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
+  export MONO_IOMAP=all
+  xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Tests.dll -parallel none
+fi
