@@ -10,5 +10,4 @@ namespace VelriFen.Globals
        object FromBytes(byte[] bytes);
     }
 
-    public delegate void afterComRcved(string portName,byte[] recvedData);
 }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using VelriFen.Scripts;
 using AppCommonClassLibrary;
 using AppCommonClassLibrary.AppCommonClass;
 using System.Runtime.Remoting;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using System.IO;
-using AppCommonClass;
 using System.Windows.Forms;
 namespace VelriFen.Globals
 {

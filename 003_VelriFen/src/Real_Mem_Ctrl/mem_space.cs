@@ -1,6 +1,4 @@
 using System;
-using VelriFen.Configuration.App;
-using VelriFen.Configuration;
 using AppCommonClassLibrary.Common_Data_Managemen;
 using AppCommonClassLibrary.OnTextChanged_Process;
 using System.Windows.Forms;

@@ -6,6 +6,13 @@ namespace VelriFen.Win32
     public delegate void HookEventHandler(object sender, HookEventArgs e);
 
     /// <summary>
+    /// 钩子事件参数
+    /// </summary>
+    public class HookEventArgs : System.EventArgs
+    {
+    }
+
+    /// <summary>
     /// 钩子类型
     /// </summary>
     public enum HookType

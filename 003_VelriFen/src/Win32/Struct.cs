@@ -29,6 +29,16 @@ namespace VelriFen.Win32
     }
 
     /// <summary>
+    /// 点结构
+    /// </summary>
+    [StructLayout(LayoutKind.Sequential)]
+    public struct POINT
+    {
+        public int X;
+        public int Y;
+    }
+
+    /// <summary>
     /// 消息结构
     /// </summary>
     public struct MSG

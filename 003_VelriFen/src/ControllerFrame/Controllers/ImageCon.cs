@@ -1,20 +1,10 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using VelriFen.View.ToolStripMenu.Language;
 using VelriFen.WorkFlow;
 using System.Collections;
 
 using VelriFen.LittleDB.MemDB;
-using VelriFen.LittleDB.ConfigDB;
-using VelriFen.Language;
-using VelriFen.View;
-using VelriFen.View.Interface;
-using VelriFen.CustomizeFrm;
-using VelriFen.View.ToolStripMenu.User;
-using VelriFen.View.ToolStripMenu.SupportCenter;
-using VelriFen.View.ToolStripMenu.About;
-using VelriFen.View.ToolStripMenu.Records;
 using VelriFen.Globals;
 
 

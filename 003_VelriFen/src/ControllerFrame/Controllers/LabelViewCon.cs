@@ -1,10 +1,8 @@
 using System.Windows.Forms;
 using System.Collections;
 using VelriFen.WorkFlow;
-using VelriFen.View.Interface;
 using VelriFen.LittleDB.MemDB;
 using VelriFen.ControllerFrame.Interface;
-using VelriFen.Language;
 using AppCommonClassLibrary;
 
 namespace VelriFen.ControllerFrame.Controllers

@@ -7,7 +7,6 @@ using VelriFen.LittleDB.MemDB;
 using VelriFen.WorkFlow;
 using VelriFen.UCs;
 using AppCommonClassLibrary;
-using VelriFen.Language;
 
 namespace VelriFen.ControllerFrame.Controllers
 {

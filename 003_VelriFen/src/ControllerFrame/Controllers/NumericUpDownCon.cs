@@ -4,7 +4,6 @@ using System.Collections;
 using VelriFen.WorkFlow;
 using VelriFen.LittleDB.MemDB;
 using VelriFen.ControllerFrame.Interface;
-using VelriFen.Language;
 using AppCommonClassLibrary;
 using VelriFen.Globals;
 

@@ -4,9 +4,7 @@ using VelriFen.WorkFlow;
 using VelriFen.ControllerFrame.Interface;
 using VelriFen.LittleDB.MemDB;
 using System.Windows.Forms;
-using VelriFen.Language;
 
-using VelriFen.View.ToolStripMenu.SupportCenter;
 using VelriFen.Globals;
 
 namespace VelriFen.ControllerFrame.Controllers

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Text;
 using System.Windows.Forms;
 using VelriFen.ControllerFrame.Interface;
-using VelriFen.Language;
 using VelriFen.UCs;
 
 namespace VelriFen.ControllerFrame.Controllers

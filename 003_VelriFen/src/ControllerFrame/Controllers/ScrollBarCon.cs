@@ -3,8 +3,6 @@ using System.Windows.Forms;
 using System.Collections;
 using AppCommonClassLibrary;
 using VelriFen.WorkFlow;
-using VelriFen.Language;
-using VelriFen.LittleDB.ConfigDB;
 using VelriFen.LittleDB.MemDB;
 using VelriFen.UCs;
 

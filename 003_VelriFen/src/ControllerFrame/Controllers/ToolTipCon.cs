@@ -6,7 +6,6 @@ using System.Linq;
 using VelriFen.WorkFlow;
 using VelriFen.ControllerFrame.Core;
 using VelriFen.LittleDB.MemDB;
-using VelriFen.Asm;
 
 namespace VelriFen.ControllerFrame.Controllers
 {

@@ -6,8 +6,6 @@ using VelriFen.WorkFlow;
 using VelriFen.ControllerFrame.Controllers;
 using VelriFen.ControllerFrame.Core;
 using VelriFen.LittleDB.MemDB;
-using VelriFen.ControllerFrame.Core.TCP;
-using VelriFen.Asm;
 
 namespace VelriFen.ControllerFrame.Controllers
 {

@@ -135,7 +135,7 @@ namespace VelriFen.CtrlRelCls.Dgvs
         /// Tests one object against the saved search by loading it into a one-row table of its
         /// schema. An empty search matches everything.
         /// </summary>
-        public bool IsFit(CtrlRelCls.Dgvs.IDataObjForDataGridView obj)
+        public bool IsFit(VelriFen.CtrlRelCls.IDataObjForDataGridView obj)
         {
             if (obj == null) return false;
             string str = "";

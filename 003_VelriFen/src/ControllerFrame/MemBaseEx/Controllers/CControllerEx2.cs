@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using MyIpTextBox;
 using System.Collections;
 using System.Windows.Forms;
 using System.Data.SqlServerCe;

@@ -5,7 +5,6 @@ using System.Collections;
 using VelriFen.ControllerFrame.Controllers;
 using VelriFen.WorkFlow;
 using VelriFen.LittleDB.MemDB;
-using VelriFen.ControllerFrame.Managers;
 using VelriFen.Globals;
 
 namespace VelriFen.ControllerFrame.MemBaseEx.Controllers

@@ -4,7 +4,6 @@ using VelriFen.ControllerFrame.Controllers;
 using System.Collections;
 using System.Windows.Forms;
 using VelriFen.WorkFlow;
-using VelriFen.YFiles.QuadterV3;
 
 namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
 {

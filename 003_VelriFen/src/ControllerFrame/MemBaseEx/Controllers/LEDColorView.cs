@@ -3,12 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using VelriFen.ControllerFrame.Controllers;
 using System.Collections;
-using VelriFen.LittleNameTree;
 using System.Windows.Forms;
 using VelriFen.WorkFlow;
 using VelriFen.LittleDB.MemDB;
 using VelriFen.Globals;
-using VelriFen.YFiles.QuadterV3;
 using VelriFen.UCs;
 
 namespace VelriFen.ControllerFrame.MemBaseEx.Controllers

@@ -10,7 +10,7 @@ using VelriFen.Globals;
 namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
 {
 //  [当前界面]时间表示，操作当前址，根据地址中存储的毫秒数把转换成“0：0：0：0”格式的时间信息显示到控件上,此为参考时间，需要用1970年1月1日0：0：0：0再加上该时间才为实际的时间显示！
-    public class LabelTspanMs : LabelViewCon
+    public class LabelTspanMs : VelriFen.ControllerFrame.Controllers.ConRefObj.LabelViewCon
     {
         protected override string GetText(Hashtable ctrlDic)
         {

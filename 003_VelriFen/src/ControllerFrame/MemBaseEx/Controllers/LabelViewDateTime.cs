@@ -12,7 +12,7 @@ using VelriFen.ControllerFrame.Controllers.ConRefObj;
 namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
 {
 //  日期表示， 将地址中存储的秒数转换成“1970－1－1 0 ：0：0”格式的时间
-    public class LabelViewDateTime : LabelViewCon
+    public class LabelViewDateTime : VelriFen.ControllerFrame.Controllers.ConRefObj.LabelViewCon
     {
         protected override string GetText(Hashtable ctrlDic)
         {

@@ -13,7 +13,7 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
 {
 //  事件日期表示， 将地址中存储的 年-月-日 时:分：秒 转换为文字显示，地址包括4个连续地址。默认格式为xxxx-xx-xx xx:xx:xx。
 //  4个连续地址中各字节依次存储的内容： 年, 月, 日, 时, 分, 秒, 最后一个字节按ValueLs对应ViewFmts中的附加文字
-    public class LabelViewEventDatetime : LabelViewCon
+    public class LabelViewEventDatetime : VelriFen.ControllerFrame.Controllers.ConRefObj.LabelViewCon
     {
         protected override string GetText(Hashtable ctrlDic)
         {

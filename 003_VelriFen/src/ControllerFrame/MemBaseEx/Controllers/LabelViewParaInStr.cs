@@ -7,11 +7,10 @@ using System.Collections;
 using VelriFen.LittleDB.MemDB;
 using VelriFen.Globals;
 using VelriFen.ControllerFrame.Controllers.ConRefObj;
-using VelriFen.ControllerFrame.Managers;
 
 namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
 {
-    public class LabelViewParaInStr : LabelViewCon
+    public class LabelViewParaInStr : VelriFen.ControllerFrame.Controllers.ConRefObj.LabelViewCon
     {
         protected override string GetText(Hashtable ctrlDic)
         {

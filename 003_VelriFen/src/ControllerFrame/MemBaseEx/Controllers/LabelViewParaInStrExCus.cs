@@ -8,7 +8,6 @@ using System.Collections;
 using VelriFen.LittleDB.MemDB;
 using VelriFen.Globals;
 using VelriFen.ControllerFrame.Controllers.ConRefObj;
-using VelriFen.ControllerFrame.Managers;
 using VelriFen.DerivedNetFrmLib;
 
 namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
@@ -16,7 +15,7 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
 //    参数选择表示
 //地址1为参数选择地址（必填），地址2为具体的定时确定时间的的站名地址（但0时要显示“自定义输入-未命名”）
 //显示格式与“参数选择表示”相同
-    public class LabelViewParaInStrExCus : LabelViewCon
+    public class LabelViewParaInStrExCus : VelriFen.ControllerFrame.Controllers.ConRefObj.LabelViewCon
     {
         protected override string GetText(Hashtable ctrlDic)
         {

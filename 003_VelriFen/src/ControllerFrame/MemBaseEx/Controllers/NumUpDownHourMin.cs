@@ -4,8 +4,6 @@ using VelriFen.ControllerFrame.Controllers;
 using System.Windows.Forms;
 using System.Collections;
 using VelriFen.WorkFlow;
-using VelriFen.YFiles.QuadterV3;
-using VelriFen.ControllerFrame.MemBase.Interface;
 using VelriFen.LittleDB.MemDB;
 using VelriFen.UCs;
 

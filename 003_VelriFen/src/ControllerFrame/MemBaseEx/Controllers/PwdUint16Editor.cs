@@ -1,14 +1,11 @@
 using System;
 using System.Collections.Generic;
-using VelriFen.ControllerFrame.MemBase.Controllers;
 using System.Windows.Forms;
 using VelriFen.LittleDB.MemDB;
 using VelriFen.WorkFlow;
 using VelriFen.Globals;
 using System.Collections;
 using VelriFen.ControllerFrame.Controllers;
-using VelriFen.YFiles.QuadterV3;
-using VelriFen.ControllerFrame.MemBase.Controllers.UlongCons;
 
 namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
 {

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Windows.Forms;
 using VelriFen.ControllerFrame.Controllers;
 using VelriFen.WorkFlow;
-using VelriFen.DataStruct;
 using VelriFen.UCs;
 namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
 {

@@ -1,5 +1,4 @@
 using System;
-using MyIpTextBox;
 using System.Windows.Forms;
 using System.Data.SqlServerCe;
 using VelriFen.Globals;

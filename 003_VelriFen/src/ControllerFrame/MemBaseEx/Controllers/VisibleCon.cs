@@ -1,5 +1,4 @@
 using System;
-using MyIpTextBox;
 using System.Collections;
 using System.Windows.Forms;
 using System.Linq;

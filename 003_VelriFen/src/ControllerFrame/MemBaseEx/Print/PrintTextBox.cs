@@ -2,10 +2,8 @@ using System.Linq;
 using System.Windows.Forms;
 using System.Collections;
 using VelriFen.Globals;
-using VelriFen.ControllerFrame.MemBase.Interface;
 using VelriFen.LittleDB.MemDB;
 using VelriFen.DerivedNetFrmLib;
-using VelriFen.ControllerFrame.Managers;
 
 
 namespace VelriFen.ControllerFrame.MemBaseEx.Print
