@@ -2,10 +2,10 @@ using System;
 using VelriFen.Globals;
 using VelriFen.ControllerFrame.Controllers;
 
-using VelriFen.Controllers;
+using VelriFen.ControllerFrame.Controllers;
 using System.Windows.Forms;
 using VelriFen.ControllerFrame;
-using VelriFen.Controllers.ConRefObj;
+using VelriFen.ControllerFrame.Controllers.ConRefObj;
 using VelriFen.ControllerFrame.Controllers;
 
 

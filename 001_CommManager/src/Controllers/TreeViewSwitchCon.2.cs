@@ -5,7 +5,7 @@ using VelriFen.UCs;
 using VelriFen.ModbusBase;
 using VelriFen.ModbusBase.TransRel;
 using VelriFen.WorkFlow;
-using VelriFen.Controllers;
+using VelriFen.ControllerFrame.Controllers;
 using VelriFen.ModbusBase.RealModule;
 using CommManager.CusCls;
 using VelriFen.Globals;

@@ -5,8 +5,8 @@ using VelriFen.ControllerFrame.Controllers;
 using System.Collections;
 using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.Core;
-using VelriFen.Controllers.ConRefObj;
-using VelriFen.Controllers;
+using VelriFen.ControllerFrame.Controllers.ConRefObj;
+using VelriFen.ControllerFrame.Controllers;
 using System.Windows.Forms;
 
 namespace CommManager.Controllers

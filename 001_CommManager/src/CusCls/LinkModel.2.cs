@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using VelriFen.ControllerFrame.Control;
-using VelriFen.Controllers;
+using VelriFen.ControllerFrame.Controllers;
 using VelriFen.Helper;
 using VelriFen.QForA;
 using system = System;

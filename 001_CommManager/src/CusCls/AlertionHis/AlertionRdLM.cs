@@ -7,7 +7,7 @@ using VelriFen.Globals;
 using VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.Maths;
 using VelriFen.ControllerFrame.Controllers.ConRefObj;
-using VelriFen.Controllers;
+using VelriFen.ControllerFrame.Controllers;
 using System.Windows.Forms;
 using VelriFen.ControllerFrame.CP;
 using System.Collections;
