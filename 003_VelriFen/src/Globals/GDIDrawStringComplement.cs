@@ -5,7 +5,7 @@ using System.Drawing;
 
 namespace VelriFen.Globals
 {
-    public class GDIDrawStringComplement
+    public static class GDIDrawStringComplement
     {
         public static float w = 180f / 1000;
         public static float h = 446f / 1000;
@@ -41,7 +41,7 @@ namespace VelriFen.Globals
         /// <summary>
         /// 将一行字符串，按照行宽划分为多行
         /// </summary>
-        public static List<string> Split2RowByRowLen(Graphics g, string s, Font font, float rowLen)
+        public static List<string> Split2RowByRowLen(this Graphics g, string s, Font font, float rowLen)
         {
             List<string> strList = new List<string>();
             StringBuilder build = new StringBuilder();
@@ -66,7 +66,7 @@ namespace VelriFen.Globals
         /// <summary>
         /// 字符串大小
         /// </summary>
-        public static SizeF GetSizeStr(Graphics g, string s, Font font)
+        public static SizeF GetSizeStr(this Graphics g, string s, Font font)
         {
             StringFormat format = new StringFormat(StringFormat.GenericTypographic);
             SizeF singleSize = g.MeasureString("A", font, 20, format);
@@ -87,7 +87,7 @@ namespace VelriFen.Globals
         /// <summary>
         /// 字体大小的尺寸
         /// </summary>
-        public static SizeF GetSize(Graphics g, float ascciLen, Font font)
+        public static SizeF GetSize(this Graphics g, float ascciLen, Font font)
         {
             StringFormat format = new StringFormat(StringFormat.GenericTypographic);
             SizeF singleSize = g.MeasureString("A", font, 20, format);

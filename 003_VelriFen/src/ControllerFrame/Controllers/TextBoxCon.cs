@@ -113,7 +113,7 @@ namespace VelriFen.ControllerFrame.Controllers
         {
             try
             {
-                List<MemAddress> addrs = ControllerFrame.Core.UIElePsr.ParseAddrs(ctrlDic);
+                List<MemAddress> addrs = UIElePsr.ParseAddrs(ctrlDic);
                 if (addrs.Count > 0)
                 {
                     ulong[] values = Mems.GetAlignmentValues(addrs[0]);
@@ -209,7 +209,7 @@ namespace VelriFen.ControllerFrame.Controllers
             // Skips write-back while loading, so filling the box does not echo into memory.
             if (bLoading) return;
             TextBox txtBox = (TextBox)sender;
-            List<MemAddress> addrs = ControllerFrame.Core.UIElePsr.ParseAddrs(ctrlDics[txtBox]);
+            List<MemAddress> addrs = UIElePsr.ParseAddrs(ctrlDics[txtBox]);
             if (addrs.Count > 0)
             {
                 if (ctrlDics[txtBox].Contains("Ascii"))

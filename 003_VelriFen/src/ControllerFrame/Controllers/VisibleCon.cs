@@ -84,7 +84,7 @@ namespace VelriFen.ControllerFrame.Controllers
             if (ctrlDic.Contains("CntName") && ctrlDic["CntName"].ToString() == "清除警告记录按钮")
             { 
             }
-            return ControllerFrame.Core.UIElePsr.ParseVi( ctrlDic, Mems, bParseFailed );
+            return UIElePsr.ParseVi( ctrlDic, Mems, bParseFailed );
         }
     }
 }

@@ -69,11 +69,9 @@ namespace VelriFen.CtrlRelCls.Dgvs
             try
             {
                 DockContent dc = dgv.FindForm() as DockContent;
-                // Selection changes are ignored until SelId has been set once and while a dock
-                // parent change is in progress. This keeps automatic selection during rebinding or
-                // docking from overwriting the saved id.
-                if (dc != null && dgv.SelectedRows.Count > 0
-                    && !dc.DockHandler.bParentChanging && bSetOnce)
+                // Selection changes are ignored until SelId has been set once; after a dock parent
+                // change frm_ParentChanged puts the saved id back.
+                if (dc != null && dgv.SelectedRows.Count > 0 && bSetOnce)
                 {
                     DataGridViewRow dgvr = dgv.SelectedRows[0];
                     string strSelId = dgvr.Cells[keyName].Value.ToString();

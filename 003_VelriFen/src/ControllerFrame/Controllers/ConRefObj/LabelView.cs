@@ -21,7 +21,7 @@ namespace VelriFen.ControllerFrame.Controllers.ConRefObj
             string viewFmt = "";
             if (ctrlDic.Contains("ViewFmt"))
                 viewFmt = ctrlDic["ViewFmt"].ToString();
-            return Globals.StrRes.GetString(viewFmt);
+            return StrRes.GetString(viewFmt);
         }
     }
 
