@@ -19,5 +19,6 @@ namespace VelriFen.WorkFlow
         public object FilterPara { get; set; }
         public bool Handled { get; set; }
         #endregion
+        public object Para3 { get; set; }
     }
 }
