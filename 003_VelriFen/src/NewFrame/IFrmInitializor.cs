@@ -1,3 +1,5 @@
+using VelriFen.Frms;
+
 namespace VelriFen.NewFrame
 {
    /// <summary>
