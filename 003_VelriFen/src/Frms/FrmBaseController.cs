@@ -35,8 +35,8 @@ namespace VelriFen.Frms
             bLoading = true;
             base.OnLoad(e);
             BindControls();
-            if (env.UIMsgInPipe != null)
-                env.UIMsgInPipe.AddReceiver(this);
+            if (env.UIMsgInPipe != null && !env.UIMsgInPipe.MsgBroadcastors.Contains(this))
+                env.UIMsgInPipe.MsgBroadcastors.Add(this);
             bLoading = false;
             LoadCompleted();
         }
@@ -44,7 +44,7 @@ namespace VelriFen.Frms
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             if (env.UIMsgInPipe != null)
-                env.UIMsgInPipe.RemoveReceiver(this);
+                env.UIMsgInPipe.MsgBroadcastors.Remove(this);
             base.OnFormClosed(e);
         }
 
