@@ -10,8 +10,6 @@ using VelriFen.ModbusBase.TransRel;
 using System.Threading;
 using VelriFen.Globals;
 using VelriFen.WorkFlow;
-using Spring.Objects.Factory.Support;
-using Spring.Objects.Factory.Config;
 using VelriFen.ControllerFrame;
 using Spring.Objects.Factory;
 using CommManager.CusCls;

@@ -2,10 +2,7 @@ using System.Data.OleDb;
 
 using System.Windows.Forms;
 using CommManager.Forms;
-using AppCommonClassLibrary.DaoCls;
-using AppCommonClassLibrary.OperationRightsCls;
 using CommManager.Forms.FormsAccess;
-using AppCommonClassLibrary.GlobalVariables;
 
 namespace CommManager.CusCls
 {

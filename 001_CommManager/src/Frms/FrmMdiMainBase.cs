@@ -10,7 +10,6 @@ using CommManager.Frms.LXC7xxx;
 
 using AppCommonClassLibrary;
 using VelriFen.Globals;
-using AppCommonClassLibrary.App;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.OperatorAuth;
 using VelriFen.UCs;

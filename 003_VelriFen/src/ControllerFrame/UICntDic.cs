@@ -9,8 +9,6 @@ using VelriFen.Globals;
 using VelriFen.LittleDB;
 using Spring.Context;
 using Spring.Context.Support;
-using Spring.Expressions;
-using Spring.Core.IO;
 using Spring.Objects.Factory;
 using System.Reflection;
 

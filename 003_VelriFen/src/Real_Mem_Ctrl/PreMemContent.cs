@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using AppCommonClassLibrary.CommonExpress;
 
 
 namespace VelriFen.Real_Mem_Ctrl

@@ -1,6 +1,4 @@
 using System;
-using AppCommonClassLibrary.Common_Data_Managemen;
-using AppCommonClassLibrary.OnTextChanged_Process;
 using System.Windows.Forms;
 using System.Collections.Generic;
 using System.Collections;

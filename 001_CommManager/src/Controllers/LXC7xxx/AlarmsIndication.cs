@@ -12,7 +12,6 @@ using Spring.Context.Support;
 using CommManager.CusCls;
 using VelriFen;
 using VelriFen.UCs;
-using Spring.Objects.Factory.Parsing;
 using Spring.Objects.Factory;
 using System.Drawing;
 using CommManager.UCs;

@@ -15,7 +15,6 @@ using VelriFen.Globals;
 using System.Data;
 using System.Threading;
 using System.IO;
-using Spring.Objects.Factory.Config;
 using Spring.Objects.Factory;
 using Spring.Context;
 using Spring.Context.Support;

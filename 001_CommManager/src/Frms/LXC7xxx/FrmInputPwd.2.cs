@@ -1,7 +1,6 @@
 using System;
 using System.Windows.Forms;
 
-using AppCommonClassLibrary.PortalInterface;
 using VelriFen.Frms;
 using VelriFen.UCs;
 
