@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using VelriFen.Globals;
 using VelriFen.UCs;
 using VelriFen.ControllerFrame;
+using WorkEnvironment = VelriFen.ControllerFrame.WorkEnvironment;
 
 namespace VelriFen.CtrlRelCls.Dgvs
 {

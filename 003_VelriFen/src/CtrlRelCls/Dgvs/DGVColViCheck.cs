@@ -6,6 +6,7 @@ using System.Text;
 using System.Windows.Forms;
 using VelriFen.Globals;
 using VelriFen.ControllerFrame;
+using WorkEnvironment = VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.WorkFlow;
 using VelriFen.UCs.General2;
 using VelriFen.UCs.PopupCtrl;

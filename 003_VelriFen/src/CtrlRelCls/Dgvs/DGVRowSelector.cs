@@ -3,6 +3,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using VelriFen.ControllerFrame;
+using WorkEnvironment = VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.WorkFlow;
 using VelriFen.Globals;
 using WeifenLuo.WinFormsUI.Docking;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Windows.Forms;
 using VelriFen.ControllerFrame;
+using WorkEnvironment = VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.Globals;
 using VelriFen.UCs;
 

@@ -7,6 +7,7 @@ using System.Data;
 using System.Xml.Serialization;
 using System.IO;
 using VelriFen.ControllerFrame;
+using WorkEnvironment = VelriFen.ControllerFrame.WorkEnvironment;
 using System.Windows.Forms;
 using VelriFen.Globals;
 
