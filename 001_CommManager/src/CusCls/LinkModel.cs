@@ -877,14 +877,14 @@ namespace CommManager.CusCls
                                                 // taking the ratio. NaN means a value lies outside
                                                 // the curve or that no curve was chosen (ysVal
                                                 // null), giving coResult 8 or 9.
-                                                curVal = CCommon.GetLinearXFromY(jzfList[j].curValue, ysVal, xsVal);
+                                                curVal = DataProcessor.GetLinearXFromY(jzfList[j].curValue, ysVal, xsVal);
                                                 if (Double.IsNaN(curVal))
                                                 {
                                                     jzfList[j].coResult = 8;
                                                     k++;
                                                     continue;
                                                 }
-                                                coodiVal = CCommon.GetLinearXFromY(jzfList[j].coodiValue, ysVal, xsVal);
+                                                coodiVal = DataProcessor.GetLinearXFromY(jzfList[j].coodiValue, ysVal, xsVal);
                                                 if (Double.IsNaN(coodiVal))
                                                 {
                                                     jzfList[j].coResult = 9;
