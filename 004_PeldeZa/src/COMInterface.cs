@@ -2,7 +2,6 @@ using System;
 using System.IO.Ports;
 using System.Windows.Forms;
 
-using PeldeZa.CusClass.CTransitionModuleX;
 
 using PeldeZa.CusClass.TransManager.DataStruct;
 

@@ -10,7 +10,6 @@ using PeldeZa.WorkFlow;
 
 using VelriFen.WorkFlow;
 using VelriFen.Globals;
-using PeldeZa.Services;
 
 
 namespace PeldeZa
@@ -196,7 +195,7 @@ namespace PeldeZa
                         {
                             // The 3 is added to the content length to count the packet overhead
                             // bytes in the total.
-                            dtu.AllRcvedFromBytes += (bag.CntLen + 3);
+                            dtu.AllRcvedFromBytes += (uint)(bag.CntLen + 3);
                         }
                         //根据不同的指令类型分发服务到相应的处理服务
                         switch (bag.MsgType)

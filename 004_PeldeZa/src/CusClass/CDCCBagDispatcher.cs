@@ -3,6 +3,7 @@ using System.Data;
 using System.Collections;
 using PeldeZa.WorkFlow;
 using VelriFen;
+using Globals = VelriFen.Globals;
 using VelriFen.WorkFlow;
 using VelriFen.NetWork;
 using System.Threading;
@@ -346,7 +347,7 @@ namespace PeldeZa.CusClass
             {
                 DTUCommand cmd = new DTUCommand(bag);
                 cmd.cmdResult = resType;
-                if (resType == EDTUCmdResult.OK)
+                if (resType == EDTUCmdResult.Returned)
                 {
                     if (pars[1] != null)
                     {

@@ -13,7 +13,6 @@ using VelriFen.Globals;
 using VelriFen.WorkFlow;
 using PeldeZa.WorkFlow;
 using PeldeZa.CusClass.TransManager.DBTrans;
-using PeldeZa.CusClass.MapBasic;
 using PeldeZa.CusClass.Console;
 using PerformanceComponent;
 
@@ -67,11 +66,11 @@ namespace PeldeZa.CusClass
         /// </summary>
         public void StartNetServices()
         {
-            if (dtuServices.WorkFlowState != EWorkFlowState.Started)
+            if (dtuServices.WorkFlowState != EWorkFlowState.Running)
                 dtuServices.Start();
             // The DCC listener starts only when the configuration enables it and allows at least
             // one link.
-            if (dccServices.WorkFlowState != EWorkFlowState.Started && serverCfger.BListenDCC && serverCfger.DCCLinkAmounts > 0)
+            if (dccServices.WorkFlowState != EWorkFlowState.Running && serverCfger.BListenDCC && serverCfger.DCCLinkAmounts > 0)
                 dccServices.Start();
             bNetServicesStarted = true;
 

@@ -1,4 +1,3 @@
-using VelriFen.PubInterface;
 
 namespace PeldeZa.CusClass
 {

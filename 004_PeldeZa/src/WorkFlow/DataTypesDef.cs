@@ -1,7 +1,6 @@
 using System;
 
 using System.Data;
-using PeldeZa.DataDefine;
 using System.Reflection;
 using VelriFen.Globals;
 using System.IO;

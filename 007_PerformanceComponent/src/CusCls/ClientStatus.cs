@@ -2,7 +2,6 @@ using System;
 using System.Text;
 using System.Data;
 using VelriFen.CtrlRelCls;
-using PeldeZaCoreDll.AppCls;
 using VelriFen.Globals;
 
 namespace PerformanceComponent.CusCls

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Data;
 using System.Data.SqlServerCe;
 using System.Collections;
-using AppCommonClassLibrary.DBClass;
 namespace PeldeZa.CusClass.DBTrans
 {
     public class DTUInfoOp

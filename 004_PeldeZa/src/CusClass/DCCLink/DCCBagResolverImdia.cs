@@ -7,6 +7,7 @@ using System.Threading;
 using System.Collections.Generic;
 using System.Linq;
 using VelriFen;
+using Globals = VelriFen.Globals;
 using System.Runtime.CompilerServices;
 using AppCommonClassLibrary.AppCommonClass;
 
@@ -33,7 +34,7 @@ namespace PeldeZa.CusClass.DCCLink
             {
                 switch (msg.MsgType)
                 {
-                    case EMsgType.RecvData:
+                    case EMsgType.TcpRecvRawData:
                         {
                             dataBuffs.Add(msg.MsgContent as List<byte[]>);
                         }
@@ -149,7 +150,7 @@ namespace PeldeZa.CusClass.DCCLink
                                 if (dccBagMsgPipe != null)
                                 {
                                     CMsg msgTmp = new CMsg();
-                                    msgTmp.MsgType = EMsgType.bagResovled;
+                                    msgTmp.MsgType = EMsgType.rcvedDCCBag;
                                     msgTmp.MsgContent = dccBag;
                                     dccBagMsgPipe.BroadcastMsg(msgTmp);
                                 }

@@ -2,7 +2,6 @@ using System;
 
 using VelriFen;
 using VelriFen.Globals;
-using VelriFen.MinuteToWork;
 using VelriFen.WorkFlow;
 
 namespace PeldeZa.CusClass.DCCLink

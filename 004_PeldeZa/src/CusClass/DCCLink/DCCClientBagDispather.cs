@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using VelriFen.WorkFlow;
 using System.Net;
 using VelriFen.Globals;
-using VelriFen.NetWork.session;
+using VelriFen.NetWork;
 using System.Threading;
 using PeldeZa.UCs;
 

@@ -6,6 +6,7 @@ using VelriFen.WorkFlow;
 using System.Collections.Generic;
 using System.Linq;
 using VelriFen;
+using Globals = VelriFen.Globals;
 using System.Runtime.CompilerServices;
 using AppCommonClassLibrary.AppCommonClass;
 
@@ -46,7 +47,7 @@ namespace PeldeZa.CusClass.DCCLink
                 if (msgBroadcastor != null)
                 {
                     CMsg newmsg = new CMsg();
-                    newmsg.MsgType = EMsgType.ClientConnSuccess;
+                    newmsg.MsgType = EMsgType.异断连接DCC;
                     msgBroadcastor.BroadcastMsg(newmsg);
                 }
             }
@@ -222,7 +223,7 @@ namespace PeldeZa.CusClass.DCCLink
                 if (msgBroadcastor != null)
                 {
                     CMsg cmsg = new CMsg();
-                    cmsg.MsgType = EMsgType.bagResovled;
+                    cmsg.MsgType = EMsgType.rcvedDCCBag;
                     cmsg.MsgContent = bag;
                     msgBroadcastor.BroadcastMsg(cmsg);
                 }
@@ -238,7 +239,7 @@ namespace PeldeZa.CusClass.DCCLink
             if (msgBroadcastor != null)
             {
                 CMsg newmsg = new CMsg();
-                newmsg.MsgType = EMsgType.ClientDisconnNotifyByManual;
+                newmsg.MsgType = EMsgType.断开与DCC的连接;
                 newmsg.MsgContent = true;
                 newmsg.Para = e.client.typeofexit;
                 msgBroadcastor.BroadcastMsg(newmsg);
@@ -250,7 +251,7 @@ namespace PeldeZa.CusClass.DCCLink
             if (msgBroadcastor != null)
             {
                 CMsg newmsg = new CMsg();
-                newmsg.MsgType = EMsgType.ClientConnSuccess;
+                newmsg.MsgType = EMsgType.异断连接DCC;
                 msgBroadcastor.BroadcastMsg(newmsg);
             }
         }

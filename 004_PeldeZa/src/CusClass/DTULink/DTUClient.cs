@@ -1,12 +1,10 @@
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.NetWork;
-using VelriFen.NetWork.tcpsvrobject;
 using VelriFen.WorkFlow;
 using System;
 using System.Collections.Generic;
 using System.Text;
 using System.Threading;
-using Model;
 
 namespace PeldeZa.CusClass.DTULink
 {
@@ -90,8 +88,8 @@ namespace PeldeZa.CusClass.DTULink
                 if (msgBroadcastor != null)
                 {
                     CMsg msg = new CMsg();
-                    // This catch broadcasts MSG_COMMON_CONNECT_SUCCESS.
-                    msg.MsgType = EMsgType.MSG_COMMON_CONNECT_SUCCESS;
+                    // A failed connect is broadcast as a lost connection.
+                    msg.MsgType = EMsgType.MSG_COMMON_CONNECT_LOST;
                     msgBroadcastor.BroadcastMsg(msg);
                 }
             }

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using VelriFen.TcpSocketElements;
 
 namespace PeldeZa.CusClass.TransManager.DCCTrans
 {

@@ -4,7 +4,7 @@ using System.Linq;
 using System.Net;
 
 using VelriFen;
-using VelriFen.TcpSocketElements;
+using Globals = VelriFen.Globals;
 
 namespace PeldeZa.CusClass.TransManager.DCCTrans
 {

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using VelriFen.PubInterface;
 using PeldeZa.CusClass.TransManager.DataStruct;
 namespace PeldeZa.CusClass.TransManager.DCCTrans
 {

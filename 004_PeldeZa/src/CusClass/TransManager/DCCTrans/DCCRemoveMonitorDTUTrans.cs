@@ -2,8 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 
-using VelriFen.TcpSocketElements;
 using VelriFen;
+using Globals = VelriFen.Globals;
 using PeldeZa.CusClass.TransManager.DataStruct;
 
 namespace PeldeZa.CusClass.TransManager.DCCTrans

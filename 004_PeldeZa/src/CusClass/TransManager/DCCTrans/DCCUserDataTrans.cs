@@ -1,6 +1,5 @@
 using System;
 
-using VelriFen.TcpSocketElements;
 using PeldeZa.CusClass.TransManager.DataStruct;
 
 namespace PeldeZa.CusClass.TransManager.DCCTrans

@@ -1,5 +1,6 @@
 using System;
 using VelriFen;
+using Globals = VelriFen.Globals;
 using VelriFen.WorkFlow;
 using PeldeZa.WorkFlow;
 using PeldeZa.CusClass.TransManager.DataStruct;

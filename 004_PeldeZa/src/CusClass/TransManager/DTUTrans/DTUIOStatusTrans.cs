@@ -2,7 +2,6 @@ using PeldeZa.CusClass;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using C = VelriFen.ControllerFrame.Instruction.InstructPara;
 namespace PeldeZa.CusClass.TransManager.DTUTrans
 {
     /// <summary>

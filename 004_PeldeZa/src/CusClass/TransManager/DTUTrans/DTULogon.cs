@@ -4,7 +4,6 @@ using System.Net.Sockets;
 
 using VelriFen;
 using VelriFen.Globals;
-using VelriFen.MinuteToWork;
 using VelriFen.WorkFlow;
 
 using PeldeZa.CusClass.TransManager.DTUTrans;
@@ -86,7 +85,7 @@ namespace PeldeZa.CusClass.TransManager.DTUTrans
             if (dtuInfoInlist == null)
             {
                 CMsg msg = new CMsg();
-                msg.MsgType = EMsgType.DTUInfoMan_AddDTUInfo;
+                msg.MsgType = EMsgType.MsgTrans_AddNoAliasDTU;
                 msg.MsgContent = dtuInfo;
                 msg.PostProcessor = DTUAdded;
                 msg.Para = new object[] { dtuInfo, bagRecved };

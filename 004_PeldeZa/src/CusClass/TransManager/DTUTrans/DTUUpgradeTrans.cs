@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Collections.Generic;
 using VelriFen.Globals;
-using PeldeZa.CusClass.TransManager.DTUTranMsg;
 
 namespace PeldeZa.CusClass.TransManager.DTUTrans
 {

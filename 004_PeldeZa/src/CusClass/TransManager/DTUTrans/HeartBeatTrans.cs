@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Text;
 
-using FrLogDataLayer;
 using VelriFen;
 using VelriFen.NetWork;
 using VelriFen.WorkFlow;
@@ -239,7 +238,7 @@ namespace PeldeZa.CusClass.TransManager.DTUTrans
             object[] retObj = (object[])ret;
             EDTUCmdResult result = (EDTUCmdResult)retObj[0];
 
-            if (result == EDTUCmdResult.OK && retObj[1].ToString() == "OK")
+            if (result == EDTUCmdResult.Returned && retObj[1].ToString() == "OK")
             { 
                 dtuInfo.CurHBInterval = dtuInfo.HBIntervals;
                 dtuInfo.CurHBTimeout = dtuInfo.HBTimeout;

@@ -1,5 +1,4 @@
 using System;
-using VelriFen.PubInterface;
 using PeldeZa.CusClass.TransManager.DataStruct;
 namespace PeldeZa.CusClass.TransManager.DataStruct
 {

@@ -1,4 +1,3 @@
-using PeldeZa.WorkFlow.Data.TransitionInterface;
 
 namespace PeldeZa.CusClass.TransManager.DataStruct
 {

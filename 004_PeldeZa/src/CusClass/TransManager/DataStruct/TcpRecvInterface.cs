@@ -1,5 +1,4 @@
 using VelriFen.NetWork;
-using VelriFen.NetWork.tcpsvrobject;
 using PeldeZa.CusClass.TransManager.DataStruct;
 
 namespace PeldeZa.CusClass.TransManager.DataStruct

@@ -47,7 +47,7 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
             dccGetDTUStatus.Start();
             dccOrderDTUOfflineTrans.Start();
             dccAnalyser.Start();
-            WorkFlowState = EWorkFlowState.WorkFlowStarted;
+            WorkFlowState = EWorkFlowState.Running;
         }
 
         public override void Stop()
@@ -71,7 +71,7 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
             {
             }
             
-            WorkFlowState = EWorkFlowState.WorkFlowStopped;
+            WorkFlowState = EWorkFlowState.Stopped;
         }
 
 

@@ -6,6 +6,7 @@ using PeldeZa.CusClass.TransManager.DTUTrans;
 using PeldeZa.CusClass.TransManager.DCCTrans;
 using VelriFen.WorkFlow;
 using VelriFen.Globals;
+using Globals = VelriFen.Globals;
 using System.IO.Ports;
 
 namespace PeldeZa.CusClass.TransManager.KernelTrans
@@ -181,7 +182,7 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                 {
                     if (relayCmd.postProcessor != null)
                     {
-                        relayCmd.postProcessor(relayCmd.para, EDTUCmdResult.Returned, retStr);
+                        relayCmd.postProcessor(relayCmd.para, new object[] { EDTUCmdResult.Returned, retStr });
                     }
                     // When this reaches zero the sweep removes the command and the next one in the
                     // queue is sent.
@@ -258,9 +259,9 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                             if (cmd.postProcessor != null)
                             {
                                 if (overdue)
-                                    cmd.postProcessor(cmd.para, EDTUCmdResult.Timeout, 0);
+                                    cmd.postProcessor(cmd.para, new object[] { EDTUCmdResult.Timeout, 0 });
                                 else if(cmd.relateSendBag.SendTo == null || !cmd.relateSendBag.SendTo.clientsocket.Connected)
-                                    cmd.postProcessor(cmd.para, EDTUCmdResult.LinkBreak, 0);
+                                    cmd.postProcessor(cmd.para, new object[] { EDTUCmdResult.LinkBreak, 0 });
                             }
                             
                             lock(cmdsPool[i])
@@ -282,7 +283,7 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                             || cmd.responseBagAmount > 0 && cmd.responseTimeout <= 0)
                         {
                             if (cmd.postProcessor != null)
-                                cmd.postProcessor(cmd.para, EDTUCmdResult.Timeout, 0);
+                                cmd.postProcessor(cmd.para, new object[] { EDTUCmdResult.Timeout, 0 });
                             lock (cmdsPool[i])
                             {
                                 cmdsPool[i].RemoveAt(0);
@@ -323,7 +324,7 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                     {
                         if (linkCmds[i].postProcessor != null)
                         {
-                            linkCmds[i].postProcessor(linkCmds[i].para, EDTUCmdResult.LinkBreak,0);
+                            linkCmds[i].postProcessor(linkCmds[i].para, new object[] { EDTUCmdResult.LinkBreak, 0 });
                             // Clearing the callback stops a second LinkBreak report if the same
                             // command is seen again.
                             linkCmds[i].postProcessor = null;
@@ -348,7 +349,7 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                 // para is set; postProcessor must then not be null.
                 if (cmd.responseBagAmount <= 0 && cmd.para != null)
                 {
-                    cmd.postProcessor(cmd.para, EDTUCmdResult.Returned, cmd.cmdRetStr);
+                    cmd.postProcessor(cmd.para, new object[] { EDTUCmdResult.Returned, cmd.cmdRetStr });
                 }
             }
             env.WriteLogWithTime("out send:" + cmd.dtuID + ",Trytime:" + cmd.tryTimes.ToString());

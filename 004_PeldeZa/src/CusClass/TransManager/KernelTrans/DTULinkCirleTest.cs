@@ -5,7 +5,6 @@ using System.Text;
 
 using VelriFen;
 using VelriFen.Globals;
-using VelriFen.MinuteToWork;
 using VelriFen.WorkFlow;
 
 using PeldeZa.CusClass.TransManager.DTUTrans;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Collections;
 using VelriFen.Globals;
-using VelriFen.DccComResources;
 using VelriFen;
 using System.Threading;
 using PeldeZa.CusClass.TransManager.DataStruct;
@@ -11,8 +10,6 @@ using PeldeZa.CusClass.TransManager.Trans;
 using PeldeZa.CusClass.TransManager.DBTrans;
 using PeldeZa.WorkFlow;
 using PeldeZa.CusClass;
-using VelriFen.TdtDTO;
-using VelriFen.Globals.PerformanceBus;
 using VelriFen.WorkFlow;
 using System.Windows.Forms;
 
@@ -127,7 +124,7 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
             // Waits in one-second slices and gives up once this work flow stops, so a shutdown
             // cannot leave the caller blocked; in that case RetPara may still be the Error
             // default.
-            while (WorkFlowState == EWorkFlowState.Started && !b)
+            while (WorkFlowState == EWorkFlowState.Running && !b)
                 b = _hEvent.WaitOne(1000);
 
             return (EDelMapResult)msg.RetPara;

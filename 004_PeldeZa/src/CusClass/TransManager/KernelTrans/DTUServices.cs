@@ -47,9 +47,9 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                 dtuUpgradeTrans.Start();
                 env.WriteLogWithTime("DTUServices 888:");
                 dtuAnalyser.Start();
-                // The state becomes Ready only if every service started. An exception skips this
+                // The state becomes Running only if every service started. An exception skips this
                 // line and is only logged, and services already started keep running.
-                WorkFlowState = EWorkFlowState.WorkFlow_State_Ready;
+                WorkFlowState = EWorkFlowState.Running;
 
 
 
@@ -72,7 +72,7 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
              dtuIOStatusTrans.Stop();
              dtuUserDataReceiver.Stop();
              dtuUpgradeTrans.Stop();
-             WorkFlowState = EWorkFlowState.WorkFlow_State_Stopped; 
+             WorkFlowState = EWorkFlowState.Stopped; 
          }
     }
 }

@@ -1,10 +1,8 @@
 using System.Net.Sockets;
 using VelriFen.WorkFlow;
-using VelriFen.NetWork.udpserver;
 using PeldeZa.UCs;
 using VelriFen.Globals;
 using System.Windows.Forms;
-using VelriFen.Log;
 
 namespace PeldeZa.CusClass.TransManager.KernelTrans
 {

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading;
 
-using FrLogDataLayer;
 using VelriFen;
 using VelriFen.NetWork;
 using VelriFen.WorkFlow;
@@ -84,7 +83,7 @@ namespace PeldeZa.CusClass.TransManager.Trans
 
 
         //with waitone
-        public PeldeZa.EDTUAddOpResult AddDTU2List(DTUInfoForDC dtuInfo)
+        public PeldeZa.CusClass.EDTUAddOpResult AddDTU2List(DTUInfoForDC dtuInfo)
         {
             EDTUAddOpResult ret = EDTUAddOpResult.Error;
             CMsg cmd = new CMsg();
@@ -172,7 +171,7 @@ namespace PeldeZa.CusClass.TransManager.Trans
             {
                 if (msg.MsgType == EMsgType.MsgTrans_AddDTU || msg.MsgType == EMsgType.MsgTrans_AddNoAliasDTU)
                 {
-                    msg.RetPara = PeldeZa.EDTUAddOpResult.Error;
+                    msg.RetPara = PeldeZa.CusClass.EDTUAddOpResult.Error;
 
                     EDTUAddOpResult retPara = EDTUAddOpResult.OK;
 
@@ -202,7 +201,7 @@ namespace PeldeZa.CusClass.TransManager.Trans
                     //add to db
                     if (dtuOperator.Add(dtuInfoForDC))
                     {
-                        msg.RetPara = PeldeZa.EDTUAddOpResult.OK;
+                        msg.RetPara = PeldeZa.CusClass.EDTUAddOpResult.OK;
                         lock (env.trans.DTUList)
                         {
                             // The list is updated only after the database insert succeeded,
@@ -237,7 +236,7 @@ namespace PeldeZa.CusClass.TransManager.Trans
                         env.trans.conAnalyser.DTUAdded(dtuInfoForDC);
                         env.trans.dccServices.dccAnalyser.DTUAdded(dtuInfoForDC);
                     }
-                    else { msg.RetPara = PeldeZa.EDTUAddOpResult.Error; }
+                    else { msg.RetPara = PeldeZa.CusClass.EDTUAddOpResult.Error; }
                 }
                 if (msg.MsgType == EMsgType.MsgTrans_DelDTU)
                 {
