@@ -4,7 +4,6 @@ using System.Windows.Forms.Design;
 using SWF = System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using VelriFen.Win32;
-using VelriFen.Win32PopupWindow;
 using VelriFen.ControllerFrame.Controllers;
 using System.Windows.Forms;
 using VelriFen.ControllerFrame.Controllers.ConRefObj;
