@@ -305,10 +305,10 @@ namespace VelriFen.ControllerFrame
                 if (pty != null)
                 {
                     string str = htTmp[it.Current].ToString();
-                    // Only string and bool properties are handled among value-type properties. A
+                    // Of string and value-type properties, only string and bool are handled. A
                     // bool whose text does not parse is left unchanged. For other properties the
                     // object must be exactly the property type; a subclass is not assigned.
-                    if (pty.PropertyType.IsValueType)
+                    if (pty.PropertyType.IsValueType || pty.PropertyType == typeof(string))
                     {
                         if (pty.PropertyType == typeof(string))
                         {

@@ -33,6 +33,8 @@ namespace VelriFen.Globals
         {
             // Parsing adds to the current keys and never clears them.
             if(str == null || str == "")return;
+            // Rows end in "\r\n" or "\n" alike (Save writes "\r\n"; Environment.NewLine is "\n" under Mono).
+            str = str.Replace("\r\n", "\n").Replace("\n", System.Environment.NewLine);
             Regex r;
             //去掉空白行
             r = new Regex(@"[ ]*" + System.Environment.NewLine);
@@ -50,8 +52,6 @@ namespace VelriFen.Globals
             str = r.Replace(str, "");
             //根据"="切割每行数据
             char[] splitChars = new char[] { '=' };
-            // Only Environment.NewLine separates rows, so rows ending in a bare "\n" run together
-            // into one row.
             string[] rowStrings = str.Split(new string[]{System.Environment.NewLine}, System.StringSplitOptions.RemoveEmptyEntries);
             foreach (string onerowstr in rowStrings)
             {

@@ -56,7 +56,7 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Print
                     // Module folders that do not exist are skipped.
                     if (System.IO.Directory.Exists(CCommon.GetExeDirPath() + "\\" + dirItem))
                     {
-                        rst.OverWrite(dirItem, bCryptDown, false);
+                        rst.OverWrite(CCommon.GetExeDirPath() + "\\" + dirItem, bCryptDown, false);
                     }
                 }
             }

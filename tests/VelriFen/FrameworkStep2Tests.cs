@@ -1,0 +1,158 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Windows.Forms;
+using Spring.Context.Support;
+using VelriFen.ControllerFrame;
+using VelriFen.ControllerFrame.MemBaseEx.Print;
+using VelriFen.ControllerFrame.WorkEnvironment;
+using VelriFen.Frms;
+using VelriFen.LittleDB;
+using VelriFen.LittleDB.MemDB;
+using VelriFen.WorkFlow;
+using Xunit;
+
+namespace Tests.VelriFen
+{
+    // Issue 4: binding controls to memory, the UI dictionaries, validation, printing.
+
+    /// <summary>
+    /// Starts the environment as the main program does: the objects XML in SpringIoc, the UI dictionaries
+    /// (Dic3 as loaded, Dic resolved), and a shared environment that has cached nothing yet.
+    /// </summary>
+    static class FrameEnv
+    {
+        public static readonly string Data = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "VelriFen", "Data");
+
+        public static MemsManager Start()
+        {
+            SpringIoc.Cxt = new XmlApplicationContext(Path.Combine(Data, "Objects.xml"));
+            CWorkEnvironment env = CWorkEnvRef.env;
+            env.UIMsgInPipe = null;
+            env.UIControllerBinder = null;
+            env.UIValidateMan = null;
+            env.AppCfg = null;
+            env.StrRes = null;
+            UICntDic dic = new UICntDic();
+            dic.LoadStaticDataFromDir(Path.Combine(Data, "UIDics"), false, false);
+            UICntDicRef.Dic3 = dic;
+            UICntDicRef.Dic = dic.MakeACopy();
+            UICntDicRef.Dic.ParseUICntsDeeper();
+            return (MemsManager)SpringIoc.Cxt["MemMan"];
+        }
+    }
+
+    public class BindingTests
+    {
+        class BitForm : FrmBaseController
+        {
+            public readonly CheckBox Chk = new CheckBox { Tag = "Cnt/ChkBit3" };
+
+            public BitForm()
+            {
+                Controls.Add(Chk);
+            }
+        }
+
+        [Fact]
+        public void TaggedCheckBoxWritesItsBitAndFollowsMemChanged()
+        {
+            MemsManager mems = FrameEnv.Start();
+            using (BitForm frm = new BitForm())
+            {
+                frm.Show();
+                Assert.IsType<Hashtable>(frm.Chk.Tag);
+
+                bool bit = false;
+                frm.Chk.Checked = true;
+                Assert.True(mems.GetBitValue("Para", 4, 3, ref bit) && bit);
+                Assert.Equal(1ul << 3, mems.GetAlignmentValues("Para", 4, 1)[0]);
+
+                mems.SetBitValue("Para", 4, 3, false);
+                CWorkEnvRef.env.UIMsgInPipe.BroadcastMsg(new CMsg
+                {
+                    MsgType = EMsgType.MemChanged,
+                    MsgContent = new List<MemRange> { new MemRange("Para", 4) }
+                });
+                Assert.False(frm.Chk.Checked);
+            }
+        }
+    }
+
+    public class UICntTests
+    {
+        [Fact]
+        public void ParserEvaluatesAddrsAndExps()
+        {
+            MemSpace ms = new MemSpace { Name = "Para", Len = 2, Align = 2 };
+            ms.AllocateMem();
+            MemsManager mems = new MemsManager();
+            mems.MemDic["Para"] = ms;
+            mems.SetAlignmentValues("Para", 0, new ulong[] { 0xFFFE, 7 });
+            Hashtable dic = new Hashtable
+            {
+                { "Addrs", new List<MemAddress> { new MemAddress("Para,1,0,-1,-1"), new MemAddress("Para,1,1,-1,-1") } },
+                { "Exps", new List<string> { "Addrs[1]*2+1", "Addrs[0i]" } },
+                { "Vi", "Exps[0]>Addrs[1]" }
+            };
+            UICntEleParser psr = new UICntEleParser();
+
+            Assert.Equal(new List<double> { 15, -2 }, psr.GetExpsValue(dic, mems));
+            Assert.True(psr.ParseVi(dic, mems, false));
+        }
+
+        [Fact]
+        public void DatEntriesAreReadIntoTheirTypes()
+        {
+            FrameEnv.Start();
+            UICntDic dic = UICntDicRef.Dic;
+
+            Assert.Equal(new List<ushort> { 2400, 4800, 9600 }, dic["BaudRates"]);
+            ControllerBase runCon = Assert.IsAssignableFrom<ControllerBase>(dic["RunCon"]);
+            Assert.Equal("RunCon", runCon.ID);
+            Hashtable run = (Hashtable)dic["RunChk"];
+            Assert.Same(runCon, Assert.Single((List<ControllerBase>)run["Controllers"]));
+            Assert.Equal(new[] { 5, 6 }, ((List<MemAddress>)run["Addrs"]).ConvertAll(a => a.Addr));
+            Assert.Equal("run #1", run["Tip"]);
+        }
+    }
+
+    public class ValidateTests
+    {
+        [Fact]
+        public void EqualLenValidatorRefusesAShortInput()
+        {
+            FrameEnv.Start();
+            TextBox txt = new TextBox { Tag = "Cnt/PwdTxt", Text = "123" };
+            CWorkEnvRef.env.UIControllerBinder.GetCtrlDicAndParseController(txt);
+
+            Assert.False(CWorkEnvRef.env.UIValidateMan.Validate((Hashtable)txt.Tag, true));
+            txt.Text = "1234";
+            Assert.True(CWorkEnvRef.env.UIValidateMan.Validate((Hashtable)txt.Tag, true));
+        }
+    }
+
+    public class PrintCfgTests
+    {
+        [Fact]
+        public void GetPrtStrsGivesOneLinePerPrintedEntry()
+        {
+            MemsManager mems = FrameEnv.Start();
+            ConfigFile cfg = new ConfigFile();
+            cfg["ModulePath"] = new DataItemString { ID = "ModulePath", Str = "VelriFen\\Data\\Mod" };
+            ConfigFileManager.Current = cfg;
+            try
+            {
+                mems.SetAlignmentValue("Para", 6, 1);
+                Dictionary<string, string> strs = new PrintCfg().GetPrtStrs("PrintInfos");
+
+                Assert.Equal(new Dictionary<string, string> { { "Oil alarm", "使能" }, { "Fuel alarm", "不使能" } }, strs);
+            }
+            finally
+            {
+                ConfigFileManager.Current = null;
+            }
+        }
+    }
+}
