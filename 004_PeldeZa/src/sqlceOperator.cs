@@ -12,6 +12,10 @@ public class sqlceOperator
     /// connection is kept between calls.
     /// </summary>
     private string _connStr;
+    public string ConnStr
+    {
+        get { return _connStr; }
+    }
 
     public sqlceOperator(string connStr)
     {

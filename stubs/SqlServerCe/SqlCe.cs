@@ -1,8 +1,8 @@
 // Stands in for System.Data.SqlServerCe (SQL Server Compact, not served): the SqlCe* classes the code calls,
 // handing on to Mono.Data.Sqlite. "Data Source=x.sdf;Password=..." opens x.sdf as an SQLite file that must
-// already exist (as with SQL CE); the password and the size settings are ignored: this stand-in has no
-// encryption. The few SQL CE words the code sends are turned into SQLite: @@IDENTITY (read back as decimal)
-// and the INFORMATION_SCHEMA.TABLES / COLUMNS views.
+// already exist (as with SQL CE, SqlCeEngine.CreateDatabase makes it); the password and the size settings are
+// ignored: this stand-in has no encryption. The few SQL CE words the code sends are turned into SQLite:
+// @@IDENTITY (read back as decimal) and the INFORMATION_SCHEMA.TABLES / COLUMNS views.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -324,6 +324,31 @@ namespace System.Data.SqlServerCe
             if (disposing)
                 inner.Dispose();
             base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>
+    /// CreateDatabase makes the empty SQLite file that Data Source names; as with SQL CE, a file that is there already
+    /// is refused.
+    /// </summary>
+    public sealed class SqlCeEngine
+    {
+        private readonly string path;
+
+        public SqlCeEngine(string connectionString)
+        {
+            DbConnectionStringBuilder builder = new DbConnectionStringBuilder();
+            builder.ConnectionString = connectionString;
+            path = (string)builder["Data Source"];
+            if (Path.DirectorySeparatorChar == '/')
+                path = path.Replace('\\', '/');
+        }
+
+        public void CreateDatabase()
+        {
+            if (File.Exists(path))
+                throw new IOException("The database file already exists: " + path);
+            SqliteConnection.CreateFile(path);
         }
     }
 

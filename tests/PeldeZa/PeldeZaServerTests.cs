@@ -1,0 +1,94 @@
+using System;
+using System.Net;
+using System.Net.Sockets;
+using AppCommonClassLibrary.AppCommonClass;
+using PeldeZa;
+using PeldeZa.CusClass;
+using PeldeZa.CusClass.DBTrans;
+using PeldeZa.CusClass.DCCLink;
+using PeldeZa.CusClass.DTULink;
+using PeldeZa.WorkFlow;
+using VelriFen.ControllerFrame.WorkFlowNew;
+using VelriFen.Globals;
+using VelriFen.WorkFlow;
+using Xunit;
+
+namespace Tests.PeldeZa
+{
+    public class PeldeZaServerTests
+    {
+        static ushort FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            ushort port = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
+        [Fact]
+        public void ADTULogsOnAndADCCClientGetsItsStatusAndUserDataBothWays()
+        {
+            Program.CreateDb();
+            CTrans t = Net.NewTrans();
+            t.serverCfger.DTUListeningPort = FreePort();
+            t.serverCfger.DCCListeningPort = FreePort();
+            t.serverCfger.DTULogonPwd = "dtu123";
+            t.serverCfger.DCCUserName = "admin";
+            t.serverCfger.DCCLogonPwd = "dcc123";
+            // As the shipped EvdaBex.dat: monitoring a DTU (19) and asking its status (22) need no monitored DTU.
+            CRefEnvironment.GetEnvironment().AppCfgFile.parseStr("NoCtrlByMonitorIDs=19,22" + Environment.NewLine);
+            GeneralProcessFlowEnv.env.LogWraper = new LogFileWraper { LogFile = new CLogFileAutoPaging() };
+            DTUClient dtu = new DTUClient();
+            Pipe dtuPipe = new Pipe();
+            dccAnalyserForClient dcc = new dccAnalyserForClient();
+            DCCClientBagDispather dispather = new DCCClientBagDispather { dccAnalyserForC = dcc, dccUserName = "admin", dccPwd = "dcc123" };
+            Pipe ui = new Pipe();
+            t.Start();
+            try
+            {
+                Assert.NotNull(Net.Wait(() => t.dccServices.dccAnalyser.DCCNetServer));
+                dtuPipe.onMsg = m =>
+                {
+                    DTUProtocalBag bag = m.MsgContent as DTUProtocalBag;
+                    if (bag != null && bag.MsgType == 0x17)
+                        dtu.SendToDCServer(new DTUProtocalBag { MsgType = 0x17, Cnt = bag.Cnt, CntLen = bag.CntLen });
+                };
+                dtu.msgBroadcastor = dtuPipe;
+                dtu.Start();
+                dtu.OpenLinkToServer("127.0.0.1", t.serverCfger.DTUListeningPort);
+                byte[] logon = StrHelper.Str2AscArr("30,90,GPRS,T1001,pump,0,dtu123");
+                dtu.SendToDCServer(new DTUProtocalBag { MsgType = 0x0E, Cnt = logon, CntLen = (ushort)logon.Length });
+                DTUProtocalBag answer = (DTUProtocalBag)dtuPipe.WaitFor(m => m.MsgType == EMsgType.MSG_COMMON_RECV_DATA).MsgContent;
+                Assert.Equal("OK", StrHelper.AscArr2Str(answer.Cnt));
+
+                dispather.frmMsgBroadcastor = ui;
+                dispather.dtuids.Add("T1001");
+                dcc.msgBroadcastor = dispather;
+                dcc.Start();
+                dispather.Start();
+                dcc.OpenLinkToServer("127.0.0.1", t.serverCfger.DCCListeningPort);
+                Assert.NotNull(ui.WaitFor(m => m.MsgType == EMsgType.logonDCCOK));
+                DTUInfoForDC status = (DTUInfoForDC)ui.WaitFor(m => m.MsgType == EMsgType.UIDTUModified).MsgContent;
+                Assert.Equal("T1001", status.ID);
+                Assert.Equal("pump", status.Alias);
+                Assert.True(status.BIsOnline);
+
+                // The second status comes from the monitor request, after which user data may pass.
+                Assert.NotNull(ui.WaitFor(m => m.MsgType == EMsgType.UIDTUModified, 2));
+                dcc.SendToDCCServer(new DCCProtocalBag { MsgType = 0x10, DTUID = "T1001", Cnt = StrHelper.Str2AscArr("ping"), CntLen = 4 });
+                DCCProtocalBag back = (DCCProtocalBag)ui.WaitFor(m => m.MsgType == EMsgType.rcvedDCCBag && ((DCCProtocalBag)m.MsgContent).MsgType == 0x10).MsgContent;
+                Assert.Equal("T1001", back.DTUID);
+                Assert.Equal("ping", StrHelper.AscArr2Str(back.Cnt));
+            }
+            finally
+            {
+                dcc.Stop();
+                dispather.Stop();
+                dtu.Stop();
+                t.Stop();
+                new DTUInfoOp().Delete("T1001");
+            }
+        }
+    }
+}
