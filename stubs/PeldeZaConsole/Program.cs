@@ -47,11 +47,11 @@ class PeldeZaConsole
     static void Print(ConCommand c)
     {
         string s = c.cmdType.ToString();
-        if (c.dtuInfo != null)
-            s += " " + c.dtuInfo.ID + " (" + c.dtuInfo.Alias + ") " + (c.dtuInfo.BIsOnline ? "online from " + c.dtuInfo.IpAddress : "offline")
-                + ", user bytes in/out " + c.dtuInfo.AllRcvedUserBytes + "/" + c.dtuInfo.AllSentUserBytes;
         if (c.cmdType == EConCommand.DTUStatus && !c.bDTUExist)
             s += " " + c.dtuID + " is not registered";
+        else if (c.dtuInfo != null)
+            s += " " + c.dtuInfo.ID + " (" + c.dtuInfo.Alias + ") " + (c.dtuInfo.BIsOnline ? "online from " + c.dtuInfo.IpAddress : "offline")
+                + ", user bytes in/out " + c.dtuInfo.AllRcvedUserBytes + "/" + c.dtuInfo.AllSentUserBytes;
         if (c.cmdType == EConCommand.DTUAdded)
             s += ": " + c.addResult;
         if (c.cmdType == EConCommand.DTUDeleted)

@@ -264,6 +264,28 @@ namespace Tests.PeldeZa
         }
 
         [Fact]
+        public void DCCUserDataForAnUnknownDTUIsAnsweredToTheSender()
+        {
+            CTrans t = Net.NewTrans();
+            DCCAnalyserProbe probe = new DCCAnalyserProbe();
+            t.dccServices.dccAnalyser = probe;
+            session from = Net.Loopback();
+            t.dccServices.dccUserDataTrans.Start();
+            try
+            {
+                t.dccServices.dccUserDataTrans.ProcessDCCBag(new DCCProtocalBag { MsgType = 0x10, DTUID = "none", Cnt = new byte[] { 1 }, CntLen = 1, FromWhere = from });
+                DCCProtocalBag answer = (DCCProtocalBag)probe.Next().MsgContent;
+                Assert.Equal(0x14, answer.MsgType);
+                Assert.Equal(1, answer.Cnt[0]);
+                Assert.Same(from, answer.SendTo);
+            }
+            finally
+            {
+                t.dccServices.dccUserDataTrans.Stop();
+            }
+        }
+
+        [Fact]
         public void DTUInfoOpInsertsSelectsAndDeletesThroughTheDatabase()
         {
             Program.CreateDb();

@@ -73,6 +73,7 @@ namespace Tests.PeldeZa
                 Assert.Equal("T1001", status.ID);
                 Assert.Equal("pump", status.Alias);
                 Assert.True(status.BIsOnline);
+                Assert.Equal(IPAddress.Loopback, status.IpAddress.Address);
 
                 // The second status comes from the monitor request, after which user data may pass.
                 Assert.NotNull(ui.WaitFor(m => m.MsgType == EMsgType.UIDTUModified, 2));

@@ -12,7 +12,7 @@ namespace PeldeZa.CusClass.TransManager.DCCTrans
             try
             {
                 retBag = new DCCProtocalBag();
-                retBag.SendTo = bag.SendTo; 
+                retBag.SendTo = bag.FromWhere;
                 retBag.DTUID = bag.DTUID;
                 retBag.MsgType = 0x14;
                 retBag.CntLen = 1;
