@@ -2,6 +2,7 @@
 # Restores and builds every project; "./build.sh test" also runs the tests under Mono and Xvfb.
 set -e
 cd "$(dirname "$0")"
+cc -shared -fPIC -o stubs/ptyshim/ptyshim.so stubs/ptyshim/ptyshim.c -ldl
 dotnet build Tools.slnx -nologo -v q -clp:ErrorsOnly
 if [ "$1" = "test" ]; then
   packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
