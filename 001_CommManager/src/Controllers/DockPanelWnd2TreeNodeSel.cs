@@ -99,7 +99,7 @@ namespace CommManager.Controllers
                             {
                                 if (node.Tag != null && node.Tag is Hashtable
                                     && (node.Tag as Hashtable).Contains("Vi")
-                                    && !UIElePsr.ParseVi(node.Tag as Hashtable, Mems))
+                                    && !UIElePsr.ParseVi(node.Tag as Hashtable, Mems, false))
                                 {
                                     bShow = false;
                                     break;

@@ -182,7 +182,7 @@ namespace CommManager.Controllers
                         this.CfgFilePath = this.CfgFilePath;
                     }
 			        break;
-			    case EMsgType.MemChg_AutoAlertMem:
+			    case EMsgType.MemChanged:
 			        try
 			        {                        
                         MemAddress moduleVer = env.GeneralRefCon.GetAddrFrmUIRef("Module Version");
@@ -212,8 +212,8 @@ namespace CommManager.Controllers
 			        {
 			        }
 			        break;
-			    case EMsgType.RefreshControllers:
-			    case EMsgType.FileBeenOpened:
+			    case EMsgType.AfterFileOperation:
+			    case EMsgType.LoadFileChanged:
                     EnableOrDisableFileOption();
                     break;
 			    default:
@@ -393,7 +393,7 @@ namespace CommManager.Controllers
                         break;
                 }
                 CMsg msgVal = new CMsg();
-                msgVal.MsgType = EMsgType.RefreshControllers;
+                msgVal.MsgType = EMsgType.AfterFileOperation;
                 BroadMsgToOtherControllers(msgVal);
             }
             catch (Exception ex)
@@ -666,7 +666,7 @@ namespace CommManager.Controllers
 
             //通知重定位模块的版本。
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.VerWay;            
+            msg.MsgType = EMsgType.Custom;            
             msg.MsgTypeStr = "VerChange";
             env.UIMsgInPipe.BroadcastMsg(msg);
             //访问特殊的控件进行消息处理。

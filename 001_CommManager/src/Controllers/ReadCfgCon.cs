@@ -232,7 +232,7 @@ namespace CommManager.Controllers
                 }
 
                 CMsg m = new CMsg();
-                m.MsgType = EMsgType.SendModbusRTUCmd;
+                m.MsgType = EMsgType.ComCmdsOrdinal;
                 m.MsgContent = hostCmds;
                 m.PostProcessor = afterReadCfgFinished;
 
@@ -262,14 +262,14 @@ namespace CommManager.Controllers
             try
             {
                 object[] param = (object[])retPara;
-                if (param.Length < 3)
+                if (param.Length < 5)
                     return;
 
                 List<ModbusHostCmd> sndCmd = (List<ModbusHostCmd>)param[0];
                 EModbusCmdResult result = (EModbusCmdResult)param[1];
                 List<object> tipPara = (List<object>)param[4];
 
-                if (result == EModbusCmdResult.Success)
+                if (result == EModbusCmdResult.OK)
                 {
                     // This is the index of the block that just completed. It is incremented below
                     // to pick the next one.
@@ -310,7 +310,7 @@ namespace CommManager.Controllers
                         prgress.Close();
                     }
                 }
-                else if(result != EModbusCmdResult.NotSend)
+                else if(result != EModbusCmdResult.Break)
                 {
                     ReadLock(false);
 
@@ -320,7 +320,7 @@ namespace CommManager.Controllers
                     System.Threading.Thread.Sleep(500);
                     prgress.Close();
                 }
-                else if (result == EModbusCmdResult.NotSend)
+                else if (result == EModbusCmdResult.Break)
                 {
                     ReadLock(false);
 

@@ -86,7 +86,7 @@ namespace CommManager.Controllers
        
        
         /// <summary>
-        /// When a post-processor is set, all commands go out as one EMsgType.Ass instruction, and
+        /// When a post-processor is set, all commands go out as one EMsgType.ComCmdsOrdinal instruction, and
         /// its Work method runs afterwards. Otherwise each command is sent by itself with para3.
         /// Exceptions are swallowed.
         /// </summary>
@@ -97,7 +97,7 @@ namespace CommManager.Controllers
                 if (postProcessor != null)
                 {
                     CMsg msg1 = new CMsg();
-                    msg1.MsgType =EMsgType.Ass ;
+                    msg1.MsgType =EMsgType.ComCmdsOrdinal ;
                     msg1.MsgContent = tabCmds;
                     msg1.PostProcessor = new afterProcess(postProcessor.Work);
                     msg1.Para = curLoopDic;
@@ -165,11 +165,11 @@ namespace CommManager.Controllers
                     int len = addr.Len;
                     // Bit addresses read 1 unit, and word addresses read Len/16 units. For
                     // example, Len 48 reads 3.
-                    if (addr.AddrType == MemAddress.AddressType.AddressType_DB_Bit)
+                    if (addr.AddrType == MemAddress.AddressType.BitAlignment)
                     {
                         len = 1;
                     }
-                    else if (addr.AddrType == MemAddress.AddressType.AddressType_DB_Word)
+                    else if (addr.AddrType == MemAddress.AddressType.BitAlignment)
                     {
                         len = addr.Len / 16;
                     }
@@ -267,7 +267,7 @@ namespace CommManager.Controllers
         {
             switch (msg.MsgType)
             {
-                case EMsgType.Mon:
+                case EMsgType.ComCmdResult:
                     {
                         ModbusHostCmd cmd = (ModbusHostCmd)msg.Para;
                         EModbusCmdResult cr = (EModbusCmdResult)msg.RetPara;
@@ -297,7 +297,7 @@ namespace CommManager.Controllers
 
                         // Only a fully received reply with CmdOK is stored. All other results are
                         // ignored without notice.
-                        if (result == EModbusCmdResult.Rcved_CmdOK)
+                        if (result == EModbusCmdResult.OK)
                         {
                             string ArrayName = "MemRemote";
                             int ii = 0;

@@ -111,7 +111,7 @@ namespace CommManager.Controllers
                 if (postProcessor != null && tabCmds != null && tabCmds.Count > 0)
                 {
                     CMsg cm = new CMsg();
-                    cm.MsgType = EMsgType.HostControlCmd;
+                    cm.MsgType = EMsgType.ComCmdsOrdinal;
                     cm.MsgContent = tabCmds;
 
                     cm.PostProcessor = new afterProcess(postProcessor.Work);

@@ -23,7 +23,7 @@ namespace CommManager.Controllers
             EModbusCmdResult result, ModbusSlaveCmd retCmd)
         {
             byte funCode = cmd.fucCode;
-            if (result == (EModbusCmdResult.Success))
+            if (result == (EModbusCmdResult.OK))
             {
                 {
                     string masterName = "MemRemote";
@@ -43,14 +43,14 @@ namespace CommManager.Controllers
                             {
                                 // The range is inclusive: memAddr 100 with count 10 covers 100 to
                                 // 109.
-                                SendMemChangeMsgSync2Controller((new MmRange(masterName, (int)cmd.memAddr, (int)(cmd.memAddr + cmd.rwCountOrCnt - 1))),
+                                SendMemChangeMsgSync2Controller(new List<MemRange> { new MemRange(masterName, (int)cmd.memAddr, (int)(cmd.memAddr + cmd.rwCountOrCnt - 1)) },
                                     SpringIoc.Cxt.ContainsObject(name) ? SpringIoc.Cxt[name] as ControllerBase : null, null, msg.Para3);
                             }
                         }
                     }
                     else
                     {
-                        SendMemChangeMsg((new MmRange(masterName, (int)cmd.memAddr, (int)(cmd.memAddr + cmd.rwCountOrCnt - 1))),
+                        SendMemChangeMsg(new List<MemRange> { new MemRange(masterName, (int)cmd.memAddr, (int)(cmd.memAddr + cmd.rwCountOrCnt - 1)) },
                             (List<object>)null,msg.Para3);
                     }
                 }

@@ -110,7 +110,7 @@ namespace CommManager.Controllers
             ModbusHostCmd cmd = (ModbusHostCmd)ret[0];
             EModbusCmdResult retIsOk = (EModbusCmdResult)ret[1];
             ModbusSlaveCmd respond = (ModbusSlaveCmd)ret[2];
-            if (retIsOk != EModbusCmdResult.Successful)
+            if (retIsOk != EModbusCmdResult.OK)
             {
                 MessageBox.Show(StrRes.GetString("获取模块版本信息失败。"));
                 return;
@@ -272,9 +272,9 @@ namespace CommManager.Controllers
                 LinkModelOftenLogic.GeneralReadCnt2Mem(lsExAddrCopy, retPara);
                 LinkModelOftenLogic.GeneralReadCntBroadCast(lsExAddrCopy, retPara);
             }
-            EModbusCmdResult result = EModbusCmdResult.Successful;
+            EModbusCmdResult result = EModbusCmdResult.OK;
             if (LinkModelOftenLogic.GetCmdResult(para, retPara, ref result))
-                LinkModelOftenLogic.GeneralSuccessFailMsgBox(result == EModbusCmdResult.Successful, 
+                LinkModelOftenLogic.GeneralSuccessFailMsgBox(result == EModbusCmdResult.OK, 
                     (Hashtable)para, "", "", 500);
         }
 
@@ -284,10 +284,10 @@ namespace CommManager.Controllers
         /// </summary>
         private void AfterWriteExAddrs(object para, object retPara)
         {
-            EModbusCmdResult result = EModbusCmdResult.ArgIncomplete;
+            EModbusCmdResult result = EModbusCmdResult.ERROR;
             if (!LinkModelOftenLogic.GetCmdResult(para, retPara, ref result))
                 return;
-            if (result == EModbusCmdResult.Successful)
+            if (result == EModbusCmdResult.OK)
             {
                 Hashtable htb = (Hashtable)para;
                 string strtest = string.Format("{0:d9}", sNoAddr.addrValue.u32);

@@ -213,7 +213,7 @@ namespace CommManager.Controllers
 
             EModbusCmdResult result = (EModbusCmdResult)param[1];
 
-            if (result == EModbusCmdResult.Success)
+            if (result == EModbusCmdResult.OK)
             {
                 Hashtable ctrlDic = para as Hashtable;
                 if (ctrlDic.Contains("GroupName"))
@@ -233,7 +233,7 @@ namespace CommManager.Controllers
                
                 LinkModelOftenLogic.GeneralSuccessFailMsgBox(true, para as Hashtable);
             }
-            else if (result == EModbusCmdResult.ChannelDisconnected)
+            else if (result == EModbusCmdResult.Break)
             {
                 // The disconnect message is shown without the control dictionary.
                 LinkModelOftenLogic.GeneralSuccessFailMsgBox(false, null, "", "连接已断开。");

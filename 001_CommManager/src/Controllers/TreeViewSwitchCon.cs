@@ -16,8 +16,6 @@ using CommManager.CusCls;
 using System.Drawing;
 using VelriFen;
 using System.Data;
-using CommManager.Utility;
-using CommManager.DeviceManager;
 
 
 namespace CommManager.Controllers
@@ -279,7 +277,7 @@ namespace CommManager.Controllers
             switch (msg.MsgType)
             {
 
-                case EMsgType.TickBase:
+                case EMsgType.LanguageChanged:
                     TreeViewNodeToUC selNode =
                     (TreeViewNodeToUC)((TreeView)tv).SelectedNode;
                     if (selNode.PanelHeader != "")
@@ -295,7 +293,7 @@ namespace CommManager.Controllers
                 // Intentionally swallowed, so HostControllerAppear never reaches the base handler.
                 case EMsgType.HostControllerAppear:
                     break;
-                case EMsgType.MemVerAffect:
+                case EMsgType.Custom:
                     // On a memory version change the tree is rebuilt from the context's
                     // "naviTree". The previously selected text is then reselected, but only
                     // through a node whose whole ancestor chain passes its "Vi" visibility rule
@@ -367,7 +365,7 @@ namespace CommManager.Controllers
                         }
                     }
                     break;
-                case EMsgType.Com485:
+                case EMsgType.ComCmdResult:
                     ModbusHostCmd cmd = msg.Para as ModbusHostCmd;
                     EModbusCmdResult result =
                         (EModbusCmdResult)msg.RetPara;
@@ -395,7 +393,7 @@ namespace CommManager.Controllers
             byte fucCode = cmd.fucCode;
             if (fucCode == 54)
             {
-                if (result == EModbusCmdResult.SUCCESS)
+                if (result == EModbusCmdResult.OK)
                 {
                     string mbName = "MemRemote";
                     int subIndex = 0;
@@ -629,9 +627,9 @@ namespace CommManager.Controllers
                     // The read count is in 16-bit registers. A bit reads 1 register, and a Switch
                     // of Len 32 reads 32/16 = 2.
                     int cnt = memAddrEx.Len;
-                    if (memAddrEx.AddrType == MemAddress.AddressType.Bit)
+                    if (memAddrEx.AddrType == MemAddress.AddressType.BitAlignment)
                         cnt = 1;
-                    else if (memAddrEx.AddrType == MemAddress.AddressType.Switch)
+                    else if (memAddrEx.AddrType == MemAddress.AddressType.BitAlignment)
                         cnt = memAddrEx.Len / 16;
                     comRemoteRead.lsSubCmd.Add(
                         MPTI.ConstructCmd((byte)54,

@@ -210,7 +210,7 @@ namespace CommManager.Controllers
         {
             switch (msg.MsgType)
             {
-                case EMsgType.EM_LanguageChanged:
+                case EMsgType.LanguageChanged:
                     {
                         // Assumes a node is selected and the header label exists.
                         TreeViewNodeToUC node =(TreeViewNodeToUC) tv.SelectedNode;
@@ -221,12 +221,12 @@ namespace CommManager.Controllers
 
                         break;
                     }
-                case EMsgType.EM_MemValUpdate:
+                case EMsgType.MemChanged:
                     {
                         break;
                     }
 
-                case EMsgType.EM_VerChange:
+                case EMsgType.Custom:
                     // Only the "VerChange" string subtype rebuilds the tree; other version
                     // messages are ignored.
                     if (msg.MsgTypeStr == "VerChange")

@@ -195,7 +195,7 @@ namespace CommManager.Controllers
                     {
                         break;
                     }
-                case EMsgType.ChildCfged:
+                case EMsgType.Custom:
                     {
                         // When the configuration version changes, the "naviTree" from the context
                         // is rebound and shown again, and its first root node is expanded.
@@ -214,9 +214,9 @@ namespace CommManager.Controllers
                         }
                         break;
                     }
-                case EMsgType.Mon:
+                case EMsgType.ComCmdResult:
                     {
-                        // An EMsgType.Mon message carries the sent command in Para and the result
+                        // An EMsgType.ComCmdResult message carries the sent command in Para and the result
                         // in RetPara. The reply is taken from MsgContent only when MsgContent is
                         // not a list of replies; otherwise it stays null.
                         ModbusHostCmd cmd = (ModbusHostCmd)msg.Para;
@@ -243,12 +243,12 @@ namespace CommManager.Controllers
                     {
                         // Taken together, these two tests let only Rcved_CmdOK go on. A CRC error
                         // returns just as any other failure does.
-                        if (result != EModbusCmdResult.Rcved_CmdOK
-                            && result != EModbusCmdResult.Rcved_CrcErr)
+                        if (result != EModbusCmdResult.OK
+                            && result != EModbusCmdResult.ERROR)
                         {
 
                             return;
-                        }else if (result != EModbusCmdResult.Rcved_CmdOK)
+                        }else if (result != EModbusCmdResult.OK)
                         {
                             return;
                         }
@@ -435,11 +435,11 @@ namespace CommManager.Controllers
                     int len = addr.Len;
                     // Length in register units: a bit address reads 1, and a word address's Len is
                     // divided by 16. For example, Len 32 reads 2.
-                    if (addr.AddrType == MemAddress.AddressType.AddressType_DB_Bit)
+                    if (addr.AddrType == MemAddress.AddressType.BitAlignment)
                     {
                         len = 1;
                     }
-                    else if (addr.AddrType == MemAddress.AddressType.AddressType_DB_Word)
+                    else if (addr.AddrType == MemAddress.AddressType.BitAlignment)
                     {
                         len = addr.Len / 16;
                     }

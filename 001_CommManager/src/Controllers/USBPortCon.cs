@@ -5,11 +5,11 @@ using System.Text;
 using System.Windows.Forms;
 using VelriFen.ControllerFrame;
 using VelriFen.Globals;
-using CommManager.CusUI.BaseInteface;
 using VelriFen.WorkFlow;
 using CommManager.CusCls;
 using System.Collections;
 using USBOperation;
+using LControllerCommonCls.CusCls;
 
 namespace CommManager.Controllers
 {
@@ -154,7 +154,7 @@ namespace CommManager.Controllers
         {
             switch (msg.MsgType)
             {
-                case EMsgType.UI: 
+                case EMsgType.MT_toolprocess_update_image: 
                     string content = msg.MsgContent.ToString();
                     // An "UpdateUSB" UI message is turned into UpdateUI and handled again, so both
                     // message kinds end in the same refresh of every bound combo.

@@ -5,7 +5,6 @@ using System.Text;
 using System.Collections;
 using System.Threading;
 using System.Windows.Forms;
-using CommManager.CusUI.BaseInteface;
 using VelriFen.ControllerFrame;
 using VelriFen.WorkFlow;
 using CommManager.CusCls;
@@ -247,7 +246,7 @@ namespace CommManager.Controllers
                     }
                 }
                 CMsg ogm = new CMsg();
-                ogm.MsgType = EMsgType.HostControlCmd;
+                ogm.MsgType = EMsgType.ComCmdsOrdinal;
                 ogm.MsgContent = cmds;
                 ogm.PostProcessor = new afterProcess(afterWritePreFinished);
                 ogm.Para = new object[] { writeAddrs, writeIndex, funCode, lastWFunCode };
@@ -284,7 +283,7 @@ namespace CommManager.Controllers
                 if (retF.Length < 3)
                     return;
                 EModbusCmdResult paraState = (EModbusCmdResult)(retF[1]);
-                if (paraState == EModbusCmdResult.Normal)
+                if (paraState == EModbusCmdResult.OK)
                 {
                     int index;
                     object[] paras = (object[])para;
@@ -309,7 +308,7 @@ namespace CommManager.Controllers
                         SendWriteCmd(writeAddrs, index, funCode, wfunCode);
                     }
                 }
-                else if (paraState != EModbusCmdResult.Timeout)
+                else if (paraState != EModbusCmdResult.Break)
                 {
                     WriteLock(false);
                     prgress.lblHeader.Text = StrRes.GetString("写入配置失败!");

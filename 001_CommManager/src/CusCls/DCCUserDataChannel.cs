@@ -5,11 +5,9 @@ using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen;
 using VelriFen.NetWork;
 using VelriFen.WorkFlow;
-using VelriFen.Services;
 using VelriFen.ControllerFrame;
 using System.Threading;
 using VelriFen.Globals;
-using VelriFen.BaseCls;
 using System.Net.Sockets;
 using System.Net;
 using VelriFen.QForA;
@@ -58,7 +56,7 @@ namespace CommManager.CusCls
             _curMonitorDTUID = dtuID;
 
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.MT_oiltest_dtu_belink;
+            msg.MsgType = EMsgType.CurMonitorDTU;
             msg.MsgContent = dispather.GetDTUInfo(dtuID);
             msg.Para3 = _curMonitorDTUID;
 
@@ -95,7 +93,7 @@ namespace CommManager.CusCls
                 // Bag contents are queued only when they belong to the watched unit and the link
                 // model uses data channel 3; every bag is still forwarded to bagMsgPipe when one
                 // is set.
-                case EMsgType.MT_dcc_bag_recved:
+                case EMsgType.rcvedDCCBag:
             {
                 DCCProtocalBag bag = (DCCProtocalBag)msg.MsgContent;
                 if (bag.DTUID == _curMonitorDTUID)
@@ -119,7 +117,7 @@ namespace CommManager.CusCls
                     bagMsgPipe.BroadcastMsg(msg);
                 break;
              }
-                case EMsgType.MT_toolprocess_channelA_Opened:
+                case EMsgType.异断连接DCC:
                  {
                     // The status text is updated only when the dispatcher's state matches the
                     // message, but the message is forwarded either way.
@@ -130,7 +128,7 @@ namespace CommManager.CusCls
                     env.UIMsgInPipe.BroadcastMsg(msg);
                     break;
                  }
-                case EMsgType.MT_toolprocess_channelA_Closed:
+                case EMsgType.断开与DCC的连接:
                  {
                     if (!dispather.IsConnected)
                         {
@@ -229,7 +227,7 @@ namespace CommManager.CusCls
             try
             {
                 CMsg openedMsg = new CMsg();
-                openedMsg.MsgType = EMsgType.MT_toolprocess_channelA_Opened;
+                openedMsg.MsgType = EMsgType.异断连接DCC;
                 string ip = "";
 
                 openError = env.StrRes.GetString("正在连接...");
@@ -389,7 +387,7 @@ namespace CommManager.CusCls
                     if (bs != null)
                     {
                         recvBuff.Add(bs);
-                        result = resolver(recvBuff, resolveRef, out respObj);
+                        result = resolver(recvBuff, resolveRef, ref respObj);
                         if (result == 1)
                         {
                             continue;

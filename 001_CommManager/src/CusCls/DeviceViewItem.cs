@@ -1,8 +1,6 @@
 using System.Data.OleDb;
 
 using System.Windows.Forms;
-using CommManager.Forms;
-using CommManager.Forms.FormsAccess;
 
 namespace CommManager.CusCls
 {

@@ -12,6 +12,7 @@ using VelriFen.WorkFlow;
 using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using System.Net;
+using LControllerCommonCls.CusCls;
 
 namespace CommManager.CusCls
 {
@@ -368,7 +369,7 @@ namespace CommManager.CusCls
         /// </summary>
         protected EModbusCmdResult SendEachCmd(ModbusHostCmd cmd, ref object retCmd)
         {
-            EModbusCmdResult result = EModbusCmdResult.Success;
+            EModbusCmdResult result = EModbusCmdResult.OK;
 
             // bDefaultSlaveAddr means the caller did not set an address, so the module address in
             // use is cast to a byte here. A value above 255 keeps only its low 8 bits, so 300
@@ -409,7 +410,7 @@ namespace CommManager.CusCls
                     }
                     catch (Exception ex)
                     {
-                        result = EModbusCmdResult.OpenPortForBroadcast;
+                        result = EModbusCmdResult.Break;
                     }
                 }
                 else
@@ -418,7 +419,7 @@ namespace CommManager.CusCls
                     // channels must already be open, or the send fails with OpenPortForBroadcast.
                     if (dataChIndex != 1)
                     {
-                        result = EModbusCmdResult.OpenPortForBroadcast;
+                        result = EModbusCmdResult.Break;
                     }
                     else
                     {
@@ -445,7 +446,7 @@ namespace CommManager.CusCls
                 // busy after a failed send on an unopened USB or network channel.
                 if (!bIsOpened && dataChIndex != 1)
                 {
-                    return EModbusCmdResult.OpenPortForBroadcast;
+                    return EModbusCmdResult.Break;
                 }
                 // If Open throws here, the exception escapes the try below. It propagates to the
                 // caller and leaves bIsBusy true.
@@ -466,17 +467,17 @@ namespace CommManager.CusCls
                         }
                         else
                         {
-                            result = EModbusCmdResult.ResponseTimeOut;
+                            result = EModbusCmdResult.Break;
                         }
                     }
                     else
                     {
-                        result = EModbusCmdResult.OpenPortForBroadcast;
+                        result = EModbusCmdResult.Break;
                     }
                 }
                 catch (Exception ex)
                 {
-                    result = EModbusCmdResult.ResponseTimeOut;
+                    result = EModbusCmdResult.Break;
                 }
             }
 
@@ -485,7 +486,7 @@ namespace CommManager.CusCls
             if (DataChannel.bOpCanceled)
             {
                 DataChannel.bOpCanceled = false;
-                result = EModbusCmdResult.Cancelled;
+                result = EModbusCmdResult.UserCanceled;
             }
 
             DataChannel.bIsBusy = false;
@@ -503,7 +504,7 @@ namespace CommManager.CusCls
 
                 switch (msg.MsgType)
                 {
-                    case EMsgType.SendNoneDupReadCmd:
+                    case EMsgType.ComCmd:
                         {
                             ModbusHostCmd cmd = (ModbusHostCmd)msg.MsgContent;
                             object retObj = null;
@@ -515,14 +516,14 @@ namespace CommManager.CusCls
                                 CMsg sendMsg = new CMsg();
 
                                 sendMsg.MsgContent = retObj;
-                                sendMsg.MsgType = EMsgType.ManualReadOK;
+                                sendMsg.MsgType = EMsgType.ComCmdResult;
                                 sendMsg.Para = cmd;
                                 sendMsg.RetPara = msg.RetPara;
                                 env.UIMsgInPipe.BroadcastMsg(sendMsg);
                             }
                         }
                         break;
-                    case EMsgType.SendAsyncCmd:
+                    case EMsgType.ComCmdNeedPostProccess:
                         {
                             ModbusHostCmd cmd = (ModbusHostCmd)msg.MsgContent;
                             DateTime tm = DateTime.Now;
@@ -531,13 +532,13 @@ namespace CommManager.CusCls
                             msg.RetPara = new object[3] { msg.MsgContent, result, retObj }; 
                         }
                         break;
-                    case EMsgType.SendActiveReadCmd2:
+                    case EMsgType.MsgActiveSingle:
                         {
                             ModbusHostCmd cmd = (ModbusHostCmd)msg.MsgContent;
                             object retObj = null;
-                            EModbusCmdResult result = EModbusCmdResult.Success;
+                            EModbusCmdResult result = EModbusCmdResult.OK;
                             CMsg noticeMsg = new CMsg();
-                            noticeMsg.MsgType = EMsgType.SendActiveReadCmd2;
+                            noticeMsg.MsgType = EMsgType.MsgActiveSingle;
                             noticeMsg.MsgContent = cmd;
                             env.UIMsgInPipe.BroadcastMsg(noticeMsg);
 
@@ -547,26 +548,26 @@ namespace CommManager.CusCls
                             result = SendEachCmd(cmd, ref retObj);
                             // A cancelled read is not relayed as ManualRefresh2. The UI only
                             // receives the earlier SendActiveReadCmd2 notice.
-                            if (result != EModbusCmdResult.Cancelled)
+                            if (result != EModbusCmdResult.UserCanceled)
                             {
                                 msg.RetPara = result;
-                                msg.MsgType = EMsgType.ManualRefresh2;
+                                msg.MsgType = EMsgType.MsgActiveSingleReadBack;
                                 env.UIMsgInPipe.BroadcastMsg((CMsg)msg);
                             }
                         }
                         break;
-                    case EMsgType.SendActiveReadCmd:
+                    case EMsgType.WriteAliceCmd:
                         {
                             ModbusHostCmd cmd = (ModbusHostCmd)msg.MsgContent;
                             object retObj = null;
-                            EModbusCmdResult result = EModbusCmdResult.Success;
-                            msg.RetPara = EModbusCmdResult.Success;
+                            EModbusCmdResult result = EModbusCmdResult.OK;
+                            msg.RetPara = EModbusCmdResult.OK;
 
                             // The startup plugin is told not to block (false) before the 0x71 read
                             // and to block again (true) afterwards. If SendEachCmd throws, the
                             // restoring message is never sent.
                             CMsg aMsg = new CMsg();
-                            aMsg.MsgType = EMsgType.BNeBlockInStartupPluginMsg;
+                            aMsg.MsgType = EMsgType.SignalSwitchesBtn;
                             aMsg.MsgContent = false;
                             env.UIMsgInPipe.BroadcastMsg(aMsg);
 
@@ -576,36 +577,36 @@ namespace CommManager.CusCls
                             result = SendEachCmd(cmd, ref retObj);
 
                             CMsg bMsg = new CMsg();
-                            bMsg.MsgType = EMsgType.BNeBlockInStartupPluginMsg;
+                            bMsg.MsgType = EMsgType.SignalSwitchesBtn;
                             bMsg.MsgContent = true;
                             env.UIMsgInPipe.BroadcastMsg(bMsg);
 
-                            msg.MsgType = EMsgType.ManualRefresh;
+                            msg.MsgType = EMsgType.WriteAliceCmdReadBack;
                             msg.RetPara = result;
                             msg.Para = retObj;
                             if (env.UIMsgInPipe != null)
                                 env.UIMsgInPipe.BroadcastMsg((CMsg)msg);
                         }
                         break;
-                     case EMsgType.SendMultiCmd:
+                     case EMsgType.ComCmds:
                         {
                             List<ModbusHostCmd> cmdList = (List<ModbusHostCmd>)msg.MsgContent;
                             object retObj = null;
-                            EModbusCmdResult resultItem = EModbusCmdResult.Success;
+                            EModbusCmdResult resultItem = EModbusCmdResult.OK;
 
                             //依次执行命令，有一个命令失败则不再继续执行
                             for(int idx = 0; idx < cmdList.Count ;idx ++ )
                             {
                                 resultItem= SendEachCmd(cmdList[idx], ref retObj);
-                                if (resultItem != EModbusCmdResult.Success)
+                                if (resultItem != EModbusCmdResult.OK)
                                 {
                                     break;
                                 }
                             }
                             CMsg sendMsg = new CMsg();
-                            sendMsg.MsgType = EMsgType.SendMultiCmd;
+                            sendMsg.MsgType = EMsgType.ComCmds;
                             sendMsg.RetPara = resultItem;
-                            if (resultItem == EModbusCmdResult.Success)
+                            if (resultItem == EModbusCmdResult.OK)
                             {
                                 sendMsg.MsgContent = retObj;
                                 sendMsg.Para = cmdList[cmdList.Count-1];
@@ -614,18 +615,18 @@ namespace CommManager.CusCls
                                 env.UIMsgInPipe.BroadcastMsg(sendMsg);
                         }
                         break;
-                    case EMsgType.SendMultiCmd2:
+                    case EMsgType.ComCmdsOrdinal:
                         {
                             List<ModbusHostCmd> cmdList = (List<ModbusHostCmd>)msg.MsgContent;
                             object retObj = null;
                             List<object> retObjList = new List<object>();
-                            EModbusCmdResult resultItem = EModbusCmdResult.Success;
+                            EModbusCmdResult resultItem = EModbusCmdResult.OK;
                             List<EModbusCmdResult> resultList = new List<EModbusCmdResult>();
                             //依次执行命令，有一个命令失败则不再继续执行
                             for (int idx = 0; idx < cmdList.Count; idx++)
                             {
                                 resultItem = SendEachCmd(cmdList[idx], ref retObj);
-                                if (resultItem != EModbusCmdResult.Success)
+                                if (resultItem != EModbusCmdResult.OK)
                                 {
                                     break;
                                 }
@@ -637,12 +638,12 @@ namespace CommManager.CusCls
                         
                         }
                         break;
-                    case EMsgType.SendMultiCmd3:
+                    case EMsgType.SendCmdListReadEach:
                         {
                             
                             List<ModbusHostCmd> cmdList = (List<ModbusHostCmd>)msg.MsgContent;
                             object retObj = null;
-                            EModbusCmdResult resultItem = EModbusCmdResult.Success;
+                            EModbusCmdResult resultItem = EModbusCmdResult.OK;
                             CMsg sendMsg = null;
                             // Unlike SendMultiCmd, every command is sent whether or not an earlier
                             // one failed, and each result is broadcast separately as ManualReadOK.
@@ -650,7 +651,7 @@ namespace CommManager.CusCls
                             {
                                 resultItem = SendEachCmd(cmd, ref retObj);
                                 sendMsg = new CMsg();
-                                sendMsg.MsgType = EMsgType.ManualReadOK;
+                                sendMsg.MsgType = EMsgType.ComCmdResult;
                                 sendMsg.RetPara = resultItem;
                                 sendMsg.MsgContent = retObj;
                                 sendMsg.Para = cmd;
@@ -663,12 +664,12 @@ namespace CommManager.CusCls
                     // from each item's measured value (curValue) and reference value (coodiValue).
                     // Items whose new coefficient is valid are then written back in one 0x38
                     // batch. Each item's outcome is stored in coResult; 0 means still valid.
-                    case EMsgType.CalibratePara://网口校准
+                    case EMsgType.CoordinatePara://网口校准
                         {
                             List<JiaoZhunFlowEle> jzfList = (List<JiaoZhunFlowEle>)msg.MsgContent;
                             object retObj = null;
 
-                            EModbusCmdResult alignResult = EModbusCmdResult.Success;
+                            EModbusCmdResult alignResult = EModbusCmdResult.OK;
 
                             ModbusSlaveCmd cmd = new ModbusSlaveCmd();
                             int alignResultCode = 0;
@@ -696,7 +697,7 @@ namespace CommManager.CusCls
                                 if(jzfItem.coResult != 0)
                                     continue;
                                 getAjustCmd.lsSubCmd.Add( MPTI.ConstructCmd(0x03,
-                                    jzfItem.coodiParaAddr, 0x0001, false, null));
+                                    (ushort)jzfItem.coodiParaAddr, 0x0001, false, null));
                             }
                                     
                             // result 4 means no item was eligible to calibrate, or nothing was
@@ -704,14 +705,14 @@ namespace CommManager.CusCls
                             if (getAjustCmd.lsSubCmd.Count == 0)
                             {
                                 result = 4;
-                                alignResult = EModbusCmdResult.ResponseTimeOut;
+                                alignResult = EModbusCmdResult.Break;
                             }
                             else
                             {
                                 alignResult = SendEachCmd(getAjustCmd, ref retObj);//读修正数据
 
                                 int k = 0;
-                                if (alignResult == EModbusCmdResult.Success)  //发送成功，接收成功
+                                if (alignResult == EModbusCmdResult.OK)  //发送成功，接收成功
                                 {
                                     cmd = (ModbusSlaveCmd)retObj;
                                     List<ushort> cfgPosList = new List<ushort>();
@@ -754,17 +755,17 @@ namespace CommManager.CusCls
                                                 ModbusHostCmd getCurCfgCmd = MPTI.ConstructCmd(0x36,
                                                 0x0000, 0x0000, true, null);//构造新的校正用的命令
                                                 getCurCfgCmd.lsSubCmd.Add(MPTI.ConstructCmd(0x36,
-                                                jzfList[j].addrOfCfgSensorCurveType, 0x0001, true, null));
+                                                (ushort)jzfList[j].addrOfCfgSensorCurveType, 0x0001, true, null));
 
                                                 if (jzfList[j].coordiType == "可配置传感器")
                                                 {
                                                     if (jzfList[j].addrOfCfgSensorType == 0)
                                                         jzfList[j].addrOfCfgSensorType = jzfList[j].addrOfCfgSensorCurveType;
                                                     getCurCfgCmd.lsSubCmd.Add(MPTI.ConstructCmd(0x36,
-                                                    jzfList[j].addrOfCfgSensorType, 0x0001, true, null));
+                                                    (ushort)jzfList[j].addrOfCfgSensorType, 0x0001, true, null));
                                                 }
                                                 EModbusCmdResult CurCfgCmdResult = SendEachCmd(getCurCfgCmd, ref retObj);
-                                                if (CurCfgCmdResult != EModbusCmdResult.Success)//读当前校准的关联值曲线配置表地址失败
+                                                if (CurCfgCmdResult != EModbusCmdResult.OK)//读当前校准的关联值曲线配置表地址失败
                                                 {
                                                     jzfList[j].coResult = 6;
                                                     // Every early continue must increment k first, or
@@ -817,9 +818,9 @@ namespace CommManager.CusCls
                                                 {
                                                     getCurCfgCmd.lsSubCmd.Clear();
                                                     getCurCfgCmd.lsSubCmd.Add(MPTI.ConstructCmd(0x36,
-                                                    jzfList[j].addrOfCusSensorCurve, 0x0020, true, null));
+                                                    (ushort)jzfList[j].addrOfCusSensorCurve, 0x0020, true, null));
                                                     CurCfgCmdResult = SendEachCmd(getCurCfgCmd, ref retObj);
-                                                    if (CurCfgCmdResult != EModbusCmdResult.Success)//读当前校准的关联值曲线数据
+                                                    if (CurCfgCmdResult != EModbusCmdResult.OK)//读当前校准的关联值曲线数据
                                                     {
                                                         jzfList[j].coResult = 12;
                                                     }
@@ -932,7 +933,7 @@ namespace CommManager.CusCls
                                     }
 
                                     #region 将有有效新系数的项写到仪器中
-                                    if (alignResult == EModbusCmdResult.Success)
+                                    if (alignResult == EModbusCmdResult.OK)
                                     {
                                         ModbusHostCmd writeCoCmd = MPTI.ConstructCmd(0x38,
                                             0x0000, 0x0000, true, null);
@@ -949,7 +950,7 @@ namespace CommManager.CusCls
                                             }
 
                                             ModbusHostCmd CmdItem = MPTI.ConstructCmd(0x00,
-                                                jzfList[j].coodiParaAddr, jzfList[j].uNewCoPara, false, null);
+                                                (ushort)jzfList[j].coodiParaAddr, jzfList[j].uNewCoPara, false, null);
 
                                             // ConstructCmd received the value in the count
                                             // position. Here it is moved into memCnt as the single
@@ -964,14 +965,14 @@ namespace CommManager.CusCls
                                             alignResult = SendEachCmd(writeCoCmd, ref retObj);
                                             // Only a timeout sets result 3. Other failures, such
                                             // as Cancelled, appear only in alignResult.
-                                            if (alignResult == EModbusCmdResult.ResponseTimeOut)
+                                            if (alignResult == EModbusCmdResult.Break)
                                             {
                                                 result = 3;//发送命令失败
                                             }
                                         }
                                         else
                                         {
-                                            alignResult = EModbusCmdResult.ResponseTimeOut;
+                                            alignResult = EModbusCmdResult.Break;
                                             result = 4;
                                         }  
                                     }
@@ -980,7 +981,7 @@ namespace CommManager.CusCls
                                 else
                                 {
                                     result = 1;
-                                    alignResult = EModbusCmdResult.ResponseTimeOut;
+                                    alignResult = EModbusCmdResult.Break;
                                 }
                             }
                             // The reply array is: the original item list, the overall result, the
@@ -1021,7 +1022,7 @@ namespace CommManager.CusCls
             object filterObj = null, object para3 = null , afterProcess PostProcessor = null)
         {
             CMsg msgData = new CMsg();
-            msgData.MsgType = EMsgType.SendNoneDupReadCmd;
+            msgData.MsgType = EMsgType.ComCmd;
             msgData.MsgContent = readCmd;
             msgData.FilterPara = filterObj;
             msgData.Para3 = para3;

@@ -1,7 +1,6 @@
 using VelriFen.Globals;
 using VelriFen.ModbusBase;
 using System.Runtime.CompilerServices;
-using VelriFen.TimeSetCls;
 
 namespace CommManager.CusCls
 {
@@ -13,15 +12,15 @@ namespace CommManager.CusCls
     where ModbusSlaveCmdType : VelriFen.ModbusBase.ModbusSlaveCmd, new()
     {
         /// <summary>
-        /// Empty body leaves tryTimes, tryInterval and responseTime as the caller passed them, so
-        /// each command keeps its default retries, interval and timeout.
+        /// Takes VelriFen's conditions (0x71 sent as 0x36, 0x72 as 0x38, retries and timing from
+        /// the channel's command file).
         /// </summary>
         [MethodImpl(MethodImplOptions.NoInlining)]
         public override void GetHostCmdTryConditions(ModbusHostCmd hostCmd, string timeSetFileName, 
             int DataChIndex, SimpleCfgFile AppCfgFile, ref int tryTimes, ref int tryInterval, 
             ref int responseTime)
         {
-
+            base.GetHostCmdTryConditions(hostCmd, timeSetFileName, DataChIndex, AppCfgFile, ref tryTimes, ref tryInterval, ref responseTime);
         }
 
         [MethodImpl(MethodImplOptions.NoInlining)]

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 using VelriFen.Frms;
 using pictureView;
 using pictureView.Pic2D;
-using BitMapUtil;
 using VelriFen.WorkFlow;
 using Point = System.Drawing.Point;
 

@@ -2,7 +2,6 @@ using System;
 using System.Windows.Forms;
 
 using CommManager.CusCls;
-using CommManager.CusCls.Runtime;
 using CommManager.CusCls.RelayModbus;
 using CommManager.CusCls.SmSModbus;
 using CommManager.Controllers;
@@ -11,7 +10,6 @@ using CommManager.Frms.LXC7xxx;
 using AppCommonClassLibrary;
 using VelriFen.Globals;
 using VelriFen.ControllerFrame.WorkFlowNew;
-using VelriFen.OperatorAuth;
 using VelriFen.UCs;
 using VelriFen.Frms;
 using VelriFen.WorkFlow;

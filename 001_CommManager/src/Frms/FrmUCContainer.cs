@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using VelriFen.ControllerFrame.Control;
 using VelriFen.Frms;
 using VelriFen.ControllerFrame;
 using VelriFen.Globals;
@@ -51,6 +50,20 @@ namespace CommManager.Frms
         {
             get;
             set;
+        }
+
+        /// <summary>
+        /// The hosted control, set after construction, joins the form before the base load binds
+        /// the form's controls; the form takes its size.
+        /// </summary>
+        protected override void OnLoad(System.EventArgs e)
+        {
+            if (Cnt != null && !Controls.Contains(Cnt))
+            {
+                this.ClientSize = Cnt.Size;
+                Controls.Add(Cnt);
+            }
+            base.OnLoad(e);
         }
     }
 }

@@ -20,13 +20,12 @@ namespace CommManager.UCs
         }
 
         /// <summary>
-        /// Returns null rather than the hosted control; reach the NumericUpDown by casting the base
-        /// Control.
+        /// The hosted NumericUpDown.
         /// </summary>
         public NumericUpDown NumericUpdown
         {
             [MethodImpl(MethodImplOptions.NoInlining)]
-            get { return null; }
+            get { return Control as NumericUpDown; }
         }
         /// <summary>
         /// The getter returns null and the setter discards the value, so Text does not follow the

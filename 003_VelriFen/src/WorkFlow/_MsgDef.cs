@@ -153,6 +153,30 @@ namespace VelriFen.WorkFlow
         MSG_COMMON_CONNECT_LOST = 0x68,
         MSG_COMMON_RECV_DATA = 0x69,
         MSG_COMMON_SEND_DATA = 0x6A,
+
+        // The L-controller Model engine (005).
+        IsBusy = 0x6B,
+        MsgConnectOK = 0x6C,
+        MsgConnectFailed = 0x6D,
+        SignalSwitchesBtn = 0x6E,
+        MsgActiveSingle = 0x6F,
+        MsgActiveSingleReadBack = 0x70,
+        WriteAliceCmd = 0x71,
+        WriteAliceCmdReadBack = 0x72,
+        SendCmdListReadLast = 0x73,
+        SendCmdListReadEach = 0x74,
+
+        // CommManager (001). Its command engine LinkModel uses the names above that 005's Model
+        // engine (a twin of LinkModel) uses for the same messages.
+        KeepDCCOnLineTimerEnable = 0x75,
+        MT_toolprocess_update_image = 0x76,
+        UpdateUI = 0x77,
+        ClearIsochro = 0x78,
+        Isochro = 0x79,
+        HostControllerAppear = 0x7A,
+        MemChg_DirectAssignOnly = 0x7B,
+        UpdateUIComm = 0x7C,
+        RefreshAll = 0x7D,
     }
 
    

@@ -12,6 +12,7 @@ using CommManager.CusCls;
 using CommManager.CusCls.Validate;
 using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.Controllers.ConRefObj;
+using LabelViewCon = VelriFen.ControllerFrame.Controllers.ConRefObj.LabelViewCon;
 using CommManager.Frms;
 using VelriFen;
 using VelriFen.UCs;
@@ -433,7 +434,7 @@ namespace CommManager.Controllers.DORTALIA7xxx
         {
             CMsg msg = new CMsg();
 
-            msg.MsgType = EMsgType.DoCoordiByCollectionAddr;
+            msg.MsgType = EMsgType.CoordinatePara;
             msg.MsgContent = list;
             msg.PostProcessor = postProc;
             msg.Para = para;
@@ -464,7 +465,7 @@ namespace CommManager.Controllers.DORTALIA7xxx
             if (htViewLabels.Contains(para.ToString()))
                 lbl = htViewLabels[para.ToString()] as Label;
 
-            if (rslt == EModbusCmdResult.SUCCESS)
+            if (rslt == EModbusCmdResult.OK)
             {
                 lbl.Text = string.Format(StrRes.GetString("{0} 校准成功。"), DateTime.Now.ToString("H:mm:ss"));
                 doneAll = true;

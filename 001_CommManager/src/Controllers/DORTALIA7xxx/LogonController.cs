@@ -1,11 +1,10 @@
 using System;
 using CommManager.Frms;
-using CommManager.Frms.DORTALIA7xxx;
+using CommManager.Frms.LXC7xxx;
 using VelriFen.ControllerFrame.Controllers;
 using VelriFen;
 using CommManager.CusCls;
 using VelriFen.WorkFlow;
-using VelriFen.MemStruct;
 using VelriFen.Globals;
 using Spring.Objects.Factory;
 using VelriFen.ControllerFrame;

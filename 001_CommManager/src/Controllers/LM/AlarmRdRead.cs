@@ -7,7 +7,6 @@ using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.Controllers;
 using VelriFen.WorkFlow;
 using VelriFen;
-using PetaPoco;
 using VelriFen.ModbusBase;
 using CommManager.CusCls;
 using VelriFen.CtrlRelCls;
@@ -198,7 +197,7 @@ namespace CommManager.Controllers.LM
                 BIsOpingAlarm = true;//暂停通道周期通讯功能
                 dgv.Clear();
                 CMsg msg = new CMsg();
-                msg.MsgType = EMsgType.SendModbusCmdQue;
+                msg.MsgType = EMsgType.ComCmdNeedPostProccess;
                 ModbusHostCmd hostCmdA = LinkModel.MPTI.ConstructCmd((byte)MBFuncCode.ReadFileRecord, 0, 0, true, cmdActionLabel);
                 // The first request reads the total record count and the start address from
                 // 0x6000. afterAlertionsRetNo reads them back as addrCnt[0] and addrCnt[1].
@@ -223,7 +222,7 @@ namespace CommManager.Controllers.LM
                 if (parasA.Length < 3)
                     return;
                 EModbusCmdResult rest = (EModbusCmdResult)parasA[1];
-                if (rest == EModbusCmdResult.Sucess)
+                if (rest == EModbusCmdResult.OK)
                 {
                     ModbusSlaveCmd scd = parasA[2] as ModbusSlaveCmd;
                     int residueCount = scd.addrCnt[0];
@@ -232,7 +231,7 @@ namespace CommManager.Controllers.LM
                     // a count of 4, this reads 4.
                     ushort thisOpNum = (ushort)Math.Min(eachReadCount, residueCount);
                     CMsg msg = new CMsg();
-                    msg.MsgType = EMsgType.SendModbusCmdQue;
+                    msg.MsgType = EMsgType.ComCmdNeedPostProccess;
                     msg.MsgContent = LinkModel.MPTI.ConstructCmd((byte)0x39, (ushort)curStartAddr, thisOpNum, true, cmdActionLabel);
                     // The remaining count travels with the message because each reply decides
                     // whether another batch is needed.
@@ -271,7 +270,7 @@ namespace CommManager.Controllers.LM
                     return;
                 ModbusHostCmd hCmd = (ModbusHostCmd)retParasA[0];
                 EModbusCmdResult rest = (EModbusCmdResult)retParasA[1];
-                if (rest == EModbusCmdResult.Sucess)
+                if (rest == EModbusCmdResult.OK)
                 {
                     List<ModbusSlaveCmd> lsRet = (List<ModbusSlaveCmd>)retParasA[2];
                     foreach (ModbusSlaveCmd scd in lsRet)//一响应报文中一般情况下只有一个ModbusSlaveCmd
@@ -311,7 +310,7 @@ namespace CommManager.Controllers.LM
                     {
                         ushort thisOpNum = (ushort)Math.Min(eachReadCount, residueCount);
                         CMsg msg = new CMsg();
-                        msg.MsgType = EMsgType.SendModbusCmdQue;
+                        msg.MsgType = EMsgType.ComCmdNeedPostProccess;
                         msg.MsgContent = LinkModel.MPTI.ConstructCmd((byte)0x39, (ushort)curAddr, thisOpNum, true);
                         msg.Para = new object[] { residueCount, dgv };
                         msg.PostProcessor = new afterProcess(afterAlertionsRet);
@@ -353,7 +352,7 @@ namespace CommManager.Controllers.LM
             ModbusHostCmd hCmd = (ModbusHostCmd)retParasA[0];
             EModbusCmdResult rest = (EModbusCmdResult)retParasA[1];
             Hashtable ul = para as Hashtable;
-            if (rest == EModbusCmdResult.Sucess)
+            if (rest == EModbusCmdResult.OK)
             {
                 ModbusSlaveCmd scd = (ModbusSlaveCmd)retParasA[2];
                 // Byte 2 of the reply equal to 1 counts as success. The grid is still cleared
@@ -364,7 +363,7 @@ namespace CommManager.Controllers.LM
                 if (ul.Contains("DgvName") && dgvLss.ContainsKey(ul["DgvName"].ToString()))
                     dgvLss[ul["DgvName"].ToString()].Clear();
             }
-            else if (rest == EModbusCmdResult.CommExchangeQueTimeout)
+            else if (rest == EModbusCmdResult.Break)
             {
                 LinkModelOftenLogic.GeneralSuccessFailMsgBox(false, null, "", "与控制器的连接已断开。");
             }

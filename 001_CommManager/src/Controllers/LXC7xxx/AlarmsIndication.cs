@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Collections;
 using VelriFen.ControllerFrame;
 using VelriFen.WorkFlow;
-using Mems = VelriFen.ControllerFrame.MemBaseEx.Mems;
 using VelriFen.ControllerFrame.MemBaseEx.Interface;
 using System.Windows.Forms;
 using VelriFen.Globals;
@@ -41,7 +40,7 @@ namespace CommManager.Controllers.LXC7xxx
             // Only data-change messages are handled. A single refresh covers every indicator, so
             // the loop stops at the first one whose alarm-list addresses fall in the changed
             // ranges.
-            if (msgType == EMsgType.EAddDataChange)
+            if (msgType == EMsgType.MemChanged)
             {
                 List<MemRange> mrs = (List<MemRange>)msg.MsgContent;
                 Hashtable dstCtrlDic = null;

@@ -3,11 +3,9 @@ using VelriFen.ControllerFrame;
 using System.Windows.Forms;
 using VelriFen.ModbusBase;
 using CommManager.CusCls.LXC7xxxModbus;
-using VelriFen.ControllerFrame.MemBase;
 using VelriFen.ControllerFrame.Controllers;
 using CommManager.Frms;
 using VelriFen.WorkFlow;
-using VelriFen.ControllerFrame.MemAddrExWithMsg;
 using VelriFen.Globals;
 
 namespace CommManager.Controllers.LXC7xxx

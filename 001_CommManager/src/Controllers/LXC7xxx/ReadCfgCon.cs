@@ -260,7 +260,7 @@ namespace CommManager.Controllers.LXC7xxx
 
                 //构建消息
                 CMsg rdMsg = new CMsg();
-                rdMsg.MsgType = EMsgType.MT_FromUICtrl;
+                rdMsg.MsgType = EMsgType.ComCmdNeedPostProccess;
                 rdMsg.MsgContent = mobHostRead;
                 rdMsg.PostProcessor = afterReadCfgFinished;
                 // The whole chunk list and the current index travel with the message. The reply
@@ -304,7 +304,7 @@ namespace CommManager.Controllers.LXC7xxx
                 ModbusHostCmd hostCmd = (ModbusHostCmd)retParas[0];
                 EModbusCmdResult retState = (EModbusCmdResult)retParas[1];
                 ModbusSlaveCmd slaveCmd = (ModbusSlaveCmd)retParas[2];
-                if (retState == EModbusCmdResult.MCR_Success)
+                if (retState == EModbusCmdResult.OK)
                 {
                     // Only the first chunk carries the version and permission values. They sit at
                     // the front of the reply in the order they were queued: version first, then
@@ -372,7 +372,7 @@ namespace CommManager.Controllers.LXC7xxx
                         prgress.Close();
                     }
                 }
-                else if (retState != EModbusCmdResult.MCR_OpCancel)
+                else if (retState != EModbusCmdResult.UserCanceled)
                 {
                     ReadLock(false);
 
@@ -382,7 +382,7 @@ namespace CommManager.Controllers.LXC7xxx
                     System.Threading.Thread.Sleep(500);
                     prgress.Close();
                 }
-                else if (retState == EModbusCmdResult.MCR_OpCancel)
+                else if (retState == EModbusCmdResult.UserCanceled)
                 {
                     ReadLock(false);
                     prgress.Close();

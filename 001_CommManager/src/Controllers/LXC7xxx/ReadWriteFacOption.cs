@@ -8,6 +8,8 @@ using VelriFen.ModbusBase;
 using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.Controllers;
 using VelriFen.Globals;
+using Globals = VelriFen.Globals;
+using IDOrSerNO = VelriFen.IDOrSerNO;
 using System.IO;
 using VelriFen;
 using Spring.Objects.Factory;
@@ -99,7 +101,7 @@ namespace CommManager.Controllers.LXC7xxx
             ModbusHostCmd hostCmd = (ModbusHostCmd)rets[0];
             EModbusCmdResult result = (EModbusCmdResult)rets[1];
             ModbusSlaveCmd slaveCmd = (ModbusSlaveCmd)rets[2];
-            if (result != EModbusCmdResult.eMBR_NoErr )
+            if (result != EModbusCmdResult.OK )
             {
                 MessageBox.Show(StrRes.GetString("获取模块版本信息失败。"));
                 return;
@@ -311,7 +313,7 @@ namespace CommManager.Controllers.LXC7xxx
             Hashtable ctrlDic = (Hashtable)paras[0];
             bool relogon = (bool)paras[1];
             EModbusCmdResult result = (EModbusCmdResult)rets[0];
-            if (result == EModbusCmdResult.eMBR_NoErr)
+            if (result == EModbusCmdResult.OK)
             {
                 Mems.SetAlignmentOrBitLenValue(pwdStatus, (ushort)rets[1]);
                 env.GeneralRefCon.SendMemChangeMsg(pwdStatus, null, null);
@@ -386,7 +388,7 @@ namespace CommManager.Controllers.LXC7xxx
         void AfterWriteExAddrs(object para, object retPara)
         {
             EModbusCmdResult result = LinkModelOftenLogic.GetCmdResult(para, retPara);
-            if (result == EModbusCmdResult.eMBR_NoErr)
+            if (result == EModbusCmdResult.OK)
             {
                 Hashtable ctrlDic = (Hashtable)para;
                 int defVal = 0;
@@ -423,7 +425,7 @@ namespace CommManager.Controllers.LXC7xxx
         void AfterResettingPwd(object para, object retPara)
         {
             EModbusCmdResult result = LinkModelOftenLogic.GetCmdResult(para, retPara);
-            if (result == EModbusCmdResult.eMBR_NoErr)
+            if (result == EModbusCmdResult.OK)
             {
                 LinkModelOftenLogic.GeneralSuccessFailMsgBox(true, (Hashtable)para);
                 // After success the version read button's address list is reused, plus the

@@ -5,13 +5,10 @@ using System.Collections;
 using System.Linq;
 using CommManager.CusCls;
 using CommManager.CusCls.Inteface;
-using CommManager.Dialogs;
 using VelriFen.Globals;
 using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.Controllers;
-using VelriFen.ControllerFrame.TransFunctions;
 using VelriFen.ModbusBase;
-using VelriFen.Forms;
 using VelriFen.UCs;
 
 namespace CommManager.Controllers.LXC7xxx

@@ -8,7 +8,6 @@ using VelriFen.ModbusBase;
 using VelriFen.WorkFlow;
 using System.Linq;
 using CommManager.CusCls;
-using VelriFen.Forms;
 
 namespace CommManager.Controllers.LXC7xxx
 {
@@ -25,7 +24,7 @@ namespace CommManager.Controllers.LXC7xxx
         /// <summary>
         /// Starts as a failure value. Only a reply carrying ModbusExceNull counts as success.
         /// </summary>
-        protected EModbusCmdResult result = EModbusCmdResult.ModbusExceHappen;
+        protected EModbusCmdResult result = EModbusCmdResult.ERROR;
         protected ModbusSlaveCmd retCmd = null;
 
         public override void AddUIEle(object ctrl, Hashtable ctrlDic)
@@ -89,7 +88,7 @@ namespace CommManager.Controllers.LXC7xxx
                 List<MemAddress> exAddrs = (para as Hashtable)["ExAddrs"] as List<MemAddress>;
                 ReadResult2MemAndBroad(exAddrs, retPara);
             }
-            LinkModelOftenLogic.GeneralSuccessFailMsgBox(this.result == EModbusCmdResult.ModbusExceNull, para as Hashtable, "", "", 500);
+            LinkModelOftenLogic.GeneralSuccessFailMsgBox(this.result == EModbusCmdResult.OK, para as Hashtable, "", "", 500);
         }
 
         protected void ReadWriteActionExAddrs(afterProcess afterProcessor, object para, bool bWrite = true)
@@ -117,7 +116,7 @@ namespace CommManager.Controllers.LXC7xxx
         protected virtual void ReadResult2MemAndBroad(object para, object retPara)
         {
             GetRetCmdInfo(para, retPara);
-            if (this.result == EModbusCmdResult.ModbusExceNull)
+            if (this.result == EModbusCmdResult.OK)
             {
                 List<MemAddress> exAddrs = para as List<MemAddress>;
                 // Falls back to "MemRemote" when the address list is empty or missing.

@@ -5,10 +5,8 @@ using System.Collections;
 using System.Windows.Forms;
 using VelriFen.ModbusBase;
 using CommManager.CusCls.LXC7xxxModbus;
-using VelriFen.ControllerFrame.MemBase;
 using VelriFen.ControllerFrame.Controllers;
 using VelriFen.WorkFlow;
-using VelriFen.ControllerFrame.MemAddrExWithMsg;
 
 namespace CommManager.Controllers.LXC7xxx
 {

@@ -4,11 +4,9 @@ using System.Collections;
 using System.Windows.Forms;
 using VelriFen.ModbusBase;
 using CommManager.CusCls.LXC7xxxModbus;
-using VelriFen.ControllerFrame.MemBase;
 using VelriFen.Globals;
 using VelriFen.ControllerFrame.Controllers;
 using VelriFen.WorkFlow;
-using VelriFen.ControllerFrame.MemAddrExWithMsg;
 
 namespace CommManager.Controllers.LXC7xxx
 {

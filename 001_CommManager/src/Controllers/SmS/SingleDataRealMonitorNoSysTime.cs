@@ -6,9 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using pictureView;
-using VelriFen.DataSource;
 using VelriFen.WorkFlow;
-using VelriFen.controls;
 using VelriFen.ControllerFrame;
 using VelriFen.ModbusBase;
 using VelriFen.Globals;
@@ -555,7 +553,7 @@ namespace CommManager.Controllers.SmS
                 if (LinkModel.MsgCount < 100)
                 {
                     CMsg msg = new CMsg();
-                    msg.MsgType = EMsgType.MSG_COM_MODBUS_HOSTCMD;
+                    msg.MsgType = EMsgType.ComCmdNeedPostProccess;
                     msg.MsgContent = cmd;
                     msg.PostProcessor = comCmdPostProcessor;
                     msg.BPostProMsgOrdinal = true;
@@ -574,7 +572,7 @@ namespace CommManager.Controllers.SmS
             ModbusHostCmd hostCmd = os[0] as ModbusHostCmd;
             EModbusCmdResult cmdResult = (EModbusCmdResult)os[1];
             ModbusSlaveCmd slaveCmd = os[2] as ModbusSlaveCmd;
-            if (cmdResult == EModbusCmdResult.MSG_OK)
+            if (cmdResult == EModbusCmdResult.OK)
             {
                 #region COM命令
                 lock (rBuffTmp)
@@ -1139,7 +1137,7 @@ namespace CommManager.Controllers.SmS
             switch (msg.MsgType)
             {
                 #region MSG_MEM_CHANGE(53)
-                case EMsgType.MSG_MEM_CHANGE:
+                case EMsgType.MemChanged:
                     #region ( V ）
                     try
                     {
@@ -1183,8 +1181,8 @@ namespace CommManager.Controllers.SmS
                         {
                             foreach(CFalse3DPicViewer picViewer in picViewers.Values)
                             {
-                                if(IsAreaScaling) picViewer.LeftMousePurpose |= ELeftMousePurpose.AreaScaling;
-                                else picViewer.LeftMousePurpose &= ~ELeftMousePurpose.AreaScaling;
+                                if(IsAreaScaling) picViewer.LeftMousePurpose |= ELeftMousePurpose.AreaScale;
+                                else picViewer.LeftMousePurpose &= ~ELeftMousePurpose.AreaScale;
                             }
                         }
                         #endregion 强制转至当前曲线
@@ -1217,7 +1215,7 @@ namespace CommManager.Controllers.SmS
 
                     break;
                 #endregion MSG_MEM_CHANGE(53)
-                case EMsgType.MSG_UI_STATE:
+                case EMsgType.LanguageChanged:
                     foreach (CFalse3DPicViewer picViewer in picViewers.Values)
                     {
                         Hashtable ctrlDic = ctrlDics[picViewer];
@@ -1298,8 +1296,8 @@ namespace CommManager.Controllers.SmS
                     ctrlDic["AutoScaleXY"] = "No";
             }
 
-            if (IsAreaScaling) picViewer.LeftMousePurpose |= ELeftMousePurpose.AreaScaling;
-            else picViewer.LeftMousePurpose &= ~ELeftMousePurpose.AreaScaling;
+            if (IsAreaScaling) picViewer.LeftMousePurpose |= ELeftMousePurpose.AreaScale;
+            else picViewer.LeftMousePurpose &= ~ELeftMousePurpose.AreaScale;
 
             if (bRedrawBk)
             {
@@ -1324,7 +1322,7 @@ namespace CommManager.Controllers.SmS
                 RefreshPicViewerCurveSel(picViewer, false);
             }
 
-            picViewer.LeftMousePurpose = ELeftMousePurpose.Zooming;
+            picViewer.LeftMousePurpose = ELeftMousePurpose.AreaScale;
             picViewer.CalBackGround();
             picViewer.DrawBackGround();
             picViewer.CalPoint();
@@ -1338,7 +1336,7 @@ namespace CommManager.Controllers.SmS
         void picViewer_MouseMove(object sender, MouseEventArgs e)
         {
             CFalse3DPicViewer pv = sender as CFalse3DPicViewer;
-            if((pv.LeftMousePurpose & ELeftMousePurpose.AreaScaling) == ELeftMousePurpose.AreaScaling)
+            if((pv.LeftMousePurpose & ELeftMousePurpose.AreaScale) == ELeftMousePurpose.AreaScale)
             {
                 env.MFrm.Cursor = Cursors.Cross;
             }
@@ -1361,7 +1359,7 @@ namespace CommManager.Controllers.SmS
             CFalse3DPicViewer pv = sender as CFalse3DPicViewer;
             if (e.Button == MouseButtons.Left)
             {
-                if ((pv.LeftMousePurpose & ELeftMousePurpose.AreaScaling) == ELeftMousePurpose.AreaScaling)
+                if ((pv.LeftMousePurpose & ELeftMousePurpose.AreaScale) == ELeftMousePurpose.AreaScale)
                 {
                     // The drag start is stored in chart coordinates; the selection is only
                     // completed on a left-button release that began in area-selection mode.

@@ -4,11 +4,9 @@ using VelriFen.CtrlRelCls;
 using System.Data;
 using VelriFen.Globals;
 using VelriFen.ControllerFrame.WorkEnvironment;
-using VelriFen.Maths;
 using VelriFen.ControllerFrame.Controllers.ConRefObj;
 using VelriFen.ControllerFrame.Controllers;
 using System.Windows.Forms;
-using VelriFen.ControllerFrame.CP;
 using VelriFen.ControllerFrame;
 using Spring.Objects.Factory;
 

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using VelriFen.ControllerFrame.Controllers.ConRefObj;
-using VelriFen.ControllerFrame.CP;
 using VelriFen.Globals;
 using System.Windows.Forms;
 using Spring.Context;
@@ -157,7 +156,7 @@ namespace CommManager.CusCls.CommState
             ModbusHostCmd hostCmd = (ModbusHostCmd)rets[0];
             EModbusCmdResult result = (EModbusCmdResult)rets[1];
             ModbusSlaveCmd recCmd = (ModbusSlaveCmd)rets[2];
-            if (result == EModbusCmdResult.Success && para is List<MemAddress>)
+            if (result == EModbusCmdResult.OK && para is List<MemAddress>)
             {
                 List<MemAddress> memLs = para as List<MemAddress>;
                 // The copy is taken before ReadAddrsPreSort reorders memLs, so the change notice

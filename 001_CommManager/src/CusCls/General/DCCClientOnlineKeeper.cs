@@ -6,11 +6,9 @@ using System.Collections;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.WorkFlow;
 using PeldeZa.CusClass.DCCLink;
-using VelriFen.NetWork.session;
 
-using VelriFen.InstrManager;
 using VelriFen.Globals;
-using VelriFen.Language;
+using VelriFen.NetWork;
 using System.Data;
 using PeldeZa.CusClass;
 
@@ -223,12 +221,12 @@ namespace CommManager.CusCls.General {
 
         protected virtual void ProcessMsgInternal(CMsg msg) {
             switch (msg.MsgType) {
-                case EMsgType.DCCProtocolBag:
+                case EMsgType.rcvedDCCBag:
                     ProcessDCCBag((DCCProtocalBag)msg.MsgContent);
                     break;
-                case EMsgType.UpdateUIDTU:
-                case EMsgType.AddUIDTU:
-                case EMsgType.DelUIDTU:
+                case EMsgType.UIDTUModified:
+                case EMsgType.addDTU_fromDCC:
+                case EMsgType.delDTU_fromDCC:
                     DTUInfoForDC _dtuInfo = (DTUInfoForDC)msg.MsgContent;
                     lock (lockObjOfDTUIDs) {
                         // With automatic management on, only units in dtuids reach the UI; Add is
@@ -237,9 +235,9 @@ namespace CommManager.CusCls.General {
                         if (bAutoManaDTU) {
                             if (!dtuids.Contains(_dtuInfo.ID))
                                 break;
-                            if (msg.MsgType == EMsgType.AddUIDTU)
-                                msg.MsgType = EMsgType.UpdateUIDTU;
-                            if (msg.MsgType == EMsgType.DelUIDTU)
+                            if (msg.MsgType == EMsgType.addDTU_fromDCC)
+                                msg.MsgType = EMsgType.UIDTUModified;
+                            if (msg.MsgType == EMsgType.delDTU_fromDCC)
                                 DelMonitorDTU(_dtuInfo.ID);
                             else
                                 frmMsgBroadcastor.BroadcastMsg(msg);
@@ -248,7 +246,7 @@ namespace CommManager.CusCls.General {
                         }
                     }
                     break;
-                case EMsgType.DTUConnSvrStatusDesire:
+                case EMsgType.异断连接DCC:
 
                     if (dccAnalyserForC.IsConnected)     //如果网络已经连上
                     {
@@ -268,7 +266,7 @@ namespace CommManager.CusCls.General {
                         frmMsgBroadcastor.BroadcastMsg(msg);
                     }
                     break;
-                case EMsgType.NetStatusChg:
+                case EMsgType.断开与DCC的连接:
                     exittype s = (exittype)msg.Para;
                     if (s == exittype.connexit) {
                         if (curLinkState == DCCClientLinkState.断开)
@@ -296,11 +294,11 @@ namespace CommManager.CusCls.General {
                     }
                     break;
 
-                case EMsgType.DCCCommprotect:
+                case EMsgType.logonResult:
                     byte ret = (byte)msg.MsgContent;
                     // The message is retyped before any use of it, though it is not broadcast on
                     // from this branch.
-                    msg.MsgType = EMsgType.DTUConnSvrStatusDesire;
+                    msg.MsgType = EMsgType.异断连接DCC;
                     DCCClientLinkState macrostatus = curLinkState;
                     // A zero reply to the logon bag means success. Any other reply triggers a new
                     // logon attempt only while still waiting for logon.
@@ -308,7 +306,7 @@ namespace CommManager.CusCls.General {
                         curLinkState = DCCClientLinkState.正常连接;
 
                         CMsg stackmsg = new CMsg();
-                        stackmsg.MsgType = EMsgType.KeepDCCOnLineTimerEnable;
+                        stackmsg.MsgType = EMsgType.logonDCCOK;
                         stackmsg.MsgTypeStr = "LogonDCCOK";
                         frmMsgBroadcastor.BroadcastMsg(stackmsg);
                         EnterStatus(DCCClientLinkState.正常连接);
@@ -355,7 +353,7 @@ namespace CommManager.CusCls.General {
             switch (bag.MsgType) {
                 case 0x10:  //ClientToDesDTUReq
                     CMsg msgctor = new CMsg();
-                    msgctor.MsgType = EMsgType.QueryDTUPara;
+                    msgctor.MsgType = EMsgType.getBrknumRES;
                     msgctor.MsgContent = bag;
                     BroadcastMsg(msgctor);
                     break;
@@ -388,7 +386,7 @@ namespace CommManager.CusCls.General {
                             DelDTU_Internal(_dtu);
 
                             CMsg m = new CMsg();
-                            m.MsgType = EMsgType.DelUIDTU;
+                            m.MsgType = EMsgType.delDTU_fromDCC;
                             m.MsgContent = _dtu;
                             this.BroadcastMsg(m);
                         }
@@ -400,9 +398,9 @@ namespace CommManager.CusCls.General {
                             _dtu.ID = bag.DTUID;
                             _dtu.Alias = bag.DTUAlias;
                             AddDTU_Internal(_dtu);
-                            m.MsgType = EMsgType.AddUIDTU;
+                            m.MsgType = EMsgType.addDTU_fromDCC;
                         } else
-                            m.MsgType = EMsgType.UpdateUIDTU;
+                            m.MsgType = EMsgType.UIDTUModified;
 
                         if (bag.Cnt[0] == 1)
                             _dtu.BIsOnline = true;
@@ -530,14 +528,14 @@ namespace CommManager.CusCls.General {
                         AddDTU_Internal(dtuReg);
                         CMsg m = new CMsg();
                         m.MsgContent = dtuReg;
-                        m.MsgType = EMsgType.AddUIDTU;
+                        m.MsgType = EMsgType.addDTU_fromDCC;
                         this.BroadcastMsg(m);
                     }
                     break;
                 case 0x1f:
                     DTUCommand dtcmd = new DTUCommand(bag);
                     CMsg cmdmsg = new CMsg();
-                    cmdmsg.MsgType = EMsgType.DTUCommand;
+                    cmdmsg.MsgType = EMsgType.透传DCC存储转发过来;
                     cmdmsg.MsgContent = dtcmd;
                     this.BroadcastMsg(cmdmsg);
                     break;
@@ -548,7 +546,7 @@ namespace CommManager.CusCls.General {
 
                         CMsg m = new CMsg();
                         m.MsgContent = _todeldtu;
-                        m.MsgType = EMsgType.DelUIDTU;
+                        m.MsgType = EMsgType.delDTU_fromDCC;
                         this.BroadcastMsg(m);
                     }
                     break;
@@ -565,7 +563,7 @@ namespace CommManager.CusCls.General {
                     break;
                 case 0x30:  //登录相关的
                     CMsg logonmsg = new CMsg();
-                    logonmsg.MsgType = EMsgType.DCCCommprotect;
+                    logonmsg.MsgType = EMsgType.logonResult;
                     logonmsg.MsgContent = (byte)bag.Cnt[0];
                     this.BroadcastMsg(logonmsg);
                     break;
@@ -598,7 +596,7 @@ namespace CommManager.CusCls.General {
             CMsg m1 = new CMsg();
 
 
-            m1.MsgType = EMsgType.DCCProtocolBag;
+            m1.MsgType = EMsgType.rcvedDCCBag;
             m1.MsgContent = bag;
             //窗体显示
 
@@ -677,7 +675,7 @@ namespace CommManager.CusCls.General {
         public void UpdateUIDTU(DTUInfoForDC dtuInfo) {
 
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.UpdateUIDTU;
+            msg.MsgType = EMsgType.UIDTUModified;
             msg.MsgContent = dtuInfo;
             BroadcastMsg(msg);
         }
@@ -692,7 +690,7 @@ namespace CommManager.CusCls.General {
                 DTUInfoForDC dtuInfo = new DTUInfoForDC();
                 dtuInfo.ID = dtuID;
                 CMsg msg = new CMsg();
-                msg.MsgType = EMsgType.AddUIDTU;
+                msg.MsgType = EMsgType.addDTU_fromDCC;
                 msg.MsgContent = dtuInfo;
 
                 frmMsgBroadcastor.BroadcastMsg(msg);
@@ -719,7 +717,7 @@ namespace CommManager.CusCls.General {
             DTUInfoForDC dtuInfo = new DTUInfoForDC();
             dtuInfo.ID = dtuID;
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.DelUIDTU;
+            msg.MsgType = EMsgType.delDTU_fromDCC;
             msg.MsgContent = dtuInfo;
             frmMsgBroadcastor.BroadcastMsg(msg);
 

@@ -1,6 +1,5 @@
 using System;
 using VelriFen.ControllerFrame;
-using VelriFen.Component;
 using VelriFen.WorkFlow;
 using VelriFen.ControllerFrame.Controllers;
 using CommManager.Controllers;
@@ -12,12 +11,9 @@ using System.Windows.Forms;
 using Microsoft.Win32;
 using VelriFen.NetWork;
 using VelriFen.ControllerFrame.WorkFlowNew;
-using COMDLL;
 using VelriFen.Globals;
 using VelriFen.CtrlRelCls;
-using VelriFen.ControllerFrame.WorkFlow;
 using PeldeZa.CusClass;
-using TModCom1;
 
 namespace CommManager.CusCls.General
 {

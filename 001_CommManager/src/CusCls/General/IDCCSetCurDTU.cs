@@ -1,6 +1,4 @@
 using VelriFen.ControllerFrame;
-using VelriFen.DAL;
-using PetaPoco;
 using VelriFen.WorkFlow;
 using CommManager.CusCls.General;
 using VelriFen.CtrlRelCls;

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using VelriFen.ModbusBase.TransRel;
 using VelriFen.ModbusBase;
 using VelriFen.ControllerFrame.WorkEnvironment;
+using WorkEnvironment = VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.Globals;
 
 namespace CommManager.CusCls.LXC7xxxModbus
@@ -25,7 +26,7 @@ namespace CommManager.CusCls.LXC7xxxModbus
                 }
                 List<ModbusSlaveCmd> slaveCmdLs = retObj as List<ModbusSlaveCmd>;
 
-                slaveCmdLs.Add(this.ConstructSlaveCmd().Bytes2Bag(slaveBytes));
+                slaveCmdLs.Add((ModbusSlaveCmd)this.ConstructSlaveCmd().Bytes2Bag(slaveBytes));
                 ushort totalCnt = 0;
                 ushort curFrameCnt = 0;
                 ushort nowCnt = 0;

@@ -5,6 +5,7 @@ using VelriFen.ModbusBase.TransRel;
 using VelriFen.ModbusBase;
 using VelriFen.Globals;
 using VelriFen.ControllerFrame;
+using WorkEnvironment = VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.NetWork;
 
 namespace CommManager.CusCls.SmSModbus

@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Linq;
 using VelriFen.WorkFlow;
 using VelriFen.ControllerFrame;
+using WorkEnvironment = VelriFen.ControllerFrame.WorkEnvironment;
 
 namespace CommManager.CusCls.ZENTATIALooper
 {

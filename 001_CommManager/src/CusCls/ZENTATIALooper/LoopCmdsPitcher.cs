@@ -44,9 +44,9 @@ namespace CommManager.CusCls.ZENTATIALooper
                     int len = ma.Len;
                     // A coil counts as one word; DispCoil bits pack 16 per word, e.g. 40 bits
                     // gives 2, under 16 gives 1.
-                    if (ma.AddrType == MemAddress.AddressType.Coil)
+                    if (ma.AddrType == MemAddress.AddressType.BitAlignment)
                         len = 1;
-                    else if (ma.AddrType == MemAddress.AddressType.DispCoil)
+                    else if (ma.AddrType == MemAddress.AddressType.BitAlignment)
                     {
                         if (ma.Len >= 16) len = ma.Len / 16;
                         else

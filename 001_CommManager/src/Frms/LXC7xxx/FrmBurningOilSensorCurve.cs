@@ -1,7 +1,5 @@
 using System;
 using System.Windows.Forms;
-using PeldeZaCoreDll.Bll;
-using PeldeZaCoreDll.Util;
 
 namespace CommManager.Frms.LXC7xxx
 {

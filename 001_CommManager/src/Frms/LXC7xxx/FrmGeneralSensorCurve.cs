@@ -92,13 +92,13 @@ namespace CommManager.Frms.LXC7xxx
             {
                 switch (e.type)
                 {
-                    case pictureView.Pic2D.C2DPicSingleTargetPt.EPointEventType.ePointClicked:
+                    case pictureView.Pic2D.C2DPicSingleTargetPt.EPointEventType.PointSelectedChanged:
                         this.updownResis.Value = (decimal)e.xValue;
                         // The cast to int drops any fraction of the chart's Y value before it is
                         // shown.
                         this.numericUpDown1.Value = (decimal)((int)e.value);
                         break;
-                    case pictureView.Pic2D.C2DPicSingleTargetPt.EPointEventType.ePointChanged:
+                    case pictureView.Pic2D.C2DPicSingleTargetPt.EPointEventType.PointValueChanged:
                         this.updownResis.Value = (decimal)e.xValue;
                         this.numericUpDown1.Value = (decimal)((int)e.value);
                         this.numericUpDown1.Refresh();

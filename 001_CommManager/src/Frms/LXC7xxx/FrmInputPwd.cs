@@ -4,19 +4,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
-using ComLib.Args;
-using ComLib.CommLib;
-using Comm.CommTran.Control;
-using ComLib;
-using Comm.CommData;
-using FrmCommLib.Frms;
-using DownloadAPI;
-using ComLib.Application;
-using ComLib.DataOpt;
-using ComLib.ModBus;
-using ComLib.Def;
 using VelriFen.Frms;
-using ComLib.UIValidate;
 
 namespace CommManager.Frms.LXC7xxx
 {

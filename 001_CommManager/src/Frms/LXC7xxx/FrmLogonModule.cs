@@ -4,15 +4,15 @@ using System.Windows.Forms;
 using VelriFen.Frms;
 using VelriFen.Globals;
 using VelriFen.ModbusBase;
-using VelriFen.Popedoms;
 using CommManager.CusCls;
 using VelriFen.ControllerFrame;
+using VelriFen.WorkFlow;
 
 namespace CommManager.Frms.LXC7xxx
 {
     /// <summary>
-    /// Logon form. Non-common users can pick a target screen, and logon is confirmed by a command
-    /// to the device.
+    /// Logon form. The typed password is written to the controller and its password status read
+    /// back; logonSucceed or logonFailed then runs with afterPara.
     /// </summary>
     public class FrmLogonModule : FrmBaseController
     {
@@ -27,8 +27,42 @@ namespace CommManager.Frms.LXC7xxx
         #region 自动生成
         private void InitializeComponent()
         {
+            this.label1 = new System.Windows.Forms.Label();
+            this.txtPwd = new System.Windows.Forms.TextBox();
+            this.btnLogon = new System.Windows.Forms.Button();
+            this.SuspendLayout();
+            this.label1.AutoSize = true;
+            this.label1.Location = new System.Drawing.Point(12, 17);
+            this.label1.Name = "label1";
+            this.label1.Text = "请输入密码：";
+            // The box is bound to the current password in memory, which the logon writes.
+            this.txtPwd.Location = new System.Drawing.Point(81, 41);
+            this.txtPwd.MaxLength = 5;
+            this.txtPwd.Name = "txtPwd";
+            this.txtPwd.PasswordChar = '*';
+            this.txtPwd.Size = new System.Drawing.Size(108, 21);
+            this.txtPwd.Tag = "Cnt/Current password txt";
+            this.btnLogon.Location = new System.Drawing.Point(94, 77);
+            this.btnLogon.Name = "btnLogon";
+            this.btnLogon.Size = new System.Drawing.Size(83, 27);
+            this.btnLogon.Text = "登录";
+            this.btnLogon.Click += new System.EventHandler(this.btnLogon_Click);
+            this.AcceptButton = this.btnLogon;
+            this.ClientSize = new System.Drawing.Size(271, 116);
+            this.Controls.Add(this.btnLogon);
+            this.Controls.Add(this.txtPwd);
+            this.Controls.Add(this.label1);
+            this.MaximizeBox = false;
+            this.Name = "FrmLogonModule";
+            this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
+            this.Text = "登录";
+            this.ResumeLayout(false);
+            this.PerformLayout();
         }
 
+        private System.Windows.Forms.Label label1;
+        private System.Windows.Forms.TextBox txtPwd;
+        private System.Windows.Forms.Button btnLogon;
         #endregion
 
         #region 构造函数
@@ -36,6 +70,11 @@ namespace CommManager.Frms.LXC7xxx
             : base()
         {
             ;
+            InitializeComponent();
+            if (SpringIoc.Cxt != null && SpringIoc.Cxt.ContainsObject("LinkModel"))
+                LinkModel = SpringIoc.Cxt["LinkModel"] as LinkModel;
+            if (SpringIoc.Cxt != null && SpringIoc.Cxt.ContainsObject("LinkModelOftenLogic"))
+                LinkModelOftenLogic = SpringIoc.Cxt["LinkModelOftenLogic"] as LinkModelOftenLogic;
         }
         #endregion
 
@@ -51,58 +90,21 @@ namespace CommManager.Frms.LXC7xxx
             this.Close();
         }
 
-        /// <summary>
-        /// 登录界面加载
-        /// </summary>
-        /// <param name="sender"></param>
-        /// <param name="e"></param>
-        private void FrmLogonModule_Load(object sender, EventArgs e)
-        {
-            // The app type singleton is fetched before the check below reads it.
-            VelriFen.Globals.SingleObject.SingletonObj("MyAppType");
-            //如果用户类型为普通用户类型,则不显示该面板
-            this.FRRCtrlDic["label2"].Visible =
-            this.FRRCtrlDic["comboBoxRedict"].Visible =
-            this.FRRCtrlDic["button27"].Visible =
-            MyAppType.GetEnumCloneInstance().CommonUserInOperMods != UserOperationMods.CommonUser;
-            // Common users see no redirect choices, so the list is left empty.
-            if (MyAppType.GetEnumCloneInstance().CommonUserInOperMods == UserOperationMods.CommonUser)
-                return;
-
-            UserPowerDownCallBackPromise his = new UserPowerDownCallBackPromise(Globals.UserPowerDownCallback);
-            UserOperationMods m = UserOperationMods.Debug;
-            // Each entry pairs a mode with the screen it opens. Debug is added twice: once with
-            // the power-down callback and once with FrmDebug.
-            TypeDescription d = new TypeDescription((int)m, m.GetType(), m.ToString(), his);
-            this.FRRCtrlDic["comboBoxRedict"].Items.Add(d);
-
-
-
-            m = UserOperationMods.Factory;
-            d = new TypeDescription((int)m, m.GetType(), m.ToString(), typeof(CommManager.Frms.Reporting.FrmRdSetting));
-            this.FRRCtrlDic["comboBoxRedict"].Items.Add(d);
-            d = new TypeDescription((int)m, m.GetType(), m.ToString(), typeof(Reporting.FrmBackupTabels));
-            this.FRRCtrlDic["comboBoxRedict"].Items.Add(d);
-            d = new TypeDescription((int)m, m.GetType(), m.ToString(), typeof(FrmOperationZhenDin));
-            this.FRRCtrlDic["comboBoxRedict"].Items.Add(d);
-
-
-
-            m = UserOperationMods.QualityKeeping;
-            d = new TypeDescription((int)m, m.GetType(), m.ToString(), typeof(CommManager.Frms.LXC7xxx.FrmTeCeShi));
-            this.FRRCtrlDic["comboBoxRedict"].Items.Add(d);
-
-            m = UserOperationMods.Test;
-            d = new TypeDescription((int)m, m.GetType(), m.ToString(), typeof(GenerateMac));
-            this.FRRCtrlDic["comboBoxRedict"].Items.Add(d);
-            m = UserOperationMods.Debug;
-            d = new TypeDescription((int)m, m.GetType(), m.ToString(), typeof(FrmDebug));
-            this.FRRCtrlDic["comboBoxRedict"].Items.Add(d);
-
-        }
-
         public virtual LinkModel LinkModel { get; set; }
         public virtual LinkModelOftenLogic LinkModelOftenLogic { get; set; }
+
+        /// <summary>
+        /// Handed to logonSucceed or logonFailed as their para.
+        /// </summary>
+        public object afterPara = null;
+        /// <summary>
+        /// Run in this form's thread after the controller accepted the password.
+        /// </summary>
+        public afterProcess logonSucceed = null;
+        /// <summary>
+        /// Run in this form's thread after the logon failed.
+        /// </summary>
+        public afterProcess logonFailed = null;
 
         /// <summary>
         /// 点击进入，在这个函数里面进行权限认证
@@ -111,22 +113,10 @@ namespace CommManager.Frms.LXC7xxx
         /// <param name="e"></param>
         private void btnLogon_Click(object sender, EventArgs e)
         {
-            //如果用户类型为普通用户类型,输入密码不正确，点取消，白登了
-            //如果没有重定向的目的窗体，也应走权限认证
-            if (((MyAppType.GetEnumCloneInstance().CommonUserInOperMods == UserOperationMods.CommonUser ||
-                this.FRRCtrlDic["comboBoxRedict"].SelectedItem == null) &&
-                this.DialogResult == DialogResult.OK))
-                return;
-            if (this.MPTI != null)
+            if (this.LinkModel != null && this.LinkModelOftenLogic != null)
             {
-                // The dialog is stored before the command is sent, because afterLogon reads it
-                // from CntrlDic.
-                DownDialog d = DownDialog.GetDownDialog(this, this.FRUI);
-
-                this.FRUI.CntrlDic["frmDownDialog"] = d;
-                this.MPTI.BasicClassForInvokeBase.ChangeConnState(true);
-                List<ModbusHostCmd> cmd = LogonModeWarp.GetModel(LinkModelOftenLogic).GetTimeModCmd();
-                this.MPTI.ComCmd(cmd[0], FRUI.CntrlDic["afterLogon"]);
+                // The password typed here is already in memory through the box's binding.
+                LinkModelOftenLogic.LogonController(LinkModel, new afterProcess(afterLogon), afterPara);
             }
 
         }
@@ -138,62 +128,15 @@ namespace CommManager.Frms.LXC7xxx
         /// <param name="retPara"></param>
         protected void afterLogon(object para, object retPara)
         {
-            DownDialog d = (DownDialog)this.FRUI.CntrlDic["frmDownDialog"];
             #region 命令执行返回
-            ModbusHostCmd hc = (ModbusHostCmd)para;
-
-            ModbusSlaveCmd sc = (ModbusSlaveCmd)retPara;
-
-            this.MPTI.TransRelAdapter.DisableTransRel = false;
+            object[] rets = (object[])retPara;
+            // The controller took the password when the exchange succeeded and the password
+            // status read back is a logged-on level (above 0).
+            bool bSucceed = (EModbusCmdResult)rets[0] == EModbusCmdResult.OK && (ushort)rets[1] > 0;
+            afterProcess done = bSucceed ? logonSucceed : logonFailed;
             #endregion
-            #region 发送成功
-            if (hc.CmdResult == EModbusCmdResult.ExecSucss)
-            {
-                // On success a cloned app type is stored, so later changes do not touch the shared
-                // instance.
-                SingleObject.SingletonObj("MyAppType", ((MyAppType)MyAppType.GetEnumCloneInstance()).Clone());
-                this.DialogResult = DialogResult.OK;
-                Close();
-
-            }
-            #endregion
-            #region 发送失败
-            else
-            {
-                switch (hc.CmdResult)
-                {
-                    case EModbusCmdResult.BlockErr:
-                        BasicClassForInvoke.GrapWrongMessage(null, FRceDescp.ResourceRequest("COMM_ERROR_BECAUSE_BLOCK"));
-                        break;
-                    case EModbusCmdResult.CRCErr:
-                        BasicClassForInvoke.GrapWrongMessage(null, FRceDescp.ResourceRequest("COMM_ERROR_BECAUSE_CRC"));
-                        break;
-                    case EModbusCmdResult.NoData:
-                        BasicClassForInvoke.GrapWrongMessage(null, FRceDescp.ResourceRequest("COMM_ERROR_BECAUSE_NO_DATA"));
-                        break;
-                    case EModbusCmdResult.PermissionDeny:
-                        BasicClassForInvoke.GrapWrongMessage(null, FRceDescp.ResourceRequest("COMM_ERROR_BECAUSE_PERMISSION_DENY"));
-                        break;
-                    case EModbusCmdResult.UnSupportCMD:
-                        BasicClassForInvoke.GrapWrongMessage(null, FRceDescp.ResourceRequest("COMM_ERROR_BECAUSE_UN_SUPPORT_CMD"));
-                        break;
-                    case EModbusCmdResult.Error:
-                        BasicClassForInvoke.GrapWrongMessage(null, FRceDescp.ResourceRequest("COMM_ERROR_BECAUSE_OTHERS"));
-                        break;
-                    default:
-                        break;
-                }
-                d.Close();
-                d.Dispose();
-            }
-            #endregion
-
-        }
-
-        private void FrmLogonModule_FormClosing(object sender, FormClosingEventArgs e)
-        {
-            // Any related download dialog is closed so that none outlives the logon form.
-            DownDialog.CloseRelDownDialog();
+            if (done != null)
+                this.Invoke(done, afterPara, retPara);
         }
     }
 }

@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
-using PeldeZaCoreDll.DataNode;
-using PeldeZaCoreDll.DataNode.Holder;
 using VelriFen.AppConcreate;
-using VelriFen.AppConfigOpt;
 
 using pictureView;
 using pictureView.Pic2D;
@@ -56,7 +53,7 @@ namespace CommManager.Frms.LXC7xxx
             {
                 switch (e.type)
                 {
-                    case C2DPicSingleTargetPt.EPointEventType.DClick:
+                    case C2DPicSingleTargetPt.EPointEventType.PointSelectedChanged:
                         // The chart value is rounded to one decimal before the bounds test.
                         // Setting the spinner fires ValueChanged, which writes back to the
                         // selected point.
@@ -68,7 +65,7 @@ namespace CommManager.Frms.LXC7xxx
                         break;
                     // Resistance is set before the bounds test, so it follows the drag even when
                     // the value is out of range.
-                    case C2DPicSingleTargetPt.EPointEventType.Move:
+                    case C2DPicSingleTargetPt.EPointEventType.PointValueChanged:
                         updownResis.Value = (decimal)e.xValue;
                         decimal tempVal2 = decimal.Parse(e.value.ToString("0.#"));
                         if (tempVal2 >= numericUpDown1.Minimum && tempVal2 <= numericUpDown1.Maximum)

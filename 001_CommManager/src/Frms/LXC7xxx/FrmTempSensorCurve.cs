@@ -1,9 +1,6 @@
 using System;
 using System.Windows.Forms;
-using PeldeZaCoreDll.DataNode;
-using PeldeZaCoreDll.DataNode.Holder;
 using VelriFen.AppConcreate;
-using VelriFen.AppConfigOpt;
 
 using pictureView;
 

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
-using VelriFen.EntityCommonClass;
 using VelriFen.Frms;
 using VelriFen.Globals;
-using VelriFen.IUI;
 
 namespace CommManager.Frms.LXC7xxx
 {

@@ -3,19 +3,14 @@ using System.Windows.Forms;
 using WeifenLuo.WinFormsUI;
 using VelriFen.Frms;
 using VelriFen;
-using VelriFen.Controls;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.ControllerFrame;
 using VelriFen.Globals;
-using VelriFen.Concrete;
-using VelriFen.BaseCls;
 using VelriFen.NetWork;
 using VelriFen.QForA;
 using USBOperation;
 using PeldeZa.CusClass;
 using VelriFen.WorkFlow;
-using VelriFen.Services;
-using VelriFen.UI;
 
 
 namespace CommManager.Frms.Main

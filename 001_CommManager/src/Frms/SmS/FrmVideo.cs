@@ -4,12 +4,9 @@ using VelriFen.Globals;
 using VelriFen.Frms;
 using System.Windows.Forms;
 using Spring.Context;
-using VelriFen.IUI;
 using VelriFen.WorkFlow;
 using VelriFen.ModbusBase;
-using VelriFen.Popedoms;
 using VelriFen.ControllerFrame;
-using VelriFen.Web;
 using CommManager.CusCls;
 
 namespace CommManager.Frms.SmS
@@ -45,7 +42,7 @@ namespace CommManager.Frms.SmS
         private void FrmVideo_Load(object sender, EventArgs e)
         {
             // This flag is set during Load, which happens before LoadCompleted runs.
-            FRUI.CntrlDic["VideoFormLoadCompleted"] = true;
+            env.Vars["VideoFormLoadCompleted"] = true;
         }
 
         protected override void LoadCompleted()
