@@ -1,20 +1,18 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using VelriFen.WorkHelplers;
 using VelriFen.WorkFlow;
 using VelriFen.NetWork;
 using VelriFen.Globals;
 using VelriFen.QForA;
 using USBOperation;
-using LControllerCommonCls.WorkFlow;
 namespace LControllerCommonCls.CusCls
 {
     /// <summary>
     /// USB控制器中的数据通道实现,数据通道中一个基本的过程
     /// 在USB控制器中
     /// </summary>
-    public class USBDataChannel : LControllerCommonCls.WorkFlow.GeneralProcessFlowLocal,
+    public class USBDataChannel : VelriFen.WorkFlow.GeneralProcessFlow,
         VelriFen.QForA.IDataChannel
     {
         /// <summary>
