@@ -26,6 +26,12 @@ namespace VelriFen.ModbusBase
         public object para1 = null;
         public object para2 = null;
         public object para3 = null;
+        // Modbus function codes the L-controller classes (005) name.
+        public const byte ModbusFuc_ReadCoils = 0x01;
+        public const byte ModbusFuc_ReadInputStatus = 0x02;
+        public const byte ModbusFuc_ReadHoldingReg = 0x03;
+        public const byte ModbusFuc_ReadInputReg = 0x04;
+        public const byte ModbusFuc_ReadSlaveId = 0x11;
         #region 发送主机协议包
 
         protected virtual int ProtocalFrameLen()

@@ -153,6 +153,18 @@ namespace VelriFen.WorkFlow
         MSG_COMMON_CONNECT_LOST = 0x68,
         MSG_COMMON_RECV_DATA = 0x69,
         MSG_COMMON_SEND_DATA = 0x6A,
+
+        // The L-controller Model engine (005).
+        IsBusy = 0x6B,
+        MsgConnectOK = 0x6C,
+        MsgConnectFailed = 0x6D,
+        SignalSwitchesBtn = 0x6E,
+        MsgActiveSingle = 0x6F,
+        MsgActiveSingleReadBack = 0x70,
+        WriteAliceCmd = 0x71,
+        WriteAliceCmdReadBack = 0x72,
+        SendCmdListReadLast = 0x73,
+        SendCmdListReadEach = 0x74,
     }
 
    

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Threading;
-using VelriFen.WorkHelplers;
 using VelriFen.WorkFlow;
 using VelriFen.NetWork;
 using VelriFen.Globals;

@@ -63,7 +63,7 @@ namespace LControllerCommonCls.CusClsRef
             get 
             {
                 ushort ret = 0;
-                if (Mems.GetUshortValue(proxyMemName, idx, out ret)) return ret;
+                if (Mems.GetUshortValue(proxyMemName, idx, ref ret)) return ret;
                 else throw new Exception("outOfIndex");
             }
 
@@ -179,28 +179,28 @@ namespace LControllerCommonCls.CusClsRef
         public ushort GetValue(int addr)
         {
             ushort ret = 0;
-            if(Mems.GetUshortValue(proxyMemName, addr, out ret)) return ret;
+            if(Mems.GetUshortValue(proxyMemName, addr, ref ret)) return ret;
             else throw new Exception("accessViolation");
         }
 
         public byte GetHighByte(int addr)
         {
             byte ret = 0;
-            if (Mems.GetByteValue(proxyMemName, addr, 1, out ret)) return ret;
+            if (Mems.GetByteValue(proxyMemName, addr, 1, ref ret)) return ret;
             else throw new Exception("accessViolation");
         }
 
         public byte GetLowByte(int addr)
         {
             byte ret = 0;
-            if (Mems.GetByteValue(proxyMemName, addr, 0, out ret)) return ret;
+            if (Mems.GetByteValue(proxyMemName, addr, 0, ref ret)) return ret;
             else throw new Exception("accessViolation");
         }
 
         public bool GetBit(int addr, int bitAddr)
         {
             bool ret = false;;
-            if (Mems.GetBitValue(proxyMemName, addr, bitAddr - 1, out ret)) return ret;
+            if (Mems.GetBitValue(proxyMemName, addr, bitAddr - 1, ref ret)) return ret;
             else throw new Exception("accessViolation");
         }
 
@@ -209,7 +209,7 @@ namespace LControllerCommonCls.CusClsRef
             ulong ret = 0;
             // The bit range is read as a ulong and truncated to ushort, so only the low 16 bits of
             // a wider range come back; bitAddr is 1-based as in SetBit.
-            if (Mems.GetBitLenValue(proxyMemName, addr, bitAddr - 1, len, out ret)) return (ushort)ret;
+            if (Mems.GetBitLenValue(proxyMemName, addr, bitAddr - 1, len, ref ret)) return (ushort)ret;
             else throw new Exception("accessViolation");
         }
 

@@ -1,6 +1,4 @@
-using VelriFen.Real_Mem_Ctrl.MemCtrlCore;
 using VelriFen.WorkFlow;
-using PeldeZaCoreDll.Client;
 using LControllerCommonCls.UCs;
 using System;
 using System.Collections.Generic;
@@ -172,7 +170,7 @@ namespace LControllerCommonCls.CusClsRef
         public void SendCoMsg(List<JiaoZhunFlowEle> list, afterProcess postProc, object para)
         {
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.cmd_JZ;
+            msg.MsgType = EMsgType.CoordinatePara;
             msg.MsgContent = list;
             msg.PostProcessor = postProc;
             msg.Para = para;
@@ -300,7 +298,7 @@ namespace LControllerCommonCls.CusClsRef
             if(addrEnd == -1)
                 addrEnd = addrStart;
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.mem_Valid_Changed;
+            msg.MsgType = EMsgType.MemChanged;
             msg.MsgContent = env.model.CtrlMemOp.ConsMmRange(env.model.FlashMemName, addrStart, addrEnd);
             env.frmMsgBroadcastor.BroadcastMsg(msg);
         }
@@ -311,7 +309,7 @@ namespace LControllerCommonCls.CusClsRef
             if (addrEnd == -1)
                 addrEnd = addrStart;
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.mem_Valid_Changed;
+            msg.MsgType = EMsgType.MemChanged;
             msg.MsgContent = env.model.CtrlMemOp.ConsMmRange(memName, addrStart, addrEnd);
             env.frmMsgBroadcastor.BroadcastMsg(msg);
         }
@@ -321,7 +319,7 @@ namespace LControllerCommonCls.CusClsRef
         public void SendMemChangedMsg(List<MemRange> ranges)
         {
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.mem_Valid_Changed;
+            msg.MsgType = EMsgType.MemChanged;
             msg.MsgContent = ranges;
             env.frmMsgBroadcastor.BroadcastMsg(msg);
         }
@@ -330,7 +328,7 @@ namespace LControllerCommonCls.CusClsRef
         public void SendRAMMemChangedMsg()
         {
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.mem_Valid_Changed;
+            msg.MsgType = EMsgType.MemChanged;
             // Announces RAM addresses 0 to 1023, the six status registers, and the log register
             // together so that every form refreshes at once.
             List<MemRange> ranges = env.model.CtrlMemOp.ConsMmRange(env.model.RAMMemName,0,1023);

@@ -448,7 +448,7 @@ namespace LControllerCommonCls.CusClsRef
         {
             // Defaults of one try, a 20 ms pause after sending and a 50 ms timeout apply unless
             // the per-channel XML settings below override them.
-            EModbusCmdResult optRet = EModbusCmdResult.eSuccess;
+            EModbusCmdResult optRet = EModbusCmdResult.OK;
             int trys = 1;
             int intervalAfterSend = 20;
             int timeoutMillisecond = 50;
@@ -492,7 +492,7 @@ namespace LControllerCommonCls.CusClsRef
                     catch (Exception ex)
                     {
                         //发送不成功报btnbusy有误
-                        optRet = EModbusCmdResult.eOpFailed;
+                        optRet = EModbusCmdResult.ERROR;
                     }
                 }
                 else
@@ -513,7 +513,7 @@ namespace LControllerCommonCls.CusClsRef
                         }
                     }
                     else
-                        optRet = EModbusCmdResult.eOpFailed;
+                        optRet = EModbusCmdResult.ERROR;
                 }
             }
             else
@@ -530,7 +530,7 @@ namespace LControllerCommonCls.CusClsRef
                     // Setting the count to 6 marks the link as down, so the next successful reply
                     // will broadcast connect-OK again.
                     noResponseTimes = 6;
-                    return EModbusCmdResult.eOpFailed;
+                    return EModbusCmdResult.ERROR;
                 }
                 if (!bPreviouslyOpened)
                 {
@@ -557,7 +557,7 @@ namespace LControllerCommonCls.CusClsRef
                         }
                         else
                         {//发送失败无回应
-                            optRet = EModbusCmdResult.eOpTimeout;
+                            optRet = EModbusCmdResult.Break;
                             // The previous count is kept so the notice can be tied to the crossing
                             // of the threshold rather than repeated on every later timeout.
                             int preNoResponseTimes = noResponseTimes;
@@ -577,7 +577,7 @@ namespace LControllerCommonCls.CusClsRef
                     }
                     else
                     {
-                        optRet = EModbusCmdResult.eOpFailed;
+                        optRet = EModbusCmdResult.ERROR;
                         noResponseTimes = 6;
                         busyBtnBusy = new CMsg();
                         busyBtnBusy.MsgType = EMsgType.MsgConnectFailed;
@@ -586,7 +586,7 @@ namespace LControllerCommonCls.CusClsRef
                 }
                 catch (Exception ex)
                 {
-                    optRet = EModbusCmdResult.eOpTimeout;
+                    optRet = EModbusCmdResult.Break;
                 }
                 // A channel opened here just for this command is closed again, so the caller's
                 // open or closed state is left as it was found.
@@ -600,7 +600,7 @@ namespace LControllerCommonCls.CusClsRef
             if (dataChannel.bOpCanceled)
             {
                 dataChannel.bOpCanceled = false;   //清除操作取消标志
-                optRet = EModbusCmdResult.eUserCancel;
+                optRet = EModbusCmdResult.UserCanceled;
             }
             // The busy flag and the busy notice are always reset here, on every path except the
             // early return for an unopened non-serial channel, which leaves bIsBusy true.
@@ -624,7 +624,7 @@ namespace LControllerCommonCls.CusClsRef
                 switch (msg.MsgType)
                 {
                     //进行单个ModbusCmd命令的操作
-                    case EMsgType.ReadACmd:
+                    case EMsgType.ComCmd:
                         {
                             ModbusHostCmd readCmd = (ModbusHostCmd)msg.MsgContent;
                             // The send time is noted so elapsed time can be measured from the
@@ -637,14 +637,14 @@ namespace LControllerCommonCls.CusClsRef
                             {
                                 CMsg readbackMsg = new CMsg();
                                 readbackMsg.MsgContent = retCmdObj;
-                                readbackMsg.MsgType = EMsgType.ReadBack;
+                                readbackMsg.MsgType = EMsgType.ComCmdResult;
                                 readbackMsg.Para = readCmd;
                                 readbackMsg.RetPara = msg.RetPara;
                                 env.frmMsgBroadcastor.BroadcastMsg(readbackMsg);
                             }
                         break;
                         }
-                    case EMsgType.GeneraModbusOnece:
+                    case EMsgType.ComCmdNeedPostProccess:
                         ModbusHostCmd genCmd = (ModbusHostCmd)msg.MsgContent;
                         object genRetCmdObj = null;
 
@@ -653,21 +653,21 @@ namespace LControllerCommonCls.CusClsRef
                         // together, and no broadcast is made.
                         msg.RetPara = new object[] { msg.MsgContent, genRet, genRetCmdObj };
                         break;
-                    case EMsgType.SendCmdList:
+                    case EMsgType.ComCmds:
                         {//依次发送命令列表，失败即停止，并广播最终结果
                             List<ModbusHostCmd> cmdList = (List<ModbusHostCmd>)msg.MsgContent;
                             object listRetObj = null;
-                            EModbusCmdResult listRet = EModbusCmdResult.eSuccess;
+                            EModbusCmdResult listRet = EModbusCmdResult.OK;
                             foreach (ModbusHostCmd listCmd in cmdList)
                             {
                                 listRet = SendEachCmd(listCmd, ref listRetObj);
-                                if (listRet != EModbusCmdResult.eSuccess)
+                                if (listRet != EModbusCmdResult.OK)
                                     break;
                             }
                             CMsg listMsg = new CMsg();
-                            listMsg.MsgType = EMsgType.SendCmdList;
+                            listMsg.MsgType = EMsgType.ComCmds;
                             listMsg.RetPara = listRet;
-                            if (listRet == EModbusCmdResult.eSuccess)
+                            if (listRet == EModbusCmdResult.OK)
                             {
                                 listMsg.MsgContent = listRetObj;
                                 // The reply and the last command are attached only when the whole
@@ -684,19 +684,19 @@ namespace LControllerCommonCls.CusClsRef
                         {//依次发送命令列表，全部成功时广播最后一条命令的回读结果
                             List<ModbusHostCmd> cmdList = (List<ModbusHostCmd>)msg.MsgContent;
                             object listRetObj = null;
-                            EModbusCmdResult listRet = EModbusCmdResult.eSuccess;
+                            EModbusCmdResult listRet = EModbusCmdResult.OK;
                             foreach (ModbusHostCmd listCmd in cmdList)
                             {
                                 listRet = SendEachCmd(listCmd, ref listRetObj);
-                                if (listRet != EModbusCmdResult.eSuccess)
+                                if (listRet != EModbusCmdResult.OK)
                                     break;
                             }
                             // Nothing is broadcast if any command fails, so listeners see only a
                             // complete successful sequence.
-                            if (listRet == EModbusCmdResult.eSuccess)
+                            if (listRet == EModbusCmdResult.OK)
                             {
                                 CMsg listMsg = new CMsg();
-                                listMsg.MsgType = EMsgType.ReadBack;
+                                listMsg.MsgType = EMsgType.ComCmdResult;
                                 listMsg.RetPara = listRet;
                                 listMsg.MsgContent = listRetObj;
                                 listMsg.Para = cmdList[cmdList.Count - 1];
@@ -709,14 +709,14 @@ namespace LControllerCommonCls.CusClsRef
                         {//依次发送命令列表，每条命令都广播回读结果
                             List<ModbusHostCmd> cmdList = (List<ModbusHostCmd>)msg.MsgContent;
                             object listRetObj = null;
-                            EModbusCmdResult listRet = EModbusCmdResult.eSuccess;
+                            EModbusCmdResult listRet = EModbusCmdResult.OK;
                             foreach (ModbusHostCmd listCmd in cmdList)
                             {
                                 // Unlike the other list cases this one keeps going after a
                                 // failure, so every command gets its own readback.
                                 listRet = SendEachCmd(listCmd, ref listRetObj);
                                 CMsg listMsg = new CMsg();
-                                listMsg.MsgType = EMsgType.ReadBack;
+                                listMsg.MsgType = EMsgType.ComCmdResult;
                                 listMsg.RetPara = listRet;
                                 listMsg.MsgContent = listRetObj;
                                 listMsg.Para = listCmd;
@@ -729,7 +729,7 @@ namespace LControllerCommonCls.CusClsRef
                         {
                             ModbusHostCmd mdCmd = (ModbusHostCmd)msg.MsgContent;
                             object mdRetCmdObj = null;
-                            EModbusCmdResult mdCmdRet = EModbusCmdResult.eSuccess;
+                            EModbusCmdResult mdCmdRet = EModbusCmdResult.OK;
                             CMsg displayStoneGray = new CMsg();
                             displayStoneGray.MsgType = EMsgType.MsgActiveSingle;
                             displayStoneGray.MsgContent = mdCmd;
@@ -738,7 +738,7 @@ namespace LControllerCommonCls.CusClsRef
                             // with; a user cancel produces no readback notice.
                             mdCmd.fucCode = 0x72;
                             mdCmdRet = SendEachCmd(mdCmd, ref mdRetCmdObj);
-                            if (mdCmdRet != EModbusCmdResult.eUserCancel)
+                            if (mdCmdRet != EModbusCmdResult.UserCanceled)
                             {
                                 msg.RetPara = mdCmdRet;
                                 msg.MsgType = EMsgType.MsgActiveSingleReadBack;
@@ -750,8 +750,8 @@ namespace LControllerCommonCls.CusClsRef
                         {
                             ModbusHostCmd aliceCmd = (ModbusHostCmd)msg.MsgContent;
                             object aliceRetCmdObj = null;
-                            EModbusCmdResult aliceCmdRet = EModbusCmdResult.eSuccess;
-                            msg.RetPara = EModbusCmdResult.eSuccess;
+                            EModbusCmdResult aliceCmdRet = EModbusCmdResult.OK;
+                            msg.RetPara = EModbusCmdResult.OK;
                             CMsg displayStoneGray = new CMsg();
                             // The switch buttons are disabled before sending and enabled again
                             // afterwards; both notices are sent even if the command fails.
@@ -772,11 +772,11 @@ namespace LControllerCommonCls.CusClsRef
                                 env.frmMsgBroadcastor.BroadcastMsg((CMsg)msg);
                             break;
                         }
-                    case EMsgType.CorrectionModbus:
+                    case EMsgType.CoordinatePara:
                         {//模块校准流程ModbusHostCmd
                             List<JiaoZhunFlowEle> corrects = (List<JiaoZhunFlowEle>)msg.MsgContent;
                             object retCmdObj = null;
-                            EModbusCmdResult cmdRet = EModbusCmdResult.eSuccess;
+                            EModbusCmdResult cmdRet = EModbusCmdResult.OK;
                             ModbusSlaveCmd retCmd = new ModbusSlaveCmd();
 
                             int coIndex = 0;
@@ -791,7 +791,7 @@ namespace LControllerCommonCls.CusClsRef
                                     correctCmd.lsSubCmd.Add(MPTI.ConstructCmd(3, (ushort)(jel.coodiParaAddr + 50), 1, false));
                             }
                             cmdRet = SendEachCmd(correctCmd, ref retCmdObj);
-                            if (cmdRet == EModbusCmdResult.eSuccess)
+                            if (cmdRet == EModbusCmdResult.OK)
                             {
                                 retCmd = (ModbusSlaveCmd)retCmdObj;
                                 //处理读取到的系数
@@ -833,7 +833,7 @@ namespace LControllerCommonCls.CusClsRef
                                     else
                                         corrects[coIndex].uNewCoPara = newCorrectValue;
                                 }
-                                if (cmdRet == EModbusCmdResult.eSuccess)
+                                if (cmdRet == EModbusCmdResult.OK)
                                 {
                                     #region 计算系数并写入
                                     ModbusHostCmd writeCmd = MPTI.ConstructCmd(0x72, 0, 0, true);
@@ -854,9 +854,9 @@ namespace LControllerCommonCls.CusClsRef
                                     if (writeCmd.lsSubCmd.Count > 0)
                                     {
                                         cmdRet = SendEachCmd(writeCmd, ref retCmdObj);
-                                        if (cmdRet == EModbusCmdResult.eOpTimeout)
+                                        if (cmdRet == EModbusCmdResult.Break)
                                             errorCode = 3;
-                                        else if (cmdRet == EModbusCmdResult.eSuccess)
+                                        else if (cmdRet == EModbusCmdResult.OK)
                                         {
                                             List<MemRange> lsChangedMemRanges = new List<MemRange>();
                                             for (coIndex = 0; coIndex < corrects.Count; coIndex++)
@@ -879,7 +879,7 @@ namespace LControllerCommonCls.CusClsRef
                                         // Having nothing to write is reported as a timeout with
                                         // error code 4. Error code 1 means the read failed and 3
                                         // means the write timed out.
-                                        cmdRet = EModbusCmdResult.eOpTimeout;
+                                        cmdRet = EModbusCmdResult.Break;
                                         errorCode = 4;
                                     }
                                     #endregion
@@ -888,7 +888,7 @@ namespace LControllerCommonCls.CusClsRef
                             else
                             {
                                 errorCode = 1;
-                                cmdRet = EModbusCmdResult.eOpTimeout;
+                                cmdRet = EModbusCmdResult.Break;
                             }
                             // The caller gets back the items, the result, the last reply, the
                             // error code and an error index that is always 0.
@@ -924,7 +924,7 @@ namespace LControllerCommonCls.CusClsRef
         public void SendComReadCmd(ModbusHostCmd readCmd, bool bPrior)
         {
             CMsg cmd = new CMsg();
-            cmd.MsgType = EMsgType.ReadACmd;
+            cmd.MsgType = EMsgType.ComCmd;
       
 
             cmd.MsgContent = readCmd;

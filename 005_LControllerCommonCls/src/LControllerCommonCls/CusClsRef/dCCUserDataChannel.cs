@@ -45,7 +45,7 @@ namespace LControllerCommonCls.CusClsRef
             // The form is told even when dtuID is empty, which clears the selection on screen. The
             // server is only told about a real unit.
             CMsg msg = new CMsg();
-            msg.MsgType = EMsgType.SET_CUR_MONITOR_DTU;
+            msg.MsgType = EMsgType.CurMonitorDTU;
             msg.MsgContent = dispather.GetDTUInfo(dtuID);
             msg.Para3 = curMonitorDTUID;
 
@@ -76,7 +76,7 @@ namespace LControllerCommonCls.CusClsRef
         {
             switch (msg.MsgType)
             {
-                case EMsgType.USER_DATA_RECVED:
+                case EMsgType.rcvedDCCBag:
                     {
                         DCCProtocalBag pro = msg.MsgContent as DCCProtocalBag;
                         // Data from any other unit is dropped here. This case does not forward the
@@ -100,14 +100,14 @@ namespace LControllerCommonCls.CusClsRef
 
                     }
                     break;
-                case EMsgType.RESULT_MSG:
+                case EMsgType.异断连接DCC:
                     if (dispather.IsConnected)
                     {
                         openError = "正常连接";
                     }
                     env.frmMsgBroadcastor.BroadcastMsg(msg);
                     break;
-                case EMsgType.CLOSE_INDIRECT_MSG:
+                case EMsgType.断开与DCC的连接:
                     if(!dispather.IsConnected)
                     {
                         openError = "断开";
@@ -238,7 +238,7 @@ namespace LControllerCommonCls.CusClsRef
             try
             {
                 CMsg pCMsg = new CMsg();
-                pCMsg.MsgType = EMsgType.RESULT_MSG;
+                pCMsg.MsgType = EMsgType.异断连接DCC;
 
                 string strIp = "";
                 // Shown as progress. The RESULT_MSG case in BroadcastMsg changes it to the

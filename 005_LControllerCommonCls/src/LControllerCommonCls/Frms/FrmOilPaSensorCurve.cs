@@ -44,14 +44,14 @@ namespace LControllerCommonCls.Frms
         /// Keeps the spin box and the X text boxes in step with the point the user selected or
         /// dragged on the curve.
         /// </summary>
-        protected override void ucxIntervalEqualPic1_pointEvent(object sender, LControllerCommonCls.UCs.UCXIntervalEqualPic.PointValueArgs e)
+        protected override void ucxIntervalEqualPic1_pointEvent(object sender, pictureView.Pic2D.C2DPicSingleTargetPt.PointValueArgs e)
         {
             try
             {
                 decimal iv;
                 switch (e.type)
                 {
-                    case LControllerCommonCls.UCs.UCXIntervalEqualPic.EPointEventType.PointSelectedChanged:
+                    case pictureView.Pic2D.C2DPicSingleTargetPt.EPointEventType.PointSelectedChanged:
                         {
                             // Rounding to one decimal matches the tenths held in yArr; values
                             // outside the spin box range are ignored rather than clamped.
@@ -79,7 +79,7 @@ namespace LControllerCommonCls.Frms
 
                         }
                         break;
-                    case LControllerCommonCls.UCs.UCXIntervalEqualPic.EPointEventType.PointValueChanged:
+                    case pictureView.Pic2D.C2DPicSingleTargetPt.EPointEventType.PointValueChanged:
                         {
                             // Refresh right away so the number follows the drag while the mouse is
                             // still moving.

@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Data;
 using System.Windows.Forms;
 using VelriFen.Globals;
-using VelriFen.WorkHelplers;
 using VelriFen.WorkFlow;
 using Spring.Context;
 using Spring.Context.Support;

@@ -33,14 +33,14 @@ namespace LControllerCommonCls.Frms
 
                 // Only the ModifyConfig reply ends the wait. The bar is filled, and the result
                 // code taken from RetPara picks the text and colour.
-                if (msg.MsgType == VelriFen.WorkFlow.EMsgType.ModifyConfig)
+                if (msg.MsgType == VelriFen.WorkFlow.EMsgType.MsgActiveSingleReadBack)
                 {
                     timer1.Enabled = false;
                     progressBar1.Value = progressBar1.Maximum;
                     progressBar1.Refresh();
                     VelriFen.ModbusBase.EModbusCmdResult eres
                         = (VelriFen.ModbusBase.EModbusCmdResult)msg.RetPara;
-                    if (eres == VelriFen.ModbusBase.EModbusCmdResult.ECmdProcSuccess)
+                    if (eres == VelriFen.ModbusBase.EModbusCmdResult.OK)
                     {
                         label1.Text = res.GetString("写入配置成功。");
                         label1.ForeColor = Color.Green;
@@ -51,7 +51,7 @@ namespace LControllerCommonCls.Frms
                         label1.ForeColor = Color.Red;
                     }
                     label1.Refresh();
-                    if (eres == VelriFen.ModbusBase.EModbusCmdResult.ECmdProcSuccess)
+                    if (eres == VelriFen.ModbusBase.EModbusCmdResult.OK)
                     {
                         // On success the message stays visible for 300 ms before the form closes;
                         // on failure the form stays open so the user can read the error.

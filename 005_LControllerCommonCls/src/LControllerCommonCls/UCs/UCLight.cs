@@ -19,7 +19,7 @@ namespace LControllerCommonCls.UCs
         public UCLight()
         {
             InitializeComponent();
-            this.DrawOnWhichPart = pictureView.EDrawOnWhichPart.AllIn;
+            this.DrawOnWhichPart = pictureView.EDrawOnWhichPart.TopLeft;
             this.TopReminderOfDrawPart = 1;
             this.LeftReminderOfDrawPart = 1;
             this.BottomReminderOfDrawPart = 1;

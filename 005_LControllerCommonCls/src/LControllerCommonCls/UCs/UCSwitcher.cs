@@ -12,7 +12,7 @@ namespace LControllerCommonCls.UCs
         {
             InitializeComponent();
             //可调节画图的用意是，有可能上层directtc我会用多个那么要隐藏其一部分来区别，同时又要放置显示信息说明本身用处
-            this.DrawOnWhichPart = pictureView.EDrawOnWhichPart.DRAW_INDIRECTRECT;
+            this.DrawOnWhichPart = pictureView.EDrawOnWhichPart.TopLeft;
             this.TopReminderOfDrawPart= 1.0;
             this.LeftReminderOfDrawPart = 1.0;
             this.BottomReminderOfDrawPart = 1.0;

@@ -1,8 +1,6 @@
 using System.Windows.Forms;
 using VelriFen.NetWork;
-using VelriFen.WorkHelplers;
 using VelriFen.ModbusBase;
-using VelriFen.WinApi;
 using VelriFen.Globals;
 
 namespace LControllerCommonCls.WorkFlow

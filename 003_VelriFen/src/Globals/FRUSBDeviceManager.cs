@@ -6,7 +6,7 @@ using System.Linq;
 using VelriFen.ControllerFrame;
 using VelriFen.Globals;
 
-namespace CommManager.CusCls
+namespace VelriFen.Globals
 {
     /// <summary>
     /// Each VID/PID pair has its own registry key; each device ID string below it maps to an
