@@ -9,7 +9,7 @@ namespace EvraVik.UCs
 	/// Layout-only panel for the third analog input; every input control carries a "Cnt/Sensor3..."
 	/// Tag, so the tag strings, not the field names, identify each setting.
 	/// </summary>
-	public class UCAnalog3 : UCBaseFocusHide
+	public class UCAnalog3 : VelriFen.UCs.General2.UCFocusOnClick
 	{
 		private Panel panel2;
 
@@ -206,7 +206,7 @@ namespace EvraVik.UCs
 		/// </summary>
 		private void InitializeComponent()
 		{
-			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(UCAnalog1));
+			ComponentResourceManager componentResourceManager = new ComponentResourceManager(typeof(UCAnalog3));
 			this.panel2 = new Panel();
 			this.panel3 = new Panel();
 			this.checkBox1 = new CheckBox();

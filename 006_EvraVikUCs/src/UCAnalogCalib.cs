@@ -4,10 +4,12 @@ using System.Windows.Forms;
 
 using VelriFen;
 using VelriFen.UCs;
+using VelriFen.ControllerFrame.WorkEnvironment;
+using LControllerCommonCls.UCs;
 
 namespace EvraVik.UCs
 {
-    public class UCAnalogCalib : UCBaseFocusHide
+    public class UCAnalogCalib : VelriFen.UCs.General2.UCFocusOnClick
     {
         private Panel panel2;
         private GroupBox groupBox1;
@@ -50,6 +52,7 @@ namespace EvraVik.UCs
         private Button button3;
         private Button button4;
         private System.ComponentModel.IContainer components = null;
+        private CWorkEnvironment env = CWorkEnvRef.env;
 
         public UCAnalogCalib()
         {

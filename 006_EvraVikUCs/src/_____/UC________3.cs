@@ -10,7 +10,7 @@ namespace EvraVik.UCs.继电器输出
 	/// Settings panel for the third user-defined timed output. Each input carries a "Cnt/..." key
 	/// string in its Tag.
 	/// </summary>
-	public class 自定义时间段输出3 : UCBaseFocusHide
+	public class 自定义时间段输出3 : VelriFen.UCs.General2.UCFocusOnClick
 	{
 		private GroupBox groupBox3;
 

@@ -11,7 +11,7 @@ namespace EvraVik.UCs.继电器输出
     /// source. Every drop-down's Tag names the stored setting it binds to, so the Tag string, not
     /// the field name, decides which value a drop-down reads and writes.
     /// </summary>
-    public class 自定义组合输出 : VelriFen.UCs.UCBaseFocusHide
+    public class 自定义组合输出 : VelriFen.UCs.General2.UCFocusOnClick
     {
         /// <summary>
         /// Field numbers do not follow output order. Panel 2 holds output 6, panel 5 output 1, 9

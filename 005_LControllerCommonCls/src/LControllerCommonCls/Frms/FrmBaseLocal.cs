@@ -85,8 +85,16 @@ namespace LControllerCommonCls.Frms
                 UIFuncs = env.model.UIFuncs;//获得界面公共函数封装类
                 MPTI = env.model.MPTI;//获得读写通道类
                 cxt = env.cxt;
+                // Joins the engine's messages, so a form waiting for a reply gets it.
+                env.frmMsgBroadcastor.MsgBroadcastors.Add(this);
             }
             base.OnLoad(e);
+        }
+
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            env.frmMsgBroadcastor.MsgBroadcastors.Remove(this);
+            base.OnFormClosed(e);
         }
 
         protected override void AddRefreshControlOrOther(Control ctrl)
