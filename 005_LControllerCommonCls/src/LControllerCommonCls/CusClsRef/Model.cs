@@ -367,6 +367,8 @@ namespace LControllerCommonCls.CusClsRef
         {
             // The serial parameters default to two stop bits.
             comParas.stopBit = StopBits.Two;
+            // SaveCfg reads the saved words through MemProxy, so it proxies the Flash area.
+            MemProxy.ProxyMemName = FlashMemName;
         }
 
         /// <summary>
