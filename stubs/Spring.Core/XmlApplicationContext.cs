@@ -1,6 +1,7 @@
 // Stands in for Spring.NET's Spring.Core (not served by NuGet): a small object container. It reads Spring's
 // objects XML (<objects xmlns="http://www.springframework.net">: object id/type/init-method/singleton,
-// property value/ref, nested list, dictionary and object) and builds the objects by reflection. Singletons are
+// property (or public field) value/ref, nested list, dictionary and object; a dotted property name, and a list given to a collection
+// property without a setter, whose elements are added to it) and builds the objects by reflection. Singletons are
 // created on first request and kept; a child context looks up in its parent what it does not define itself.
 using System;
 using System.Collections;
@@ -101,8 +102,24 @@ namespace Spring.Context.Support
                 singletons[name] = obj;
             foreach (XElement prop in def.Elements().Where(e => e.Name.LocalName == "property"))
             {
-                PropertyInfo pi = FindProperty(type, (string)prop.Attribute("name"));
-                pi.SetValue(obj, PropertyValue(prop, pi.PropertyType), null);
+                // A dotted name reaches a property's property ("ContentPanel.Controls").
+                string[] path = ((string)prop.Attribute("name")).Split('.');
+                object target = obj;
+                for (int i = 0; i < path.Length - 1; i++)
+                    target = ((PropertyInfo)FindProperty(target.GetType(), path[i])).GetValue(target, null);
+                MemberInfo member = FindProperty(target.GetType(), path[path.Length - 1]);
+                if (member is FieldInfo)
+                {
+                    ((FieldInfo)member).SetValue(target, PropertyValue(prop, ((FieldInfo)member).FieldType));
+                    continue;
+                }
+                PropertyInfo pi = (PropertyInfo)member;
+                // A collection without a setter (Controls, Items, DropDownItems) takes the list's elements.
+                if (!pi.CanWrite && typeof(IList).IsAssignableFrom(pi.PropertyType))
+                    foreach (object item in (IList)PropertyValue(prop, typeof(List<object>)))
+                        ((IList)pi.GetValue(target, null)).Add(item);
+                else
+                    pi.SetValue(target, PropertyValue(prop, pi.PropertyType), null);
             }
             string initMethod = (string)def.Attribute("init-method");
             if (!string.IsNullOrEmpty(initMethod))
@@ -112,9 +129,10 @@ namespace Spring.Context.Support
         }
 
         /// <summary>
-        /// The most derived property of that name, so a property hidden with "new" is not ambiguous.
+        /// The most derived property of that name, so a property hidden with "new" is not ambiguous; else a public
+        /// field of that name.
         /// </summary>
-        private static PropertyInfo FindProperty(Type type, string name)
+        private static MemberInfo FindProperty(Type type, string name)
         {
             for (Type t = type; t != null; t = t.BaseType)
             {
@@ -122,6 +140,9 @@ namespace Spring.Context.Support
                 if (pi != null)
                     return pi;
             }
+            FieldInfo fi = type.GetField(name, BindingFlags.Public | BindingFlags.Instance);
+            if (fi != null)
+                return fi;
             throw new MissingMemberException(type.FullName, name);
         }
 

@@ -135,7 +135,11 @@ namespace CommManager.Controllers
             {
                 // One entry is made for each serial port the system reports at bind time; ports
                 // added later appear only after a rebind.
-                string[] portNames = SerialPort.GetPortNames();
+                List<string> portNames = new List<string>(SerialPort.GetPortNames());
+                // The configured port too when the system does not list it (a pty under Linux),
+                // so that binding does not switch the link to the first listed port.
+                if (!portNames.Contains(LinkModel.ComParas.comPort))
+                    portNames.Add(LinkModel.ComParas.comPort);
                 foreach (string str in portNames)
                 {
                     retEle = new ConnTypeEle();

@@ -171,6 +171,7 @@ namespace CommManager.Controllers
 
         void dockPanel_ContentRemoved(object sender, DockContentEventArgs e)
         {
+            e.Content.DockHandler.Form.VisibleChanged -= new EventHandler(dockPanel_ActiveContentChanged);
             (dockPanel as Control).Refresh();
             DockCntVisibleSync();
             ConsHashtableAndTrigger();
@@ -178,6 +179,10 @@ namespace CommManager.Controllers
 
         void dockPanel_ContentAdded(object sender, DockContentEventArgs e)
         {
+            // A window becoming shown or hidden in its pane changes the shown pages as well; under
+            // Mono the panel raises no ActiveContentChanged for it (ContentAdded comes before the
+            // pane shows the new window).
+            e.Content.DockHandler.Form.VisibleChanged += new EventHandler(dockPanel_ActiveContentChanged);
             (dockPanel as Control).Refresh();
             DockCntVisibleSync();
             ConsHashtableAndTrigger();

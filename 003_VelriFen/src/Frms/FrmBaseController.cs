@@ -65,17 +65,27 @@ namespace VelriFen.Frms
         }
 
         /// <summary>
-        /// A nested form binds its own controls when it loads, and a user control binds its own
-        /// children, so the walk goes into neither.
+        /// A nested form binds its own controls when it loads, so the walk does not go into it. It
+        /// goes into user controls: a page (a settings panel) and the bordered panels on it hold the
+        /// bound controls, and nothing else binds them.
         /// </summary>
         protected void AddControls(Control parent, List<Control> ctrls)
         {
             foreach (Control ctrl in parent.Controls)
             {
                 ctrls.Add(ctrl);
-                if (!(ctrl is Form) && !(ctrl is UserControl))
+                if (!(ctrl is Form))
                     AddControls(ctrl, ctrls);
             }
+        }
+
+        /// <summary>
+        /// The dock layout (DockPanel.config) keeps a window as "FormName@name", which
+        /// DockPanelCntsCon reads back to find or make the window of that name.
+        /// </summary>
+        protected override string GetPersistString()
+        {
+            return "FormName@" + Name;
         }
 
         /// <summary>

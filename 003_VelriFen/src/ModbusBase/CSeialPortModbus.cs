@@ -432,7 +432,8 @@ namespace VelriFen.ModbusBase
         /// </summary>
         public void ClearBrokenData()
         {
-            if (serialPort.IsOpen)
+            // Nothing waiting is nothing to read: Mono's Read of 0 bytes waits for data.
+            if (serialPort.IsOpen && serialPort.BytesToRead > 0)
             {
                 int readLen = serialPort.BytesToRead;
                 byte[] arr = new byte[readLen];

@@ -6,6 +6,7 @@ using VelriFen.Globals;
 using VelriFen.ControllerFrame;
 using VelriFen;
 using System.IO.Ports;
+using CommManager.CusCls;
 
 namespace CommManager.Controllers.COM
 {
@@ -127,6 +128,11 @@ namespace CommManager.Controllers.COM
             }
             // The whole parameter set is saved on every change, not just the edited field.
             base.AppCfg.SetValue(ctrlDic["ComStrKey"].ToString(), cmp.ToString());
+            // The link opens its port with its own copy and writes that copy back under its key when
+            // it stops, so the copy follows the edit: the next open uses it and it is kept.
+            LinkModel linkModel = SpringIoc.Cxt.ContainsObject("LinkModel") ? SpringIoc.Cxt["LinkModel"] as LinkModel : null;
+            if (linkModel != null && linkModel.COMParaPersistent == ctrlDic["ComStrKey"].ToString())
+                linkModel.SerialPort.comPara = linkModel.ComParas = cmp;
         }
     }
 }

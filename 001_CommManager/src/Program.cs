@@ -1,0 +1,43 @@
+using System;
+using System.Windows.Forms;
+using CommManager.CusCls.General;
+using CommManager.Frms;
+using VelriFen.ControllerFrame;
+using VelriFen.Globals;
+
+namespace CommManager
+{
+    static class Program
+    {
+        /// <summary>
+        /// 配置工具的入口：加载工作环境(Objects.xml, AppCfg.dat, user.dat, 日志)和界面字典，显示主窗口；
+        /// 退出时停止通讯并把改过的设置存入 user.dat。
+        /// </summary>
+        [STAThread]
+        static void Main()
+        {
+            SimpleCfgFile oldAppCfg = null;
+            CxtEnv.InitialCxtEnv(ref oldAppCfg);
+
+            // The UI dictionaries beside the exe: Dic2 as read, Dic3 with a module's on top (OpenFileCon),
+            // Dic the resolved copy the controls are bound from; a [Name] there may be a Spring object.
+            UICntDic dic = new UICntDic();
+            dic.Cxt = SpringIoc.Cxt;
+            dic.LoadStaticDataFromDir(CCommon.GetExeDirPath() + "\\UIDics", false, false);
+            UICntDicRef.Dic2 = dic;
+            UICntDicRef.Dic3 = dic.MakeACopy();
+            UICntDicRef.Dic = dic.MakeACopy();
+            UICntDicRef.Dic.ParseUICntsDeeper();
+
+            FrmMdiMainBase frm = SpringIoc.Cxt["applicationMForm"] as FrmMdiMainBase;
+            ToolStripContainer tsc = SpringIoc.Cxt["MainTSC"] as ToolStripContainer;
+            CxtEnv.AddMenu2ToolStripContainer(tsc, "MainMenu");
+            CxtEnv.AddToolLs2ToolStripContainer(tsc, "TSList");
+            frm.CommStateTracer.Work();
+            Application.Run(frm);
+
+            frm.LinkModel.Stop();
+            CxtEnv.SaveExchangeAppCfg(oldAppCfg);
+        }
+    }
+}
