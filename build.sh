@@ -7,5 +7,7 @@ dotnet build Tools.slnx -nologo -v q -clp:ErrorsOnly
 if [ "$1" = "test" ]; then
   packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
   export MONO_IOMAP=all
-  xvfb-run -a mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Tests.dll -parallel none
+  # The pty shim: a test opens a serial port on a socat pty pair; no shadow copies: CommManager reads its
+  # configuration from beside its assemblies.
+  xvfb-run -a env LD_PRELOAD="$PWD/stubs/ptyshim/ptyshim.so" mono "$packages/xunit.runner.console/2.9.3/tools/net48/xunit.console.exe" tests/bin/Tests.dll -parallel none -noshadow
 fi

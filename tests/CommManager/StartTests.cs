@@ -1,0 +1,105 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Threading;
+using System.Windows.Forms;
+using CommManager.Controllers;
+using CommManager.CusCls.General;
+using CommManager.Frms;
+using VelriFen.ControllerFrame;
+using VelriFen.ControllerFrame.WorkEnvironment;
+using VelriFen.ControllerFrame.WorkFlowNew;
+using VelriFen.Globals;
+using WeifenLuo.WinFormsUI.Docking;
+using Xunit;
+
+namespace Tests.CommManager
+{
+    // Issue 8: the program's start, from the configuration it ships (copied beside the test assembly), against the
+    // controller stand-in on a socat pty pair.
+    public class StartTests
+    {
+        /// <summary>The stand-in inherits LD_PRELOAD (the pty shim) as this process has it.</summary>
+        static Process Start(string file, string args)
+        {
+            return Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false });
+        }
+
+        /// <summary>The environments other tests may have filled from their own objects.</summary>
+        static void Forget(CWorkEnvironment env)
+        {
+            env.AppCfg = null;
+            env.StrRes = null;
+            env.UIMsgInPipe = null;
+            env.LogWraper = null;
+            env.GeneralRefCon = null;
+            env.UIControllerBinder = null;
+            env.MFrm = null;
+            env.UIValidateMan = null;
+            env.Vars = null;
+        }
+
+        [Fact]
+        public void ThePageShowsAPolledRegister()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string port = "/tmp/ttyt" + Process.GetCurrentProcess().Id;
+            string image = Path.GetTempFileName();
+            File.WriteAllText(image, "257=85\n");
+            Process socat = Start("socat", "pty,raw,echo=0,link=" + port + "a pty,raw,echo=0,link=" + port + "b");
+            Process controller = null;
+            FrmMdiMainBase frm = null;
+            try
+            {
+                for (int i = 0; i < 50 && !File.Exists(port + "b"); i++)
+                    Thread.Sleep(100);
+                controller = Start("mono", Path.Combine(dir, "../../stubs/Controller/bin/Controller.exe") + " " + port + "b " + image);
+
+                // Main's start, with the link on this test's pty.
+                Forget(CWorkEnvRef.env);
+                Forget(GeneralProcessFlowEnv.env);
+                SimpleCfgFile oldAppCfg = null;
+                CxtEnv.InitialCxtEnv(ref oldAppCfg);
+                ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["COMPara"] = port + "a,9600,8,1,0";
+                UICntDic dic = new UICntDic();
+                dic.Cxt = SpringIoc.Cxt;
+                dic.LoadStaticDataFromDir(CCommon.GetExeDirPath() + "\\UIDics", false, false);
+                UICntDicRef.Dic2 = dic;
+                UICntDicRef.Dic3 = dic.MakeACopy();
+                UICntDicRef.Dic = dic.MakeACopy();
+                UICntDicRef.Dic.ParseUICntsDeeper();
+                frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
+                frm.Show();
+
+                // The sensor page, as its tree node docks it; its registers are polled while it shows.
+                ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["传感器3节点"]);
+                DockPanel dockPanel = (DockPanel)SpringIoc.Cxt["MainDockPanel"];
+                Control label = null;
+                foreach (IDockContent cnt in dockPanel.Contents)
+                    if (((Form)cnt).Name == "传感器3页面")
+                        label = ((Form)cnt).Controls.Find("label7", true)[0];
+                for (int i = 0; i < 100 && label.Text != "85℃"; i++)
+                {
+                    Application.DoEvents();
+                    Thread.Sleep(100);
+                }
+                Assert.Equal("85℃", label.Text);
+            }
+            finally
+            {
+                if (frm != null)
+                {
+                    frm.LinkModel.Stop();
+                    frm.Dispose();
+                }
+                if (controller != null)
+                    controller.Kill();
+                socat.Kill();
+                File.Delete(image);
+                File.Delete(port + "a");
+                File.Delete(port + "b");
+            }
+        }
+    }
+}
