@@ -20,10 +20,10 @@ namespace Tests.CommManager
     // controller stand-in on a socat pty pair.
     public class StartTests
     {
-        /// <summary>The stand-in inherits LD_PRELOAD (the pty shim) as this process has it.</summary>
+        /// <summary>The stand-in inherits LD_PRELOAD (the pty shim) from this process; its request log is not shown.</summary>
         static Process Start(string file, string args)
         {
-            return Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false });
+            return Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true });
         }
 
         /// <summary>The environments other tests may have filled from their own objects.</summary>
