@@ -1,7 +1,7 @@
 // Stands in for Spring.NET's Spring.Core (not served by NuGet): a small object container. It reads Spring's
 // objects XML (<objects xmlns="http://www.springframework.net">: object id/type/init-method/singleton,
-// property (or public field) value/ref, nested list, dictionary and object; a dotted property name, and a list given to a collection
-// property without a setter, whose elements are added to it) and builds the objects by reflection. Singletons are
+// property (or public field) value/ref, nested list, dictionary and object; a dotted property name; a list given
+// to a collection property without a setter is added to it) and builds the objects by reflection. Singletons are
 // created on first request and kept; a child context looks up in its parent what it does not define itself.
 using System;
 using System.Collections;
