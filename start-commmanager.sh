@@ -1,12 +1,13 @@
 #!/bin/bash
 # Starts CommManager (after ./build.sh) against the controller stand-in: a socat pty pair, the stand-in on /tmp/ttyv1
-# with the sensor page's registers seeded (256-259), and the program on /tmp/ttyv0 (COMPara in its AppCfg.dat), both
+# with the model (register 0, "Module Version": 7220, the module folder 7xxx/7220) and the sensor page's registers
+# seeded (256-259), and the program on /tmp/ttyv0 (COMPara in its AppCfg.dat), both
 # with the pty shim. The stand-in prints each request it answers. Quitting the program stops the stand-in and the pair.
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 shim=$PWD/stubs/ptyshim/ptyshim.so
 seed=$(mktemp)
-printf '256=1\n257=85\n258=7\n259=1\n' > "$seed"
+printf '0=7220\n256=1\n257=85\n258=7\n259=1\n' > "$seed"
 socat pty,raw,echo=0,link=/tmp/ttyv0 pty,raw,echo=0,link=/tmp/ttyv1 &
 pair=$!
 while [ ! -e /tmp/ttyv1 ]; do sleep 0.1; done

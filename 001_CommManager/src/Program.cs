@@ -4,6 +4,8 @@ using CommManager.CusCls.General;
 using CommManager.Frms;
 using VelriFen.ControllerFrame;
 using VelriFen.Globals;
+using VelriFen.LittleDB;
+using VelriFen.LittleDB.MemDB;
 
 namespace CommManager
 {
@@ -24,6 +26,12 @@ namespace CommManager
             UICntDic dic = new UICntDic();
             dic.Cxt = SpringIoc.Cxt;
             dic.LoadStaticDataFromDir(CCommon.GetExeDirPath() + "\\UIDics", false, false);
+            // The named addresses looked up before a configuration is open (UIRef/*.uiref: "Module Version"), and the
+            // empty configuration that OpenFileCon lays a model's configuration file on.
+            dic.UIRefs = new ConfigFile();
+            foreach (DbBase uiRef in MemAndCfgFileInteract.GetUIRefFromDir(CCommon.GetExeDirPath() + "\\UIRef"))
+                dic.UIRefs.OverWriteJustCnt(uiRef);
+            ConfigFileManager.Backup2 = new ConfigFile();
             UICntDicRef.Dic2 = dic;
             UICntDicRef.Dic3 = dic.MakeACopy();
             UICntDicRef.Dic = dic.MakeACopy();

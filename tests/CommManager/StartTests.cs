@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -11,6 +12,9 @@ using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.Globals;
+using VelriFen.LittleDB;
+using VelriFen.LittleDB.MemDB;
+using VelriFen.WorkFlow;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
@@ -99,6 +103,44 @@ namespace Tests.CommManager
                 File.Delete(image);
                 File.Delete(port + "a");
                 File.Delete(port + "b");
+            }
+        }
+
+        [Fact]
+        public void TheReportedModelLoadsItsModuleFolder()
+        {
+            // Main's start without the link; then the controller's "Module Version" (UIRef/Main.uiref) reads 7220.
+            Forget(CWorkEnvRef.env);
+            Forget(GeneralProcessFlowEnv.env);
+            SimpleCfgFile oldAppCfg = null;
+            CxtEnv.InitialCxtEnv(ref oldAppCfg);
+            UICntDic dic = new UICntDic();
+            dic.Cxt = SpringIoc.Cxt;
+            dic.LoadStaticDataFromDir(CCommon.GetExeDirPath() + "\\UIDics", false, false);
+            dic.UIRefs = new ConfigFile();
+            foreach (DbBase uiRef in MemAndCfgFileInteract.GetUIRefFromDir(CCommon.GetExeDirPath() + "\\UIRef"))
+                dic.UIRefs.OverWriteJustCnt(uiRef);
+            ConfigFileManager.Backup2 = new ConfigFile();
+            UICntDicRef.Dic2 = dic;
+            UICntDicRef.Dic3 = dic.MakeACopy();
+            UICntDicRef.Dic = dic.MakeACopy();
+            UICntDicRef.Dic.ParseUICntsDeeper();
+            FrmMdiMainBase frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
+            try
+            {
+                OpenFileCon con = (OpenFileCon)SpringIoc.Cxt["OpenFileCon"];
+                MemAddress ver = con.GetAddrFrmUIRef("Module Version");
+                con.Mems.SetAlignmentOrBitLenValue(ver, 7220);
+                con.MsgHandlerBody(new CMsg { MsgType = EMsgType.MemChanged, MsgContent = con.UIElePsr.ConsMmRangeFromMemAddr(new List<MemAddress> { ver }) });
+
+                // 7xxx/7220: its objects (the model's navigation tree) and its dictionaries over CommManager's.
+                Assert.Equal(7220, con.CurModuleVer);
+                Assert.Equal("LXC7220", ((TreeView)SpringIoc.Cxt["naviTree"]).Nodes[0].Text);
+                Assert.Equal("传感器3 (LXC7220)", ((Hashtable)UICntDicRef.Dic["传感器3页面"])["FormText"]);
+            }
+            finally
+            {
+                frm.Dispose();
             }
         }
     }

@@ -593,6 +593,7 @@ namespace CommManager.Controllers
             bool encry = false;
             bool.TryParse(AppCfg["UIDicEncrypt"], out encry);
             modulePath = modulePath.Trim();           
+            LoadModuleCfgStaticObjs(modulePath);
             List<DbBase> uiRefs = new List<DbBase>();
             
             string dicPath = CCommon.GetExeDirPath() + "\\" + modulePath + "\\UIRef";
