@@ -9,7 +9,7 @@ using VelriFen.LittleDB.MemDB;
 
 namespace CommManager
 {
-    static class Program
+    public static class Program
     {
         /// <summary>
         /// 配置工具的入口：加载工作环境(Objects.xml, AppCfg.dat, user.dat, 日志)和界面字典，显示主窗口；
@@ -21,8 +21,24 @@ namespace CommManager
             SimpleCfgFile oldAppCfg = null;
             CxtEnv.InitialCxtEnv(ref oldAppCfg);
 
-            // The UI dictionaries beside the exe: Dic2 as read, Dic3 with a module's on top (OpenFileCon),
-            // Dic the resolved copy the controls are bound from; a [Name] there may be a Spring object.
+            LoadUIDics();
+            FrmMdiMainBase frm = SpringIoc.Cxt["applicationMForm"] as FrmMdiMainBase;
+            ToolStripContainer tsc = SpringIoc.Cxt["MainTSC"] as ToolStripContainer;
+            CxtEnv.AddMenu2ToolStripContainer(tsc, "MainMenu");
+            CxtEnv.AddToolLs2ToolStripContainer(tsc, "TSList");
+            frm.CommStateTracer.Work();
+            Application.Run(frm);
+
+            frm.LinkModel.Stop();
+            CxtEnv.SaveExchangeAppCfg(oldAppCfg);
+        }
+
+        /// <summary>
+        /// The UI dictionaries beside the exe: Dic2 as read, Dic3 with a module's on top (OpenFileCon),
+        /// Dic the resolved copy the controls are bound from; a [Name] there may be a Spring object.
+        /// </summary>
+        public static void LoadUIDics()
+        {
             UICntDic dic = new UICntDic();
             dic.Cxt = SpringIoc.Cxt;
             dic.LoadStaticDataFromDir(CCommon.GetExeDirPath() + "\\UIDics", false, false);
@@ -36,16 +52,6 @@ namespace CommManager
             UICntDicRef.Dic3 = dic.MakeACopy();
             UICntDicRef.Dic = dic.MakeACopy();
             UICntDicRef.Dic.ParseUICntsDeeper();
-
-            FrmMdiMainBase frm = SpringIoc.Cxt["applicationMForm"] as FrmMdiMainBase;
-            ToolStripContainer tsc = SpringIoc.Cxt["MainTSC"] as ToolStripContainer;
-            CxtEnv.AddMenu2ToolStripContainer(tsc, "MainMenu");
-            CxtEnv.AddToolLs2ToolStripContainer(tsc, "TSList");
-            frm.CommStateTracer.Work();
-            Application.Run(frm);
-
-            frm.LinkModel.Stop();
-            CxtEnv.SaveExchangeAppCfg(oldAppCfg);
         }
     }
 }

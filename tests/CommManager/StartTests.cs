@@ -12,8 +12,6 @@ using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.Globals;
-using VelriFen.LittleDB;
-using VelriFen.LittleDB.MemDB;
 using VelriFen.WorkFlow;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
@@ -66,13 +64,7 @@ namespace Tests.CommManager
                 SimpleCfgFile oldAppCfg = null;
                 CxtEnv.InitialCxtEnv(ref oldAppCfg);
                 ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["COMPara"] = port + "a,9600,8,1,0";
-                UICntDic dic = new UICntDic();
-                dic.Cxt = SpringIoc.Cxt;
-                dic.LoadStaticDataFromDir(CCommon.GetExeDirPath() + "\\UIDics", false, false);
-                UICntDicRef.Dic2 = dic;
-                UICntDicRef.Dic3 = dic.MakeACopy();
-                UICntDicRef.Dic = dic.MakeACopy();
-                UICntDicRef.Dic.ParseUICntsDeeper();
+                global::CommManager.Program.LoadUIDics();
                 frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
                 frm.Show();
 
@@ -114,17 +106,7 @@ namespace Tests.CommManager
             Forget(GeneralProcessFlowEnv.env);
             SimpleCfgFile oldAppCfg = null;
             CxtEnv.InitialCxtEnv(ref oldAppCfg);
-            UICntDic dic = new UICntDic();
-            dic.Cxt = SpringIoc.Cxt;
-            dic.LoadStaticDataFromDir(CCommon.GetExeDirPath() + "\\UIDics", false, false);
-            dic.UIRefs = new ConfigFile();
-            foreach (DbBase uiRef in MemAndCfgFileInteract.GetUIRefFromDir(CCommon.GetExeDirPath() + "\\UIRef"))
-                dic.UIRefs.OverWriteJustCnt(uiRef);
-            ConfigFileManager.Backup2 = new ConfigFile();
-            UICntDicRef.Dic2 = dic;
-            UICntDicRef.Dic3 = dic.MakeACopy();
-            UICntDicRef.Dic = dic.MakeACopy();
-            UICntDicRef.Dic.ParseUICntsDeeper();
+            global::CommManager.Program.LoadUIDics();
             FrmMdiMainBase frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
             try
             {
