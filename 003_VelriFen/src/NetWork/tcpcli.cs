@@ -10,7 +10,7 @@ namespace VelriFen.NetWork
     /// resolver, every read raises it with the raw bytes). The end of the link, by close, by the
     /// server or by an error, raises disconnectedserver once, with the exit type in the session.
     /// </summary>
-    public class tcpcli
+    public class tcpcli : tcplink
     {
         protected session sess = null;
         protected bool connected = false;
@@ -19,10 +19,6 @@ namespace VelriFen.NetWork
         public event netevent connectedserver;
         public event netevent disconnectedserver;
         public event netevent receiveddatagram;
-
-        public datagramresolver resovlver = null;
-
-        public CLogFileAutoPaging log = new CLogFileAutoPaging();
 
         public bool BKeepAliveOnTcp = true;
 
@@ -80,50 +76,17 @@ namespace VelriFen.NetWork
             }, null);
         }
 
-        private void receive(session ss)
+        protected override void received(session ss, object item)
         {
-            try
-            {
-                ss.clientsocket.BeginReceive(ss.readBuffer, 0, ss.readBuffer.Length, SocketFlags.None, new AsyncCallback(recvCallback), ss);
-            }
-            catch (Exception ex)
-            {
-                if (endLink(ss, exittype.exception))
-                    log.WriteLogWithCurTime("tcpcli receive:" + ex.Message);
-            }
-        }
-
-        private void recvCallback(IAsyncResult ar)
-        {
-            session ss = (session)ar.AsyncState;
-            try
-            {
-                int n = ss.clientsocket.EndReceive(ar);
-                if (n <= 0)
-                {
-                    endLink(ss, exittype.connexit);
-                    return;
-                }
-                foreach (object item in ss.takeReceived(n, resovlver))
-                {
-                    netevent h = receiveddatagram;
-                    if (h != null)
-                        h(this, new neteventargs(ss, item));
-                }
-            }
-            catch (Exception ex)
-            {
-                if (endLink(ss, exittype.exception))
-                    log.WriteLogWithCurTime("tcpcli receive:" + ex.Message);
-                return;
-            }
-            receive(ss);
+            netevent h = receiveddatagram;
+            if (h != null)
+                h(this, new neteventargs(ss, item));
         }
 
         /// <summary>
         /// Ends ss if it is the current open link and raises disconnectedserver; false otherwise.
         /// </summary>
-        private bool endLink(session ss, exittype t)
+        protected override bool endLink(session ss, exittype t)
         {
             lock (syncObj)
             {

@@ -12,7 +12,7 @@ namespace VelriFen.NetWork
     /// recvdata_event (with no resolver, every read raises it with the raw bytes). A link ended by
     /// the peer, by an error, by closesession or by stop raises clientclose once.
     /// </summary>
-    public class tcpsvr
+    public class tcpsvr : tcplink
     {
         public tcpsvr(int port, int maxClients)
         {
@@ -31,10 +31,6 @@ namespace VelriFen.NetWork
         public event netevent clientconn;
         public event netevent clientclose;
         public event netevent recvdata_event;
-
-        public datagramresolver resovlver = null;
-
-        public CLogFileAutoPaging log = new CLogFileAutoPaging();
 
         /// <summary>
         /// TCP keep-alive on accepted links: the first probe after AfterHowlongToDetect ms of
@@ -75,12 +71,12 @@ namespace VelriFen.NetWork
             lock (sessions)
                 ss = new List<session>(sessions);
             foreach (session item in ss)
-                endSession(item, exittype.connexit);
+                endLink(item, exittype.connexit);
         }
 
         public void closesession(session s)
         {
-            endSession(s, exittype.connexit);
+            endLink(s, exittype.connexit);
         }
 
         /// <summary>
@@ -156,50 +152,17 @@ namespace VelriFen.NetWork
             }
         }
 
-        private void receive(session ss)
+        protected override void received(session ss, object item)
         {
-            try
-            {
-                ss.clientsocket.BeginReceive(ss.readBuffer, 0, ss.readBuffer.Length, SocketFlags.None, new AsyncCallback(recvCallback), ss);
-            }
-            catch (Exception ex)
-            {
-                if (endSession(ss, exittype.exception))
-                    log.WriteLogWithCurTime("tcpsvr receive:" + ex.Message);
-            }
-        }
-
-        private void recvCallback(IAsyncResult ar)
-        {
-            session ss = (session)ar.AsyncState;
-            try
-            {
-                int n = ss.clientsocket.EndReceive(ar);
-                if (n <= 0)
-                {
-                    endSession(ss, exittype.connexit);
-                    return;
-                }
-                foreach (object item in ss.takeReceived(n, resovlver))
-                {
-                    netevent h = recvdata_event;
-                    if (h != null)
-                        h(this, new neteventargs(ss, item));
-                }
-            }
-            catch (Exception ex)
-            {
-                if (endSession(ss, exittype.exception))
-                    log.WriteLogWithCurTime("tcpsvr receive:" + ex.Message);
-                return;
-            }
-            receive(ss);
+            netevent h = recvdata_event;
+            if (h != null)
+                h(this, new neteventargs(ss, item));
         }
 
         /// <summary>
         /// Closes a link still in the list and raises clientclose; false when it was already gone.
         /// </summary>
-        private bool endSession(session ss, exittype t)
+        protected override bool endLink(session ss, exittype t)
         {
             lock (sessions)
             {
