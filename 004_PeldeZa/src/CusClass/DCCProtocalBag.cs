@@ -9,11 +9,10 @@ namespace PeldeZa.CusClass
     /// <summary>
     /// DCC报文, as DCCBagResolverImdia cuts it: the sync bytes 9C 9C 9C 9C, the type byte, the
     /// DTU id (20 bytes) and alias (49 bytes) zero padded, the content length as a 4-byte int,
-    /// then the content; 78 bytes before the content. The fields after Cnt are the send and
-    /// receive bookkeeping and stay out of serialization.
+    /// then the content; 78 bytes before the content. LinkBag holds the send and receive bookkeeping.
     /// </summary>
     [Serializable]
-    public class DCCProtocalBag
+    public class DCCProtocalBag : LinkBag
     {
         /// <summary>
         /// Type numbers a DCC client sends.
@@ -35,32 +34,6 @@ namespace PeldeZa.CusClass
         public int CntLen = 0;
 
         public byte[] Cnt;
-
-        [NonSerialized]
-        public bool Delivered = false;
-
-        [NonSerialized]
-        public bool Finished = false;
-
-        [NonSerialized]
-        public DateTime deliverTime = DateTime.Now;
-
-        [NonSerialized]
-        public int timeout = 60;
-
-        public int finishedLen = 0;
-
-        [NonSerialized]
-        public DateTime recvTime = DateTime.Now;
-
-        [NonSerialized]
-        public session SendTo;
-
-        [NonSerialized]
-        public afterProcess postSent;
-
-        [NonSerialized]
-        public session FromWhere;
 
         public DCCProtocalBag()
         {

@@ -7,11 +7,10 @@ namespace PeldeZa.CusClass
 {
     /// <summary>
     /// DTU报文: on the wire the type byte, the content length in two bytes (high byte first), then
-    /// the content; so a bag takes CntLen + 3 bytes. The fields after Cnt are the send and receive
-    /// bookkeeping of the server and stay out of serialization.
+    /// the content; so a bag takes CntLen + 3 bytes. LinkBag holds the send and receive bookkeeping.
     /// </summary>
     [Serializable]
-    public class DTUProtocalBag
+    public class DTUProtocalBag : LinkBag
     {
         public byte MsgType = 0;
 
@@ -21,32 +20,6 @@ namespace PeldeZa.CusClass
         public ushort CntLen = 0;
 
         public byte[] Cnt;
-
-        [NonSerialized]
-        public bool Delivered = false;
-
-        [NonSerialized]
-        public bool Finished = false;
-
-        [NonSerialized]
-        public DateTime deliverTime = DateTime.Now;
-
-        [NonSerialized]
-        public int timeout = 60;
-
-        public int finishedLen = 0;
-
-        [NonSerialized]
-        public DateTime recvTime = DateTime.Now;
-
-        [NonSerialized]
-        public session SendTo;
-
-        [NonSerialized]
-        public afterProcess postSent;
-
-        [NonSerialized]
-        public session FromWhere;
 
         /// <summary>
         /// Field by field copy; the copy shares Cnt.
