@@ -3,6 +3,7 @@
 set -e
 cd "$(dirname "$0")"
 cc -shared -fPIC -o stubs/ptyshim/ptyshim.so stubs/ptyshim/ptyshim.c -ldl
+cc -shared -fPIC -o stubs/STDFUFiles/libSTDFUFiles.so stubs/STDFUFiles/stdfufiles.c
 dotnet build Tools.slnx -nologo -v q -clp:ErrorsOnly
 if [ "$1" = "test" ]; then
   packages=$(dotnet nuget locals global-packages -l | sed 's/^global-packages: //')
