@@ -8,6 +8,8 @@ export MONO_IOMAP=all
 shim=$PWD/stubs/ptyshim/ptyshim.so
 seed=$(mktemp)
 printf '0=7220\n256=1\n257=85\n258=7\n259=1\n' > "$seed"
+# The passwords (engineer 6666, technician 2222, operator 1111) and the serial number 722000001, low word first.
+printf '1003=6666\n1004=2222\n1005=1111\n1006=55425\n1007=11016\n' >> "$seed"
 socat pty,raw,echo=0,link=/tmp/ttyv0 pty,raw,echo=0,link=/tmp/ttyv1 &
 pair=$!
 while [ ! -e /tmp/ttyv1 ]; do sleep 0.1; done

@@ -4,6 +4,7 @@
 // USB HID stand-in's socket /tmp/hid/vid_0483&pid_5750#1 (stubs/USBOperation). Every reply carries the
 // request's slave address. Register words go big-endian in requests of codes 3, 6 and 16 and low byte first
 // everywhere else (replies, 0x37/0x38 data), as the NSC classes read and write them; CRCs are low byte first.
+// The password status follows the logon writes as Passwords.cs says.
 //   mono Controller.exe /tmp/ttyv1 [image.txt]      image.txt: "addr=value" lines (decimal or 0x hex) to seed
 using System;
 using System.Collections.Generic;
@@ -234,6 +235,7 @@ namespace Controller
                         break;
                     case 6: // addr, value -> the request again
                         image[BE(q, 2)] = BE(q, 4);
+                        Passwords.Written(BE(q, 2));
                         r.AddRange(q.Skip(2).Take(4));
                         break;
                     case 0x10: // addr, count, byte count, words -> byte count, the words written
@@ -243,6 +245,7 @@ namespace Controller
                             for (int i = 0; i < n; i++)
                             {
                                 image[(ushort)(addr + i)] = BE(q, 7 + i * 2);
+                                Passwords.Written(addr + i);
                                 AddLE(r, image[(ushort)(addr + i)]);
                             }
                         }
@@ -269,7 +272,10 @@ namespace Controller
                             {
                                 ushort addr = BE(q, i);
                                 for (int j = 0; j < q[i + 2]; j++)
+                                {
                                     image[(ushort)(addr + j)] = BitConverter.ToUInt16(q, i + 3 + j * 2);
+                                    Passwords.Written(addr + j);
+                                }
                             }
                             AddBE(r, 1);
                             r.Add(1);
@@ -308,6 +314,7 @@ namespace Controller
                         r.Add(1);
                         break;
                 }
+                Passwords.AfterRequest(image);
             }
             byte[] ret = r.ToArray();
             Array.Resize(ref ret, ret.Length + 2);

@@ -111,6 +111,7 @@ namespace CommManager.Controllers.LXC7xxx
             LinkModelOftenLogic.GeneralReadCnt2Mem(new List<MemAddress> { moduleVerRemote, sNoAddrRemote }, retPara);
             SimpleCfgFile cfg = new SimpleCfgFile();
             autoGenAppCfgPath = env.AppCfg["autoGenAppCfgPath"];
+            idsFilePath = env.AppCfg["idsFilePath"];
             if (!File.Exists(autoGenAppCfgPath))
             {
                 MessageBox.Show(StrRes.GetString("流水号配置文件丢失,写入失败。"));
@@ -151,7 +152,6 @@ namespace CommManager.Controllers.LXC7xxx
             }
             if (AutoGenSNo)
             {
-                idsFilePath = env.AppCfg["idsFilePath"];
                 if (!File.Exists(idsFilePath))
                 {
                     MessageBox.Show(StrRes.GetString("序列号文件丢失,无法判断自动生成的序列号是否用过。"));
@@ -300,6 +300,11 @@ namespace CommManager.Controllers.LXC7xxx
                         LinkModelOftenLogic.GeneralSuccessFailMsgBox(false, null, "", "未能进入工程师登录状态。");
                     }
                 }
+                else if (ntaStatus >= 0)
+                {
+                    // No validation: the engineer password is asked for and logged on with (afterLogon).
+                    afterLogon(new object[] { ctrlDic, true }, new object[] { EModbusCmdResult.OK, (ushort)ntaStatus });
+                }
                 else
                 {
                     LinkModelOftenLogic.GeneralSuccessFailMsgBox(false, null, "", "未能进入工程师登录状态。");
@@ -326,8 +331,8 @@ namespace CommManager.Controllers.LXC7xxx
             }
             else
             {
-                // The failure message is shown only on the first attempt; retries coming from the
-                // password dialog skip it and just reopen the dialog while logon fails.
+                // The failure message follows a failed logon; the first call, from the status check
+                // (relogon), only opens the password dialog.
                 if (!relogon)
                     LinkModelOftenLogic.GeneralSuccessFailMsgBox(false, null, "", "未能进入工程师登录状态。");
                 FrmInputPwd frmGetPwd = new FrmInputPwd();//进入密码输入界面                
@@ -393,12 +398,13 @@ namespace CommManager.Controllers.LXC7xxx
                 Hashtable ctrlDic = (Hashtable)para;
                 int defVal = 0;
                 List<MemAddress> memLs = new List<MemAddress>();
-                // Copies are queued before the local values change, so the write sends the values
-                // held at this point while memory then holds the new ones.
+                // The write sends what memory holds when it is built, below: a password pair that
+                // matches no password, so the controller leaves the factory status, and the default
+                // engineer, technician and operator passwords.
                 memLs.Add(curPwd.MakeACopy());
                 Mems.SetAlignmentOrBitLenValue(curPwd, (ushort)6125);
                 memLs.Add(compPwd.MakeACopy());
-                Mems.SetAlignmentOrBitLenValue(curPwd, (ushort)1);
+                Mems.SetAlignmentOrBitLenValue(compPwd, (ushort)1);
                 memLs.Add(engiPwd);
                 // If a default password entry does not parse, TryParse sets defVal to 0 and 0 is
                 // written.

@@ -37,7 +37,7 @@ namespace CommManager.Frms.LXC7xxx
             this.label1.Text = "请输入密码：";
             // The box is bound to the current password in memory, which the logon writes.
             this.txtPwd.Location = new System.Drawing.Point(81, 41);
-            this.txtPwd.MaxLength = 5;
+            this.txtPwd.MaxLength = 4;
             this.txtPwd.Name = "txtPwd";
             this.txtPwd.PasswordChar = '*';
             this.txtPwd.Size = new System.Drawing.Size(108, 21);
