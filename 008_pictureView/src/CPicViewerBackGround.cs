@@ -648,8 +648,9 @@ namespace pictureView
             set
             {
                 borderColor = value;
-                // Refresh repaints the control with the current drawImage.
-                this.Refresh();
+                // The border is part of the background: both are drawn again.
+                DrawBackGround();
+                DrawPic();
             }
         }
         public int BorderWidth
@@ -661,7 +662,8 @@ namespace pictureView
             set
             {
                 borderWidth = value;
-                this.Refresh();
+                DrawBackGround();
+                DrawPic();
             }
         }
         public bool OpenLinearGradient

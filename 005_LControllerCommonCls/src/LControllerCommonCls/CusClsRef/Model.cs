@@ -1134,9 +1134,9 @@ namespace LControllerCommonCls.CusClsRef
                 }
                 //如果FlashExInforeg数值不为0,表示还有扩展存储区，需要将其保存
                 ulong flashExVal = 0;
-                // The word at address 900 is read to decide whether the FlashEx ranges are also
+                // The word at FlashExAddr is read to decide whether the FlashEx ranges are also
                 // sent; a value of 0 means no extended area.
-                if (Mems.GetAlignmentValue(FlashMemName, 900, ref flashExVal) && flashExVal > 0)
+                if (Mems.GetAlignmentValue(FlashMemName, FlashExAddr, ref flashExVal) && flashExVal > 0)
                 {
 
                     MemSpace memFlashEx = (MemSpace)env.model.Mems.memDic[FlashExMemName];

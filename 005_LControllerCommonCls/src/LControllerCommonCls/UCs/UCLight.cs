@@ -30,14 +30,14 @@ namespace LControllerCommonCls.UCs
         public Color ClrOuterRing
         {
             get { return clrOuterRing; }
-            // Refresh repaints at once so a colour change shows at design time and at run time.
-            set { clrOuterRing = value; this.Refresh(); }
+            // DrawPic draws the frame again, so a colour change shows at design time and at run time.
+            set { clrOuterRing = value; this.DrawPic(); }
         }
         [CategoryAttribute("外观"), DescriptionAttribute("内圈颜色")]
         public Color ClrInnerRing
         {
             get { return clrInnerRing; }
-            set { clrInnerRing = value; this.Refresh(); }
+            set { clrInnerRing = value; this.DrawPic(); }
         }
 
         /// <summary>

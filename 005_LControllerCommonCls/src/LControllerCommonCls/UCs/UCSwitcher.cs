@@ -29,8 +29,8 @@ namespace LControllerCommonCls.UCs
             set
             {
                 this.bSwitchOn = value;
-                // Repaints at once so the symbol follows the state as soon as it is set.
-                this.Refresh();
+                // Draws the frame again, so the symbol follows the state as soon as it is set.
+                this.DrawPic();
             }
         }
 
