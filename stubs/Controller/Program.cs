@@ -299,13 +299,12 @@ namespace Controller
                             }
                         }
                         break;
-                    case 70: // addr -> length, sample number, the 20 words from addr
-                        {
-                            ushort addr = BE(q, 2);
+                    case 70: // -> length, sample number, the next 20 samples: a plain generator, a speed of 1500 (raw 7500)
+                        {        // swinging by 50 over 400 samples
                             AddBE(r, 2 + 20 * 2);
                             AddLE(r, sampleNo);
                             for (int i = 0; i < 20; i++)
-                                AddLE(r, image[(ushort)(addr + i)]);
+                                AddLE(r, (ushort)(7500 + 250 * Math.Sin((sampleNo + i) * Math.PI / 200)));
                             sampleNo += 20;
                         }
                         break;

@@ -23,13 +23,13 @@ namespace Tests.CommManager
     public class StartTests
     {
         /// <summary>The stand-in inherits LD_PRELOAD (the pty shim) from this process; its request log is not shown.</summary>
-        static Process Start(string file, string args)
+        internal static Process Start(string file, string args)
         {
             return Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true });
         }
 
         /// <summary>The environments other tests may have filled from their own objects.</summary>
-        static void Forget(CWorkEnvironment env)
+        internal static void Forget(CWorkEnvironment env)
         {
             env.AppCfg = null;
             env.StrRes = null;

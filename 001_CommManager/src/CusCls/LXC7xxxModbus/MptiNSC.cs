@@ -62,6 +62,11 @@ namespace CommManager.CusCls.LXC7xxxModbus
             }
 
 
+            if (hostCmd.fucCode == 70)  // the speed samples, as the speed monitor's SlaveCmdSMS reads them
+            {
+                retObj = new SmSModbus.SlaveCmdSMS().Bytes2Bag(slaveBytes);
+                return false;
+            }
             return base.SlaveBytes2Cmd(hostCmd, slaveBytes, ref retObj);
         }
         public override void GetHostCmdTryConditions(
