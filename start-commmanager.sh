@@ -1,13 +1,14 @@
 #!/bin/bash
 # Starts CommManager (after ./build.sh) against the controller stand-in: a socat pty pair, the stand-in on /tmp/ttyv1
-# with the model (register 0, "Module Version": 7220, the module folder 7xxx/7220) and the sensor page's registers
-# seeded (256-259), and the program on /tmp/ttyv0 (COMPara in its AppCfg.dat), both
-# with the pty shim. The stand-in prints each request it answers. Quitting the program stops the stand-in and the pair.
+# with the model (register 0, "Module Version": 7220, the module folder 7xxx/7220) and some settings of the pages
+# seeded (sensor 3: 256-289, timed output 3: 300-304, combined output 1's S1: 310-311), and the program on /tmp/ttyv0
+# (COMPara in its AppCfg.dat), both with the pty shim. The stand-in prints each request it answers. Quitting the program
+# stops the stand-in and the pair.
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 shim=$PWD/stubs/ptyshim/ptyshim.so
 seed=$(mktemp)
-printf '0=7220\n256=1\n257=85\n258=7\n259=1\n' > "$seed"
+printf '0=7220\n256=5\n257=85\n258=7\n259=1\n260=40\n261=45\n262=9\n263=95\n264=90\n265=11\n266=120\n267=13\n268=2\n270=84\n271=51\n300=520\n301=30\n302=60\n303=4\n304=1\n310=5\n311=1\n' > "$seed"
 # The passwords (engineer 6666, technician 2222, operator 1111) and the serial number 722000001, low word first.
 printf '1003=6666\n1004=2222\n1005=1111\n1006=55425\n1007=11016\n' >> "$seed"
 socat pty,raw,echo=0,link=/tmp/ttyv0 pty,raw,echo=0,link=/tmp/ttyv1 &

@@ -275,6 +275,8 @@ namespace Controller
                                 {
                                     image[(ushort)(addr + j)] = BitConverter.ToUInt16(q, i + 3 + j * 2);
                                     Passwords.Written(addr + j);
+                                    // The register image as written, "addr=value" as the seed file has it.
+                                    Console.WriteLine((ushort)(addr + j) + "=" + image[(ushort)(addr + j)]);
                                 }
                             }
                             AddBE(r, 1);

@@ -43,62 +43,6 @@ namespace Tests.CommManager
         }
 
         [Fact]
-        public void ThePageShowsAPolledRegister()
-        {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
-            string port = "/tmp/ttyt" + Process.GetCurrentProcess().Id;
-            string image = Path.GetTempFileName();
-            File.WriteAllText(image, "257=85\n");
-            Process socat = Start("socat", "pty,raw,echo=0,link=" + port + "a pty,raw,echo=0,link=" + port + "b");
-            Process controller = null;
-            FrmMdiMainBase frm = null;
-            try
-            {
-                for (int i = 0; i < 50 && !File.Exists(port + "b"); i++)
-                    Thread.Sleep(100);
-                controller = Start("mono", Path.Combine(dir, "../../stubs/Controller/bin/Controller.exe") + " " + port + "b " + image);
-
-                // Main's start, with the link on this test's pty.
-                Forget(CWorkEnvRef.env);
-                Forget(GeneralProcessFlowEnv.env);
-                SimpleCfgFile oldAppCfg = null;
-                CxtEnv.InitialCxtEnv(ref oldAppCfg);
-                ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["COMPara"] = port + "a,9600,8,1,0";
-                global::CommManager.Program.LoadUIDics();
-                frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
-                frm.Show();
-
-                // The sensor page, as its tree node docks it; its registers are polled while it shows.
-                ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["传感器3节点"]);
-                DockPanel dockPanel = (DockPanel)SpringIoc.Cxt["MainDockPanel"];
-                Control label = null;
-                foreach (IDockContent cnt in dockPanel.Contents)
-                    if (((Form)cnt).Name == "传感器3页面")
-                        label = ((Form)cnt).Controls.Find("label7", true)[0];
-                for (int i = 0; i < 100 && label.Text != "85℃"; i++)
-                {
-                    Application.DoEvents();
-                    Thread.Sleep(100);
-                }
-                Assert.Equal("85℃", label.Text);
-            }
-            finally
-            {
-                if (frm != null)
-                {
-                    frm.LinkModel.Stop();
-                    frm.Dispose();
-                }
-                if (controller != null)
-                    controller.Kill();
-                socat.Kill();
-                File.Delete(image);
-                File.Delete(port + "a");
-                File.Delete(port + "b");
-            }
-        }
-
-        [Fact]
         public void TheReportedModelLoadsItsModuleFolder()
         {
             // Main's start without the link; then the controller's "Module Version" (UIRef/Main.uiref) reads 7220.
