@@ -373,6 +373,7 @@ namespace CommManager.Controllers
                                 MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, Mems);
                                 (ConfigFileManager.Current as ConfigFile).Save(CfgFilePath,false);
                                 ConfigFileManager.Backup = ConfigFileManager.Current.MakeACopy() as IConfigBase;
+                                oriCfgMemMirror = MemAndCfgFileInteract.ExactMemsDependingCfg(ConfigFileManager.Current as ConfigFile, Mems);
                             }
                         }
                         break;
@@ -550,6 +551,7 @@ namespace CommManager.Controllers
                     File.Delete(filePath);
                 MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, this.Mems);
                 (ConfigFileManager.Current as ConfigFile).Save(filePath,false);
+                oriCfgMemMirror = MemAndCfgFileInteract.ExactMemsDependingCfg(ConfigFileManager.Current as ConfigFile, this.Mems);
                 OpenRecentRocord(filePath);
                 savedPath = filePath;
             }

@@ -84,10 +84,13 @@ namespace CommManager.Frms
         }
 
         /// <summary>
-        /// Called by the base form once loading finishes; it does nothing here.
+        /// Called by the base form once loading finishes: the last model's configuration (AppCfg DefaultLXCVer), so
+        /// that it can be edited with no controller attached.
         /// </summary>
         protected override void LoadCompleted()
-        {                         
+        {
+            if (VelriFen.ControllerFrame.SpringIoc.Cxt.ContainsObject("OpenFileCon"))
+                (VelriFen.ControllerFrame.SpringIoc.Cxt["OpenFileCon"] as OpenFileCon).LoadDefaultLXCVer();
         }
         
         /// <summary>
