@@ -1,9 +1,10 @@
 #!/bin/bash
 # Starts CommManager (after ./build.sh) against the controller stand-in: a socat pty pair, the stand-in on /tmp/ttyv1
 # with the model (register 0, "Module Version": 7220, the module folder 7xxx/7220) and some settings of the pages
-# seeded (sensor 3: 256-289, timed output 3: 300-304, combined output 1's S1: 310-311), and the program on /tmp/ttyv0
-# (COMPara in its AppCfg.dat), both with the pty shim. The stand-in prints each request it answers. Quitting the program
-# stops the stand-in and the pair.
+# seeded (sensor 3: 256-289, timed output 3: 300-304, combined output 1's S1: 310-311), its HID side (the USB device
+# /tmp/hid/vid_0483&pid_5750#1, same seed) beside it, and the program on /tmp/ttyv0 (COMPara in its AppCfg.dat), with
+# the pty shim. The stand-ins print each request they answer (the HID side as "HID ..."); killing the HID side pulls
+# the USB device. Quitting the program stops the stand-ins and the pair.
 cd "$(dirname "$0")"
 export MONO_IOMAP=all
 shim=$PWD/stubs/ptyshim/ptyshim.so
@@ -16,6 +17,9 @@ pair=$!
 while [ ! -e /tmp/ttyv1 ]; do sleep 0.1; done
 LD_PRELOAD=$shim mono stubs/Controller/bin/Controller.exe /tmp/ttyv1 "$seed" &
 controller=$!
+mono stubs/Controller/bin/Controller.exe hid "$seed" &
+hid=$!
+echo "The controller's HID side (USB) runs as $hid: kill $hid pulls it."
 (cd 001_CommManager/bin/Debug && LD_PRELOAD=$shim mono CommManager.exe)
-kill $controller $pair
+kill $controller $hid $pair 2>/dev/null
 rm -f "$seed"

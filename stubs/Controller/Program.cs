@@ -1,11 +1,11 @@
 // The controller device stand-in: a small Modbus-RTU slave with a register image (ushort[65536]) that answers
 // the frames the configuration tool (001, HostCmdNSC / SlaveCmdNSC / MPTINSC; SlaveCmdSMS for code 70) sends,
-// in the layout its parsers read. It serves a serial port (a socat pty under the ptyshim LD_PRELOAD) and the
-// USB HID stand-in's socket /tmp/hid/vid_0483&pid_5750#1 (stubs/USBOperation). Every reply carries the
+// in the layout its parsers read. It serves a serial port (a socat pty under the ptyshim LD_PRELOAD) or, started
+// with "hid", the USB HID stand-in's socket /tmp/hid/vid_0483&pid_5750#1 (stubs/USBOperation). Every reply carries the
 // request's slave address. Register words go big-endian in requests of codes 3, 6 and 16 and low byte first
 // everywhere else (replies, 0x37/0x38 data), as the NSC classes read and write them; CRCs are low byte first.
 // The password status follows the logon writes as Passwords.cs says.
-//   mono Controller.exe /tmp/ttyv1 [image.txt]      image.txt: "addr=value" lines (decimal or 0x hex) to seed
+//   mono Controller.exe /tmp/ttyv1|hid [image.txt]  image.txt: "addr=value" lines (decimal or 0x hex) to seed
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -14,6 +14,7 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
 using Mono.Unix;
+using Mono.Unix.Native;
 using USBOperation;
 using VelriFen.Globals;
 
@@ -32,26 +33,38 @@ namespace Controller
         public static ushort[] image = new ushort[65536];
         /// <summary>Sample counter of code 70 replies, 20 samples on per reply.</summary>
         public static ushort sampleNo = 0;
+        /// <summary>Put before each request printed: which side answered it.</summary>
+        public static string side = "";
 
         public static void Main(string[] args)
         {
             if (args.Length < 1)
             {
-                Console.WriteLine("usage: Controller.exe <serial port> [image file of addr=value lines]");
+                Console.WriteLine("usage: Controller.exe <serial port>|hid [image file of addr=value lines]");
                 return;
             }
             if (args.Length > 1)
                 LoadImage(args[1]);
 
-            string hidPath = Path.Combine(HIDDevice.DeviceDir, "vid_0483&pid_5750#1");
-            Thread hid = new Thread(ServeHid);
-            hid.IsBackground = true;
-            hid.Start(hidPath);
+            if (args[0] == "hid")
+            {
+                side = "HID ";
+                // The HID side alone, a device that can be pulled: kill (or Ctrl+C) removes its socket and ends
+                // its connections.
+                string hidPath = Path.Combine(HIDDevice.DeviceDir, "vid_0483&pid_5750#1");
+                Thread hid = new Thread(ServeHid);
+                hid.IsBackground = true;
+                hid.Start(hidPath);
+                Console.WriteLine("serving " + hidPath);
+                UnixSignal.WaitAny(new UnixSignal[] { new UnixSignal(Signum.SIGTERM), new UnixSignal(Signum.SIGINT) });
+                File.Delete(hidPath);
+                return;
+            }
 
             SerialPort port = new SerialPort(args[0], 9600, Parity.None, 8, StopBits.One);
             port.ReadTimeout = 100;
             port.Open();
-            Console.WriteLine("serving " + args[0] + " and " + hidPath);
+            Console.WriteLine("serving " + args[0]);
             List<byte> buf = new List<byte>();
             byte[] rd = new byte[256];
             while (true)
@@ -320,7 +333,7 @@ namespace Controller
             byte[] ret = r.ToArray();
             Array.Resize(ref ret, ret.Length + 2);
             Array.Copy(BitConverter.GetBytes(CCommon.GenCRCCode(ret, ret.Length - 2, 0)), 0, ret, ret.Length - 2, 2);
-            Console.WriteLine(BitConverter.ToString(q) + " -> " + BitConverter.ToString(ret));
+            Console.WriteLine(side + BitConverter.ToString(q) + " -> " + BitConverter.ToString(ret));
             return ret;
         }
     }

@@ -169,12 +169,14 @@ namespace CommManager.Controllers
             {
                 ComboBox cmb = (ctrl as ToolStripComboBox).ComboBox;
                 cmb.SelectedIndexChanged += new EventHandler(cmb_SelectedIndexChanged);
+                cmb.DropDown += new EventHandler(cmb_DropDown);
                 BindComm(cmb);
             }
             else if (ctrl is ComboBox)
             {
                 ComboBox cmb = ctrl as ComboBox;
                 cmb.SelectedIndexChanged += new EventHandler(cmb_SelectedIndexChanged);
+                cmb.DropDown += new EventHandler(cmb_DropDown);
                 BindComm(cmb);
             }
 
@@ -187,11 +189,13 @@ namespace CommManager.Controllers
             {
                 ComboBox cmb = (ctrl as ToolStripComboBox).ComboBox;
                 cmb.SelectedIndexChanged -= new EventHandler(cmb_SelectedIndexChanged);
+                cmb.DropDown -= new EventHandler(cmb_DropDown);
             }
             else if (ctrl is ComboBox)
             {
                 ComboBox cmb = ctrl as ComboBox;
                 cmb.SelectedIndexChanged -= new EventHandler(cmb_SelectedIndexChanged);
+                cmb.DropDown -= new EventHandler(cmb_DropDown);
             }
         }
 
@@ -262,12 +266,32 @@ namespace CommManager.Controllers
                     {
                         dcSetting.Visible = (LinkModel.DataChIndex == 3);
                     }
+                    if (USBSetting != null && LinkModel.DataChIndex == 2)
+                        UpdateUSB();
                 }
                 // The read loop restarts even when the selection is not a ConnTypeEle.
                 if (RebootReadLoop != null)
                     RebootReadLoop.RebootReadLoop(DeviceType);
                 
             }
+        }
+
+        /// <summary>
+        /// The USB devices are listed again when the link list opens and when the USB strip shows: the Win32
+        /// device-change notice (FrmMainBase.WndProc), whose message this sends, does not come under Mono.
+        /// </summary>
+        private void cmb_DropDown(object sender, EventArgs e)
+        {
+            if (USBSetting != null)
+                UpdateUSB();
+        }
+
+        protected void UpdateUSB()
+        {
+            CMsg msg = new CMsg();
+            msg.MsgType = EMsgType.MT_toolprocess_update_image;
+            msg.MsgContent = "UpdateUSB";
+            BroadMsgToOtherControllers(msg);
         }
 
         public IRebootReadLoop RebootReadLoop

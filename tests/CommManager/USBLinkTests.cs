@@ -1,0 +1,121 @@
+using System;
+using System.Collections;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using CommManager.Controllers;
+using CommManager.CusCls.General;
+using CommManager.Frms;
+using VelriFen.ControllerFrame;
+using VelriFen.ControllerFrame.WorkEnvironment;
+using VelriFen.ControllerFrame.WorkFlowNew;
+using VelriFen.Globals;
+using WeifenLuo.WinFormsUI.Docking;
+using Xunit;
+
+namespace Tests.CommManager
+{
+    // Issue 18: the USB link, from the configuration the program ships, against the controller stand-in's HID side
+    // alone (no serial port), started after the program: choosing USB lists the device and opens it, the sensor page is polled over it, and
+    // pulling the device breaks the link.
+    public class USBLinkTests
+    {
+        static void Forget(CWorkEnvironment env)
+        {
+            env.AppCfg = null;
+            env.StrRes = null;
+            env.UIMsgInPipe = null;
+            env.LogWraper = null;
+            env.GeneralRefCon = null;
+            env.UIControllerBinder = null;
+            env.MFrm = null;
+            env.UIValidateMan = null;
+            env.Vars = null;
+        }
+
+        static Form Docked(string name)
+        {
+            DockPanel dockPanel = (DockPanel)SpringIoc.Cxt["MainDockPanel"];
+            return dockPanel.Contents.Cast<Form>().First(f => f.Name == name);
+        }
+
+        static System.Collections.Generic.IEnumerable<Control> All(Control c)
+        {
+            return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
+        }
+
+        static void Wait(Func<bool> done)
+        {
+            for (int i = 0; i < 100 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+        }
+
+        [Fact]
+        public void ChoosingUSBPollsThePageOverTheHIDDevice()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string image = Path.GetTempFileName();
+            File.WriteAllText(image, "257=85\n");
+            string device = Path.Combine(USBOperation.HIDDevice.DeviceDir, "vid_0483&pid_5750#1");
+            Process hid = null;
+            FrmMdiMainBase frm = null;
+            try
+            {
+                // Main's start, the tool strips included.
+                Forget(CWorkEnvRef.env);
+                Forget(GeneralProcessFlowEnv.env);
+                SimpleCfgFile oldAppCfg = null;
+                CxtEnv.InitialCxtEnv(ref oldAppCfg);
+                global::CommManager.Program.LoadUIDics();
+                frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
+                CxtEnv.AddToolLs2ToolStripContainer((ToolStripContainer)SpringIoc.Cxt["MainTSC"], "TSList");
+                frm.Show();
+                DockPanelCntsCon docker = (DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"];
+                docker.ControlWndByDic((Hashtable)UICntDicRef.Dic["连接设置节点"]);
+                docker.ControlWndByDic((Hashtable)UICntDicRef.Dic["传感器3节点"]);
+
+                // The device comes after the start; "USB 连接" in the link list lists it.
+                hid = Process.Start(new ProcessStartInfo("mono", Path.Combine(dir, "../../stubs/Controller/bin/Controller.exe") + " hid " + image)
+                    { UseShellExecute = false, RedirectStandardOutput = true });
+                for (int i = 0; i < 50 && !File.Exists(device); i++)
+                    Thread.Sleep(100);
+                ComboBox link = All(Docked("连接设置")).OfType<ComboBox>()
+                    .First(c => c.Items.OfType<ConnTypeCon.ConnTypeEle>().Any());
+                link.SelectedItem = link.Items.OfType<ConnTypeCon.ConnTypeEle>().First(e => e.Type == ConnTypeCon.ConnType.USB);
+                ToolStrip usbStrip = (ToolStrip)SpringIoc.Cxt["USBSettingStrip"];
+                ComboBox devices = usbStrip.Items.OfType<ToolStripComboBox>().First().ComboBox;
+                Wait(() => devices.SelectedItem is global::CommManager.CusCls.DeviceViewItem);
+                Assert.Equal(device, ((global::CommManager.CusCls.DeviceViewItem)devices.SelectedItem).ID);
+                Assert.True(usbStrip.Visible);
+
+                // The sensor page's registers come over USB.
+                Control label = Docked("传感器3页面").Controls.Find("label7", true)[0];
+                Wait(() => label.Text == "85℃");
+                Assert.Equal("85℃", label.Text);
+                Assert.Same(SpringIoc.Cxt["USBDataCh"], frm.LinkModel.DataChannel);
+
+                // Pulling the device closes the channel that the link sends on.
+                Process.Start("kill", hid.Id.ToString()).WaitForExit();
+                Wait(() => !frm.LinkModel.DataChannel.IsOpened);
+                Assert.False(frm.LinkModel.DataChannel.IsOpened);
+                Assert.False(File.Exists(device));
+            }
+            finally
+            {
+                if (frm != null)
+                {
+                    frm.LinkModel.Stop();
+                    frm.Dispose();
+                }
+                if (hid != null && !hid.HasExited)
+                    hid.Kill();
+                File.Delete(image);
+            }
+        }
+    }
+}
