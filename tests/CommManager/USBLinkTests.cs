@@ -3,9 +3,11 @@ using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
+using CommManager.CusCls.CommState;
 using CommManager.CusCls.General;
 using CommManager.Frms;
 using VelriFen.ControllerFrame;
@@ -22,19 +24,6 @@ namespace Tests.CommManager
     // pulling the device breaks the link.
     public class USBLinkTests
     {
-        static void Forget(CWorkEnvironment env)
-        {
-            env.AppCfg = null;
-            env.StrRes = null;
-            env.UIMsgInPipe = null;
-            env.LogWraper = null;
-            env.GeneralRefCon = null;
-            env.UIControllerBinder = null;
-            env.MFrm = null;
-            env.UIValidateMan = null;
-            env.Vars = null;
-        }
-
         static Form Docked(string name)
         {
             DockPanel dockPanel = (DockPanel)SpringIoc.Cxt["MainDockPanel"];
@@ -60,21 +49,22 @@ namespace Tests.CommManager
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             string image = Path.GetTempFileName();
-            File.WriteAllText(image, "257=85\n");
+            File.WriteAllText(image, "257=85\n259=1\n");
             string device = Path.Combine(USBOperation.HIDDevice.DeviceDir, "vid_0483&pid_5750#1");
             Process hid = null;
             FrmMdiMainBase frm = null;
             try
             {
                 // Main's start, the tool strips included.
-                Forget(CWorkEnvRef.env);
-                Forget(GeneralProcessFlowEnv.env);
+                StartTests.Forget(CWorkEnvRef.env);
+                StartTests.Forget(GeneralProcessFlowEnv.env);
                 SimpleCfgFile oldAppCfg = null;
                 CxtEnv.InitialCxtEnv(ref oldAppCfg);
                 global::CommManager.Program.LoadUIDics();
                 frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
                 CxtEnv.AddToolLs2ToolStripContainer((ToolStripContainer)SpringIoc.Cxt["MainTSC"], "TSList");
                 frm.Show();
+                frm.CommStateTracer.Work();
                 DockPanelCntsCon docker = (DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"];
                 docker.ControlWndByDic((Hashtable)UICntDicRef.Dic["连接设置节点"]);
                 docker.ControlWndByDic((Hashtable)UICntDicRef.Dic["传感器3节点"]);
@@ -93,7 +83,7 @@ namespace Tests.CommManager
                 Assert.Equal(device, ((global::CommManager.CusCls.DeviceViewItem)devices.SelectedItem).ID);
                 Assert.True(usbStrip.Visible);
 
-                // The sensor page's registers come over USB.
+                // The configuration read when the link comes up reaches the sensor page over USB.
                 Control label = Docked("传感器3页面").Controls.Find("label7", true)[0];
                 Wait(() => label.Text == "85℃");
                 Assert.Equal("85℃", label.Text);
@@ -109,6 +99,8 @@ namespace Tests.CommManager
             {
                 if (frm != null)
                 {
+                    ((System.Windows.Forms.Timer)typeof(CommuStateTraceBase).GetField("timer1", BindingFlags.NonPublic | BindingFlags.Instance)
+                        .GetValue(frm.CommStateTracer)).Stop();
                     frm.LinkModel.Stop();
                     frm.Dispose();
                 }

@@ -258,9 +258,11 @@ namespace CommManager.CusCls
                 USBDataCh.resolver = MPTI.resolveRecvBuffForNetAndCom;
                 USBDataCh.Start();
 
-                // The AfterOpened handler is attached only to the channel selected by the
-                // DataChIndex setter above, not to the other two.
-                DataChannel.AfterOpened += new afterProcess(dataChannel_AfterOpened);
+                // Each channel marks itself newly opened, so the link state re-reads the controller on
+                // whichever channel is chosen and opened later (USB: USBPortCon).
+                SerialPort.AfterOpened += new afterProcess(dataChannel_AfterOpened);
+                USBDataCh.AfterOpened += new afterProcess(dataChannel_AfterOpened);
+                DCCChannel.AfterOpened += new afterProcess(dataChannel_AfterOpened);
 
                 if (DataChIndex == 1)
                     DataChannel = SerialPort;
