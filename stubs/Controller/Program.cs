@@ -30,6 +30,13 @@ namespace Controller
         /// </summary>
         public const int RecordBase = 0x6002;
 
+        /// <summary>
+        /// The key register: a key code written there by 0x37/0x38 is done at once (codes 1-4 start, stop, auto, manual
+        /// are only kept); 5 resets the active alarms (the 4-bit codes in 513-516 and 521-524 after the counts at 512
+        /// and 520), 6 clears the event records.
+        /// </summary>
+        public const int SysCtrlKeyAddr = 768;
+
         public static ushort[] image = new ushort[65536];
         /// <summary>Sample counter of code 70 replies, 20 samples on per reply.</summary>
         public static ushort sampleNo = 0;
@@ -290,6 +297,11 @@ namespace Controller
                                     Passwords.Written(addr + j);
                                     // The register image as written, "addr=value" as the seed file has it.
                                     Console.WriteLine((ushort)(addr + j) + "=" + image[(ushort)(addr + j)]);
+                                    if (addr + j == SysCtrlKeyAddr && image[SysCtrlKeyAddr] == 5)
+                                        for (int k = 0; k < 4; k++)
+                                            image[513 + k] = image[521 + k] = 0;
+                                    else if (addr + j == SysCtrlKeyAddr && image[SysCtrlKeyAddr] == 6)
+                                        image[0x6000] = 0;
                                 }
                             }
                             AddBE(r, 1);

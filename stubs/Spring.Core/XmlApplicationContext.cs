@@ -106,7 +106,10 @@ namespace Spring.Context.Support
                 string[] path = ((string)prop.Attribute("name")).Split('.');
                 object target = obj;
                 for (int i = 0; i < path.Length - 1; i++)
-                    target = ((PropertyInfo)FindProperty(target.GetType(), path[i])).GetValue(target, null);
+                {
+                    MemberInfo step = FindProperty(target.GetType(), path[i]);
+                    target = step is FieldInfo ? ((FieldInfo)step).GetValue(target) : ((PropertyInfo)step).GetValue(target, null);
+                }
                 MemberInfo member = FindProperty(target.GetType(), path[path.Length - 1]);
                 if (member is FieldInfo)
                 {

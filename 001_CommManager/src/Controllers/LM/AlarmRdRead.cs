@@ -47,9 +47,9 @@ namespace CommManager.Controllers.LM
                     this.btnClearHisAlarm_Click(sender, e);
                     break;
                 case "CancelReadAlarm":
-                    // This only raises the cancel flag on the data channel. The read chain below
-                    // never checks it, so the channel has to act on it.
-                    LinkModel.DCCChannel.bOpCanceled = true;
+                    // Raises the cancel flag on the channel in use: the read in progress ends as
+                    // UserCanceled, and the chain below stops there.
+                    LinkModel.DataChannel.bOpCanceled = true;
                     break;
 
             }

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using VelriFen.Globals;
 using VelriFen.UCs;
 using VelriFen.CtrlRelCls;
+using VelriFen.CtrlRelCls.Dgvs;
 using VelriFen.WorkFlow;
 
 namespace CommManager.Controllers.LM
@@ -50,6 +51,24 @@ namespace CommManager.Controllers.LM
                 if (ctrlDic.Contains("ColumnsWidth") && AppCfg.Contains(ctrlDic["ColumnsWidth"].ToString()))
                     DataGridViewOp.CoorColumnWidth(dgv.dataGridView1, CCommon.StrSplitToList(AppCfg[ctrlDic["ColumnsWidth"].ToString()], ","));
                 dgv.pager.InitialBind(1);
+                // The grid's context menu comes up on its rows with the row's record and the grid
+                // published (dgvContextMenuer) for its items, which are bound as the page's controls
+                // are (ExportDgv2Csv, ExportSingleDgvRow2Csv).
+                if (dgv.ContextMenuStrip != null)
+                {
+                    new dgvContextMenuer(dgv, dgv.ContextMenuStrip, GlobalVariableEnum.FrmData.ToString());
+                    env.UIControllerBinder.GetCtrlDicAndParseController(dgv.ContextMenuStrip);
+                }
+                // The grid's search (the button and the box named on its form, the filter, the
+                // AppCfg key keeping the text) and its row select (the AppCfg key keeping the key
+                // of the selected row).
+                Form frm = dgv.FindForm();
+                if (frm != null && ctrlDic.Contains("SearchBtn") && ctrlDic.Contains("SearchTxt"))
+                    new BtnSearchDgvLst(frm.Controls.Find(ctrlDic["SearchBtn"].ToString(), true)[0] as Button,
+                        frm.Controls.Find(ctrlDic["SearchTxt"].ToString(), true)[0] as TextBox, dgv,
+                        ctrlDic["SearchFmtStr"].ToString(), ctrlDic["FilterAppCfg"].ToString());
+                if (ctrlDic.Contains("RowSelAppCfg"))
+                    new DGVRowSelector(dgv.dataGridView1, dgv.dtOriginal.PrimaryKey[0].ColumnName, "", ctrlDic["RowSelAppCfg"].ToString());
             }
         }
         private void dataGridView1_ColumnWidthChanged(object sender, DataGridViewColumnEventArgs e)
