@@ -28,6 +28,21 @@ namespace VelriFen.CtrlRelCls.Dgvs
             this.globalVarKeyStr = globalVarKeyStr;
             this.dgv = dgv;
             this.dgv.dataGridView1.CellContextMenuStripNeeded += new DataGridViewCellContextMenuStripNeededEventHandler(dgv_CellContextMenuStripNeeded);
+            this.dgv.dataGridView1.CellMouseUp += new DataGridViewCellMouseEventHandler(dgv_CellMouseUp);
+        }
+
+        /// <summary>
+        /// Mono's grid never raises CellContextMenuStripNeeded: there a right click on a cell asks for
+        /// the menu the same way and shows it.
+        /// </summary>
+        void dgv_CellMouseUp(object sender, DataGridViewCellMouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Right || Type.GetType("Mono.Runtime") == null)
+                return;
+            DataGridViewCellContextMenuStripNeededEventArgs args = new DataGridViewCellContextMenuStripNeededEventArgs(e.ColumnIndex, e.RowIndex);
+            dgv_CellContextMenuStripNeeded(sender, args);
+            if (args.ContextMenuStrip != null)
+                args.ContextMenuStrip.Show(Control.MousePosition);
         }
 
         void dgv_CellContextMenuStripNeeded(object sender, DataGridViewCellContextMenuStripNeededEventArgs e)
