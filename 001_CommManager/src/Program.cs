@@ -3,6 +3,7 @@ using System.Windows.Forms;
 using CommManager.CusCls.General;
 using CommManager.Frms;
 using VelriFen.ControllerFrame;
+using VelriFen.ControllerFrame.Controllers;
 using VelriFen.Globals;
 using VelriFen.LittleDB;
 using VelriFen.LittleDB.MemDB;
@@ -52,6 +53,9 @@ namespace CommManager
             UICntDicRef.Dic3 = dic.MakeACopy();
             UICntDicRef.Dic = dic.MakeACopy();
             UICntDicRef.Dic.ParseUICntsDeeper();
+            // The language chosen last (AppCfg Lan_choice, kept in user.dat), from the file LanFileIdxTable maps it to.
+            if (SpringIoc.Cxt.ContainsObject("ChangeLan"))
+                (SpringIoc.Cxt["ChangeLan"] as ChangeLan).ChangeLanValue();
         }
     }
 }

@@ -38,6 +38,11 @@ namespace CommManager.Controllers
                         bLanReBind = true;
                         BindComm((cmbObj as ToolStripComboBox).ComboBox);
                     }
+                    else if (cmbObj is ComboBox)
+                    {
+                        bLanReBind = true;
+                        BindComm(cmbObj as ComboBox);
+                    }
                 
             }
         }

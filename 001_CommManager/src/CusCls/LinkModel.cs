@@ -23,6 +23,20 @@ namespace CommManager.CusCls
         public bool bIsCommunication = false;
 
         public uint cmdLoopCount = 0;
+        /// <summary>
+        /// Exchanges whose reply came back wrong (bytes that made no valid frame); CommuStateTraceBase shows them.
+        /// </summary>
+        public uint cmdErrCount = 0;
+        protected bool bRecvBytes = false;
+        /// <summary>
+        /// MPTI's resolver, noting that the exchange got bytes back.
+        /// </summary>
+        protected int resolveRecvBuff(VelriFen.NetWork.CusByteArray recvBuffer, object para, ref object retObj)
+        {
+            if (recvBuffer.Length > 0)
+                bRecvBytes = true;
+            return MPTI.resolveRecvBuffForNetAndCom(recvBuffer, para, ref retObj);
+        }
 
         #region 通讯通道参数
 
@@ -242,12 +256,12 @@ namespace CommManager.CusCls
                 #endregion
 
                 //此处退回到原始方法，解析接收到的数据，不可使用UI优化方法，因为该方法当前不知道分辨串口还是网口数据
-                SerialPort.resolver = MPTI.resolveRecvBuffForNetAndCom;
+                SerialPort.resolver = resolveRecvBuff;
                 SerialPort.comPara = comParas;
 
                 LoadDCCLinkOption();
                 //此处退回到原始方法，解析接收到的数据，不可使用UI优化方法，因为该方法当前不知道分辨串口还是网口数据
-                DCCChannel.resolver = MPTI.resolveRecvBuffForNetAndCom;
+                DCCChannel.resolver = resolveRecvBuff;
                 ((DCCUserDataChannel)DCCChannel).Start();
 
                 if (WKRemoteModuleData != null)
@@ -255,7 +269,7 @@ namespace CommManager.CusCls
 
                 /**< 启动USB通道 */
                 //此处退回到原始方法，解析接收到的数据，不可使用UI优化方法，因为该方法当前不知道分辨串口还是网口数据
-                USBDataCh.resolver = MPTI.resolveRecvBuffForNetAndCom;
+                USBDataCh.resolver = resolveRecvBuff;
                 USBDataCh.Start();
 
                 // Each channel marks itself newly opened, so the link state re-reads the controller on
@@ -459,6 +473,7 @@ namespace CommManager.CusCls
                     if (DataChannel.IsOpened)
                     {
                         DateTime tm = DateTime.Now;
+                        bRecvBytes = false;
                         if (QForAComOp.SendCmdAndWaitResponse(DataChannel, cmd.Bag2Bytes(), sendRetryCount,
                             delayBetweenPackAndRecvStart, retryDelayTime, cmd, ref retObj))
                         {
@@ -470,6 +485,8 @@ namespace CommManager.CusCls
                         else
                         {
                             result = EModbusCmdResult.Break;
+                            if (bRecvBytes)
+                                cmdErrCount++;
                         }
                     }
                     else

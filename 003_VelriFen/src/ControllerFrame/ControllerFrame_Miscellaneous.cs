@@ -1,4 +1,4 @@
-using System;
+﻿using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
@@ -52,7 +52,8 @@ namespace VelriFen.ControllerFrame
                 return;
             base.AddUIEle(ctrl, ctrlDic);
             RecordCultureOriginal(ctrl, ctrlDic);
-
+            // A control bound after the language was chosen (at the start, or a page docked later) takes it at once.
+            CultureControl(ctrl, ctrlDic);
         }
         /// <summary>
         /// The untranslated text is recorded once and later used as the resource key. It must be

@@ -34,7 +34,8 @@ namespace VelriFen.ControllerFrame
         }
         public CusStrResourceCulture StrRes
         {
-            get { return strRes; }
+            // Unless one was set, the working environment's: the language the controllers show.
+            get { return strRes != null ? strRes : WorkEnvironment.CWorkEnvRef.env.StrRes; }
             set { strRes = value; }
         }
         public BoolCalculator BoolCalculator

@@ -52,6 +52,7 @@ namespace CommManager.CusCls.CommState
         #endregion
         private Timer timer1 = new Timer();//刷新通信状态
         protected uint lastCmdCount = 0;
+        protected uint lastErrCount = 0;
         /// <summary>
         /// Counts half-second ticks without new commands, starting from 7200 and floored at 0; 7200
         /// minus this value is the length of the outage in ticks.
@@ -111,9 +112,11 @@ namespace CommManager.CusCls.CommState
                 LinkModel.bIsCommunication = false;
                 if(LinkModel.DataChannel!=null && LinkModel.DataChannel.IsOpened)
                 {
-                    lblComError.Visible = false;
+                    // Replies that came back wrong since the last tick are a communication error, none at all no communication.
+                    lblComError.Visible = LinkModel.cmdErrCount != lastErrCount;
+                    lastErrCount = LinkModel.cmdErrCount;
                     lblLinkBreak.Visible = false;
-                    lblNoComunication.Visible = true;
+                    lblNoComunication.Visible = !lblComError.Visible;
                     ImgAni.Visible = false;
                 }
                 else
