@@ -215,5 +215,33 @@ namespace Tests.CommManager
             Assert.Equal(6, grid.Rows.Count);
             Assert.Equal("385V", grid.Rows[0].Cells[1].FormattedValue);
         }
+
+        [Fact]
+        public void TheAlarmGridKeepsItsColumnsAndSelectionAndSearches()
+        {
+            // An exported history imported, with three of its columns listed in AppCfg 报警记录显示列 before the page shows.
+            StartWith("");
+            ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["报警记录显示列"] = "序号,发电机L1-L2,发电机电流L1";
+            string alr = TempFile(".alr");
+            File.WriteAllText(alr, string.Join(";", Enumerable.Range(1, 3).Select(n => n + "=" + (380 + n) + ",0,0," + (10 + n))));
+            Form page = Page("报警记录节点", "报警记录");
+            DataGridView grid = Descendants(page).OfType<UCDGVPagableList>().Single().dataGridView1;
+            dialogAnswers.Enqueue(alr);
+            ((Button)page.Controls.Find("导入报警", true)[0]).PerformClick();
+            Assert.Equal(3, grid.Rows.Count);
+            Assert.Equal(new[] { "序号", "发电机L1-L2", "发电机电流L1" }, grid.Columns.Cast<DataGridViewColumn>().Where(c => c.Visible).Select(c => c.Name));
+
+            // A column's new width and the clicked row's number are kept in AppCfg; the search lists the row numbered 2.
+            SimpleCfgFile appCfg = (SimpleCfgFile)SpringIoc.Cxt["AppCfg"];
+            grid.Columns["序号"].Width = 77;
+            Assert.Contains("序号=77", appCfg["报警记录列宽"]);
+            typeof(DataGridView).GetMethod("OnCellMouseClick", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(grid,
+                new object[] { new DataGridViewCellMouseEventArgs(0, 2, 5, 5, new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0)) });
+            Assert.Equal("3", appCfg["报警记录选中"]);
+            ((TextBox)page.Controls.Find("搜索报警文本", true)[0]).Text = "2";
+            ((Button)page.Controls.Find("搜索报警", true)[0]).PerformClick();
+            Assert.Equal("382V", grid.Rows.Cast<DataGridViewRow>().Single().Cells["发电机L1-L2"].FormattedValue);
+            Assert.Equal("2", appCfg["报警记录搜索"]);
+        }
     }
 }
