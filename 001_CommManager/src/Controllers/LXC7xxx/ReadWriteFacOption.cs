@@ -335,8 +335,10 @@ namespace CommManager.Controllers.LXC7xxx
                 // (relogon), only opens the password dialog.
                 if (!relogon)
                     LinkModelOftenLogic.GeneralSuccessFailMsgBox(false, null, "", "未能进入工程师登录状态。");
-                FrmInputPwd frmGetPwd = new FrmInputPwd();//进入密码输入界面                
-                if (frmGetPwd.ShowDialog(env.MFrm) == DialogResult.OK)
+                // The dialog opens in the main window's thread (this runs in the link's callback).
+                DialogResult dr = DialogResult.Cancel;
+                env.MFrm.Invoke((MethodInvoker)delegate { dr = new FrmInputPwd().ShowDialog(env.MFrm); });//进入密码输入界面
+                if (dr == DialogResult.OK)
                 {
                     LinkModelOftenLogic.LogonController(LinkModel, new afterProcess(this.afterLogon), new object[] { ctrlDic, false});
                 }
@@ -398,13 +400,13 @@ namespace CommManager.Controllers.LXC7xxx
                 Hashtable ctrlDic = (Hashtable)para;
                 int defVal = 0;
                 List<MemAddress> memLs = new List<MemAddress>();
-                // The write sends what memory holds when it is built, below: a password pair that
-                // matches no password, so the controller leaves the factory status, and the default
-                // engineer, technician and operator passwords.
+                // The write sends what memory holds when it is built, below, not the copies' values:
+                // a current password that matches none, so the controller leaves the factory status,
+                // and the default engineer, technician and operator passwords.
                 memLs.Add(curPwd.MakeACopy());
                 Mems.SetAlignmentOrBitLenValue(curPwd, (ushort)6125);
                 memLs.Add(compPwd.MakeACopy());
-                Mems.SetAlignmentOrBitLenValue(compPwd, (ushort)1);
+                Mems.SetAlignmentOrBitLenValue(curPwd, (ushort)1);
                 memLs.Add(engiPwd);
                 // If a default password entry does not parse, TryParse sets defVal to 0 and 0 is
                 // written.

@@ -1,0 +1,179 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Threading;
+using System.Windows.Forms;
+using CommManager.Controllers;
+using CommManager.Frms;
+using CommManager.CusCls.General;
+using CommManager.Frms.LXC7xxx;
+using VelriFen.ControllerFrame;
+using VelriFen.ControllerFrame.WorkEnvironment;
+using VelriFen.ControllerFrame.WorkFlowNew;
+using VelriFen.Globals;
+using WeifenLuo.WinFormsUI.Docking;
+using Xunit;
+
+namespace Tests.CommManager
+{
+    // Issue 17: the logon and the factory options, from the shipped configuration, against the controller stand-in
+    // (passwords: engineer 6666, technician 2222, operator 1111; model 7220, serial number 722000001).
+    public class LogonTests : IDisposable
+    {
+        readonly string port = "/tmp/ttyl" + Process.GetCurrentProcess().Id;
+        readonly string image = Path.GetTempFileName();
+        readonly Process socat, controller;
+        readonly FrmMdiMainBase frm;
+        /// <summary>What the dialogs and notes said, in turn (a message box by its form's type).</summary>
+        readonly List<string> said = new List<string>();
+
+        public LogonTests()
+        {
+            File.WriteAllText(image, "0=7220\n1003=6666\n1004=2222\n1005=1111\n1006=55425\n1007=11016\n");
+            socat = StartTests.Start("socat", "pty,raw,echo=0,link=" + port + "a pty,raw,echo=0,link=" + port + "b");
+            for (int i = 0; i < 50 && !File.Exists(port + "b"); i++)
+                Thread.Sleep(100);
+            controller = StartTests.Start("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/Controller/bin/Controller.exe") + " " + port + "b " + image);
+
+            StartTests.Forget(CWorkEnvRef.env);
+            StartTests.Forget(GeneralProcessFlowEnv.env);
+            SimpleCfgFile oldAppCfg = null;
+            CxtEnv.InitialCxtEnv(ref oldAppCfg);
+            ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["COMPara"] = port + "a,9600,8,1,0";
+            global::CommManager.Program.LoadUIDics();
+            frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
+            frm.Show();
+        }
+
+        public void Dispose()
+        {
+            // The notes close by themselves, before their owner goes.
+            WaitFor(() => !Application.OpenForms.Cast<Form>().Any(f => f.Owner == frm && f.Visible));
+            frm.LinkModel.Stop();
+            frm.Dispose();
+            controller.Kill();
+            socat.Kill();
+            File.Delete(image);
+            File.Delete(port + "a");
+            File.Delete(port + "b");
+        }
+
+        /// <summary>
+        /// Answers each dialog that opens while it runs (in the dialog's own thread): a logon form or password dialog
+        /// gets the next password and its button is clicked, a message box is closed; a note or message is noted.
+        /// </summary>
+        System.Windows.Forms.Timer Answer(Queue<string> passwords)
+        {
+            // Each window: how much had been said when it was answered (a password form is answered again once
+            // something has been said since).
+            Dictionary<Form, int> answered = new Dictionary<Form, int>();
+            System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 100 };
+            t.Tick += delegate
+            {
+                foreach (Form dlg in Application.OpenForms.Cast<Form>().ToList())
+                {
+                    if (dlg == frm || !dlg.Visible || !(dlg.Owner == frm || dlg.Modal))
+                        continue;
+                    bool pwdForm = dlg is FrmLogonModule || dlg is FrmInputPwd;
+                    if (answered.ContainsKey(dlg) && !(pwdForm && said.Count > answered[dlg]))
+                        continue;
+                    Label lbl = dlg.Controls.OfType<Label>().FirstOrDefault();
+                    said.Add(pwdForm || lbl == null ? dlg.GetType().Name : lbl.Text);
+                    answered[dlg] = said.Count;
+                    if (pwdForm)
+                    {
+                        string pwd = passwords.Count > 0 ? passwords.Dequeue() : null;
+                        dlg.BeginInvoke((MethodInvoker)delegate
+                        {
+                            if (pwd == null)
+                                dlg.Close();
+                            else
+                            {
+                                dlg.Controls.OfType<TextBox>().Single().Text = pwd;
+                                dlg.Controls.OfType<Button>().Single(b => b.Name == "btnLogon").PerformClick();
+                            }
+                        });
+                    }
+                    else if (lbl == null)
+                        dlg.BeginInvoke((MethodInvoker)dlg.Close);
+                }
+            };
+            t.Start();
+            return t;
+        }
+
+        Control PageControl(string page, string name)
+        {
+            foreach (IDockContent cnt in ((DockPanel)SpringIoc.Cxt["MainDockPanel"]).Contents)
+                if (((Form)cnt).Name == page)
+                    return ((Form)cnt).Controls.Find(name, true)[0];
+            return null;
+        }
+
+        static void WaitFor(Func<bool> done)
+        {
+            for (int i = 0; i < 150 && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+        }
+
+        [Fact]
+        public void AWrongPasswordIsRefusedAndTheEngineersLogsOn()
+        {
+            ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["厂家设置节点"]);
+            Control status = PageControl("厂家设置", "lblPwdStatus");
+
+            System.Windows.Forms.Timer t = Answer(new Queue<string>(new[] { "1234", "6666" }));
+            ((Button)PageControl("厂家设置", "btnLogon")).PerformClick();
+            WaitFor(() => said.Contains("登录成功。") && status.Text == "3");
+            t.Stop();
+
+            Assert.Equal(new[] { "FrmLogonModule", "登录失败。", "FrmLogonModule", "登录成功。" }, said);
+            Assert.Equal("3", status.Text);
+        }
+
+        [Fact]
+        public void TheFactoryPageWritesAGeneratedSerialNumberAfterTheEngineerPassword()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ids" + Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "IDsAppCfg.txt"), "SNoMin=2002\nSNoMax=99999\nSNoCur=2003\n");
+            File.WriteAllText(Path.Combine(dir, "ModuleSNos.txt"), "722002003\n");
+            SimpleCfgFile appCfg = (SimpleCfgFile)SpringIoc.Cxt["AppCfg"];
+            appCfg["autoGenAppCfgPath"] = Path.Combine(dir, "IDsAppCfg.txt");
+            appCfg["idsFilePath"] = Path.Combine(dir, "ModuleSNos.txt");
+            try
+            {
+                ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["厂家设置节点"]);
+                Control serialNo = PageControl("厂家设置", "lblSerialNo");
+                System.Windows.Forms.Timer t = Answer(new Queue<string>(new[] { "1234", "6666" }));
+
+                // The model and serial number as the controller has them.
+                ((Button)PageControl("厂家设置", "btnReadVer")).PerformClick();
+                WaitFor(() => serialNo.Text == "722000001");
+                Assert.Equal("7220", PageControl("厂家设置", "lblModuleVer").Text);
+
+                // A generated number, the first after the cursor that the ids file does not hold, written after the
+                // engineer password (a wrong one first); the controller leaves the factory status afterwards.
+                ((CheckBox)PageControl("厂家设置", "chkAutoSerialNo")).Checked = true;
+                ((Button)PageControl("厂家设置", "btnWriteSerialNo")).PerformClick();
+                WaitFor(() => serialNo.Text == "722002004");
+                t.Stop();
+
+                Assert.Equal("722002004", serialNo.Text);
+                Assert.Equal("0", PageControl("厂家设置", "lblPwdStatus").Text);
+                Assert.Equal(new[] { "722002003", "722002004" }, File.ReadAllLines(Path.Combine(dir, "ModuleSNos.txt")).Where(l => l != ""));
+                Assert.Equal(2, said.Count(s => s == "FrmInputPwd"));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
