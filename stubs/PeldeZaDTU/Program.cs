@@ -5,12 +5,16 @@
 // from the first frame number on, each for the frame after the last line received (Intel HEX: address + byte
 // count), the lines appended to a file, until an end-of-file record or no answer. It answers the server's general
 // commands (0x13, 0x15, 0x16: the send id and text back) and link tests (0x1A back), goes offline on 0x12 (LINEOFF),
-// and sends user data (0x17) straight back, as the controller behind the modem would answer (UserData).
-// Usage: PeldeZaDTU.exe <server ip> <DTU port> <DTU id> <DTU logon password> [gps=<text>] [io=<CHn,status,value>]...
-//        [upgrade=<first frame number>,<file>]; Ctrl+C ends it.
+// and passes user data (0x17) on as a modem does (UserData): out on the serial port given (com=, the controller
+// stand-in's pty, 9600 8N1), and what comes back on it to the server as user data (0x17), a packet after 50 ms of
+// silence; with no serial port it sends user data straight back.
+// Usage: PeldeZaDTU.exe <server ip> <DTU port> <DTU id> <DTU logon password> [com=<serial port>] [gps=<text>]
+//        [io=<CHn,status,value>]... [upgrade=<first frame number>,<file>]; Ctrl+C ends it.
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.IO.Ports;
+using System.Linq;
 using System.Threading;
 using AppCommonClassLibrary.AppCommonClass;
 using PeldeZa.CusClass;
@@ -25,6 +29,7 @@ class PeldeZaDTU : IMsgBroadCastor
     static List<DTUProtocalBag> reports = new List<DTUProtocalBag>();
     static string upgradeFrame, upgradeFile;
     static int upgradeLines;
+    static SerialPort com;
     static Timer upgradeTimeout = new Timer(o => Console.WriteLine("upgrade: no answer for frame " + upgradeFrame + ", " + upgradeLines + " lines in " + upgradeFile));
 
     static void Main(string[] args)
@@ -40,6 +45,13 @@ class PeldeZaDTU : IMsgBroadCastor
             {
                 upgradeFrame = value.Substring(0, value.IndexOf(','));
                 upgradeFile = value.Substring(value.IndexOf(',') + 1);
+            }
+            else if (args[i].StartsWith("com="))
+            {
+                com = new SerialPort(value, 9600, Parity.None, 8, StopBits.One);
+                com.ReadTimeout = 50;
+                com.Open();
+                new Thread(SerialToServer) { IsBackground = true }.Start();
             }
         }
         // DTUClient hands the 003 environment's log to its TCP client.
@@ -66,7 +78,32 @@ class PeldeZaDTU : IMsgBroadCastor
     /// </summary>
     static void UserData(byte[] data)
     {
-        dtu.SendToDCServer(Bag(0x17, data));
+        if (com == null)
+            dtu.SendToDCServer(Bag(0x17, data));
+        else
+            com.Write(data, 0, data.Length);
+    }
+
+    /// <summary>What the controller sends on the serial port goes to the server, a packet after 50 ms of silence.</summary>
+    static void SerialToServer()
+    {
+        List<byte> packet = new List<byte>();
+        byte[] rd = new byte[256];
+        while (true)
+        {
+            try
+            {
+                packet.AddRange(rd.Take(com.Read(rd, 0, rd.Length)));
+            }
+            catch (TimeoutException)
+            {
+                if (packet.Count == 0)
+                    continue;
+                Console.WriteLine("to the server: " + BitConverter.ToString(packet.ToArray()));
+                dtu.SendToDCServer(Bag(0x17, packet.ToArray()));
+                packet.Clear();
+            }
+        }
     }
 
     static void RequestFrame()

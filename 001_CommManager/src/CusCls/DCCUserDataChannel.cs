@@ -119,12 +119,14 @@ namespace CommManager.CusCls
              }
                 case EMsgType.异断连接DCC:
                  {
-                    // The status text is updated only when the dispatcher's state matches the
-                    // message, but the message is forwarded either way.
+                    // The message is forwarded either way. It comes without content when the server
+                    // could not be reached, and with some when the link closed or the logon failed.
                     if (dispather.IsConnected)
                         {
                             openError = "正常连接";//正常连接
                         }
+                    else
+                        openError = msg.MsgContent == null ? "连接数据中心失败" : "数据中心拒绝登录";
                     env.UIMsgInPipe.BroadcastMsg(msg);
                     break;
                  }
@@ -175,6 +177,17 @@ namespace CommManager.CusCls
 
                 dccAnalyserForC.Start();
                 dispather.Start();
+
+                // The watched units and the current one as Stop saved them; the current one is
+                // set after the list so that it is announced to the server with its entry.
+                string dtus = env.AppCfg.GetValue("DTUList");
+                string curDTUID = env.AppCfg.GetValue("当前DTUID");
+                if (dtus != null && dtus != "")
+                    foreach (string strdtu in dtus.Split(','))
+                        if (strdtu != "")
+                            dispather.AddMonitorDTU(strdtu);
+                if (curDTUID != null && curDTUID != "")
+                    SetCurMonitorDTU(curDTUID);
             }
             catch (Exception)
             {
@@ -183,6 +196,9 @@ namespace CommManager.CusCls
 
         public override void Stop()
         {
+            // The watched units and the current one are kept for the next Start.
+            env.AppCfg.SetValue("DTUList", CCommon.StrListToStr(dispather.dtuids, ",", null, false));
+            env.AppCfg.SetValue("当前DTUID", _curMonitorDTUID);
             // The server link is closed before the stages stop, so nothing new enters the pipeline
             // while it shuts down.
             if (dccAnalyserForC.IsConnected)
