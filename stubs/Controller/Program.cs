@@ -6,6 +6,7 @@
 // everywhere else (replies, 0x37/0x38 data), as the NSC classes read and write them; CRCs are low byte first.
 // The password status follows the logon writes as Passwords.cs says.
 //   mono Controller.exe /tmp/ttyv1|hid [image.txt]  image.txt: "addr=value" lines (decimal or 0x hex) to seed
+// On the serial port, SIGUSR1 turns replies with a wrong CRC on and off (a line that garbles the frames).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,6 +73,8 @@ namespace Controller
             port.ReadTimeout = 100;
             port.Open();
             Console.WriteLine("serving " + args[0]);
+            bool corrupt = false;
+            UnixSignal usr1 = new UnixSignal(Signum.SIGUSR1);
             List<byte> buf = new List<byte>();
             byte[] rd = new byte[256];
             while (true)
@@ -92,6 +95,13 @@ namespace Controller
                 while ((req = TakeRequest(buf)) != null)
                 {
                     byte[] rsp = Answer(req);
+                    if (usr1.IsSet)
+                    {
+                        corrupt = !corrupt;
+                        usr1.Reset();
+                    }
+                    if (corrupt)
+                        rsp[rsp.Length - 1] ^= 0xFF;
                     port.Write(rsp, 0, rsp.Length);
                 }
             }
