@@ -4,6 +4,7 @@ using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
@@ -21,7 +22,7 @@ namespace Tests.CommManager
 {
     // Issue 17: the logon and the factory options, from the shipped configuration, against the controller stand-in
     // (passwords: engineer 6666, technician 2222, operator 1111; model 7220, serial number 722000001).
-    public class LogonTests : IDisposable
+    public partial class LogonTests : IDisposable
     {
         readonly string port = "/tmp/ttyl" + Process.GetCurrentProcess().Id;
         readonly string image = Path.GetTempFileName();
@@ -81,7 +82,9 @@ namespace Tests.CommManager
                     if (answered.ContainsKey(dlg) && !(pwdForm && said.Count > answered[dlg]))
                         continue;
                     Label lbl = dlg.Controls.OfType<Label>().FirstOrDefault();
-                    said.Add(pwdForm || lbl == null ? dlg.GetType().Name : lbl.Text);
+                    // A message box (Mono's own form, no label) by its text.
+                    FieldInfo msg = dlg.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
+                    said.Add(pwdForm ? dlg.GetType().Name : lbl != null ? lbl.Text : msg != null ? (string)msg.GetValue(dlg) : dlg.GetType().Name);
                     answered[dlg] = said.Count;
                     if (pwdForm)
                     {

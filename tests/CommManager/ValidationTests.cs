@@ -1,0 +1,54 @@
+using System.Collections;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using CommManager.Controllers;
+using VelriFen.ControllerFrame;
+using VelriFen.Globals;
+using Xunit;
+
+namespace Tests.CommManager
+{
+    // Issue 24: input validation through the program's UIValidateMan with the shipped entries (UIDics/Logon.dat, the
+    // validator of Objects.xml), on the factory page's engineer password (FrmInputPwd); LogonTests' start and stand-in.
+    public partial class LogonTests
+    {
+        [Fact]
+        public void AnEngineerPasswordOfTheWrongLengthIsRefusedAndNotSent()
+        {
+            // The registers written to the stand-in, as it prints them.
+            List<string> written = new List<string>();
+            controller.OutputDataReceived += (s, e) => { if (e.Data != null && !e.Data.Contains(" ")) lock (written) written.Add(e.Data); };
+            controller.BeginOutputReadLine();
+            string dir = Path.Combine(Path.GetTempPath(), "ids" + System.Diagnostics.Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "IDsAppCfg.txt"), "SNoMin=2002\nSNoMax=99999\nSNoCur=2003\n");
+            File.WriteAllText(Path.Combine(dir, "ModuleSNos.txt"), "722002003\n");
+            SimpleCfgFile appCfg = (SimpleCfgFile)SpringIoc.Cxt["AppCfg"];
+            appCfg["autoGenAppCfgPath"] = Path.Combine(dir, "IDsAppCfg.txt");
+            appCfg["idsFilePath"] = Path.Combine(dir, "ModuleSNos.txt");
+            try
+            {
+                ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["厂家设置节点"]);
+                Control serialNo = PageControl("厂家设置", "lblSerialNo");
+                System.Windows.Forms.Timer t = Answer(new Queue<string>(new[] { "123", "6666" }));
+                ((CheckBox)PageControl("厂家设置", "chkAutoSerialNo")).Checked = true;
+                ((Button)PageControl("厂家设置", "btnWriteSerialNo")).PerformClick();
+                WaitFor(() => serialNo.Text == "722002004");
+                t.Stop();
+
+                // Three digits: the validator's message, the dialog stays and nothing is sent; then the four go.
+                Assert.Equal(new[] { "FrmInputPwd", "密码必须输入4个字符", "FrmInputPwd" }, said.Take(3));
+                Assert.DoesNotContain("未能进入工程师登录状态。", said);
+                lock (written)
+                    Assert.Equal("1001=6666", written.First(l => l.StartsWith("1001=")));
+                Assert.Equal("722002004", serialNo.Text);
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+    }
+}
