@@ -266,6 +266,7 @@ namespace Controller
                     case 6: // addr, value -> the request again
                         image[BE(q, 2)] = BE(q, 4);
                         Passwords.Written(BE(q, 2));
+                        Console.WriteLine(BE(q, 2) + "=" + image[BE(q, 2)]);
                         r.AddRange(q.Skip(2).Take(4));
                         break;
                     case 0x10: // addr, count, byte count, words -> byte count, the words written
