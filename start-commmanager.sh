@@ -19,6 +19,11 @@ for k in 0 1 2 3 4 5; do
   b=$((0x6002 + 92 * k))
   printf '%d=%d\n' $b $((380 + k)) $((b + 1)) $((381 + k)) $((b + 2)) $((382 + k)) $((b + 3)) $((10 + k)) $((b + 4)) $((11 + k)) $((b + 5)) $((12 + k)) >> "$seed"
 done
+# Sensor 3's curve type (9: custom curve 1 of a temperature sensor) and that curve (8 Y values in ℃, then 8 X values in
+# Ω); the calibration page's sensors 1 and 2 (type, curve type, coefficient, current value) and sensor 3's.
+printf '1280=9\n' >> "$seed"
+i=1281; for v in 150 125 100 80 60 40 20 0 22 40 62 105 185 340 700 1450; do echo "$i=$v" >> "$seed"; i=$((i+1)); done
+printf '1344=2\n1345=1\n1378=10000\n1379=80\n1408=3\n1409=1\n1442=10000\n1443=50\n1313=10000\n1314=80\n' >> "$seed"
 socat pty,raw,echo=0,link=/tmp/ttyv0 pty,raw,echo=0,link=/tmp/ttyv1 &
 pair=$!
 while [ ! -e /tmp/ttyv1 ]; do sleep 0.1; done

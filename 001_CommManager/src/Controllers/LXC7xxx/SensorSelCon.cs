@@ -156,10 +156,14 @@ namespace CommManager.Controllers.LXC7xxx
                     {
                         curSelIndex = curveIndex;
                     }
-                    if (curSelIndex == curveIndex)
-                        Mems.SetAlignmentValues(exAddrs[1], valueArr);
-                    else
-                        Mems.SetAlignmentValues(exAddrs[2], valueArr);
+                    MemAddress curveAddr = curSelIndex == curveIndex ? exAddrs[1] : exAddrs[2];
+                    Mems.SetAlignmentValues(curveAddr, valueArr);
+                    // The curve goes on to the controller at once, with the combo box's link and
+                    // function code, ahead of the polling that would read the old one back.
+                    byte funCode = 0;
+                    if (ctrlDics[ddl]["LinkModelOftenLogic"] is LinkModelOftenLogic && UIElePsr.TryParseFunCode(ctrlDics[ddl], ref funCode))
+                        (ctrlDics[ddl]["LinkModelOftenLogic"] as LinkModelOftenLogic).SendCommonModbusReadWriteCmds(
+                            ctrlDics[ddl]["LinkModel"] as LinkModel, new List<MemAddress>() { curveAddr.MakeACopy() }, null, true, null, funCode, true);
                     CCommon.SelectDDLWithValueForObjKeyValuePair(ddl, (ulong)curSelIndex);
                     // Marks this combo box as holding a user-edited curve.
                     ctrlDics[ddl]["BCustom"] = "1";

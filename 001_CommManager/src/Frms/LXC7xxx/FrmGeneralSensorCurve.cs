@@ -240,6 +240,10 @@ namespace CommManager.Frms.LXC7xxx
         {
             try
             {
+                // As for the Y value: with no point selected (the chart reports the first one while it
+                // draws), there is no point to move.
+                if (ucxIntervalEqualPic1.selectedPointIdx < 0)
+                    return;
                 Double maxX = ucxIntervalEqualPic1.XMaxOriginal;
                 Double minX = ucxIntervalEqualPic1.XMinOriginal;
                 // A moved point is clamped between its neighbours' X values so the curve stays in

@@ -11,6 +11,7 @@ using USBOperation;
 using VelriFen.ModbusBase;
 using VelriFen.Real_Mem_Ctrl;
 using AppCommonClassLibrary;
+using CusTextBoxDouble = VelriFen.UCs.CusTextBoxDouble;
 
 namespace LControllerCommonCls.CusClsRef
 {

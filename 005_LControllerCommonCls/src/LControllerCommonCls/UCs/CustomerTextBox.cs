@@ -178,9 +178,10 @@ namespace LControllerCommonCls.UCs
 
     /// <summary>
     /// Integer version: format "0" and no decimal point in keystrokes. Min, Max and Value are still
-    /// doubles.
+    /// doubles. It is VelriFen's CusTextBoxDouble (the same box), which the controllers that bind
+    /// such boxes cast to.
     /// </summary>
-    public class CusTextBoxInt : CusTextBoxDouble
+    public class CusTextBoxInt : VelriFen.UCs.CusTextBoxDouble
     {
         private System.ComponentModel.IContainer components = null;
 
