@@ -75,12 +75,16 @@ namespace Tests.CommManager
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
                     if (f.GetType().Name.Contains("MessageBox"))
+                    {
+                        StartTests.Answered.Add(f);
                         f.Close();
+                    }
                     List<Control> all = Descendants(f).ToList();
                     ComboBox name = all.OfType<ComboBox>().FirstOrDefault(c => c.DropDownStyle == ComboBoxStyle.DropDown);
                     Button ok = all.OfType<Button>().FirstOrDefault(b => b.Text.Contains("Save") || b.Text.Contains("Open"));
                     if (name != null && ok != null && dialogAnswers.Count > 0)
                     {
+                        StartTests.Answered.Add(f);
                         name.Text = dialogAnswers.Dequeue();
                         ok.PerformClick();
                     }
@@ -130,8 +134,7 @@ namespace Tests.CommManager
             answerer.Stop();
             if (frm != null)
             {
-                frm.LinkModel.Stop();
-                frm.Dispose();
+                StartTests.Stop(frm);
             }
             if (controller != null)
                 controller.Kill();

@@ -48,6 +48,7 @@ namespace Tests.CommManager
                         if (f.GetType().Name == "MessageBoxForm" && (b.Text == "OK" || b.Text == "No"))
                         {
                             answered.Add(f.Text);
+                            StartTests.Answered.Add(f);
                             b.PerformClick();
                             return;
                         }
@@ -130,8 +131,7 @@ namespace Tests.CommManager
 
             public void Dispose()
             {
-                Frm.LinkModel.Stop();
-                Frm.Dispose();
+                StartTests.Stop(Frm);
                 if (Controller != null)
                 {
                     Controller.Kill();

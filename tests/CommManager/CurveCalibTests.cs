@@ -7,7 +7,6 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
-using CommManager.CusCls.CommState;
 using CommManager.CusCls.General;
 using CommManager.CusCls.Inteface;
 using CommManager.Frms;
@@ -89,11 +88,7 @@ namespace Tests.CommManager
             {
                 if (Frm != null)
                 {
-                    // The link state's timer would tick on into the next test's objects.
-                    ((System.Windows.Forms.Timer)typeof(CommuStateTraceBase).GetField("timer1", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-                        .GetValue(Frm.CommStateTracer)).Stop();
-                    Frm.LinkModel.Stop();
-                    Frm.Dispose();
+                    StartTests.Stop(Frm);
                 }
                 if (controller != null)
                     controller.Kill();

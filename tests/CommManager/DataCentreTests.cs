@@ -120,7 +120,6 @@ namespace Tests.CommManager
             Process controller = null, dtu = null;
             CTrans server = null;
             FrmMdiMainBase frm = null;
-            bool stopped = false;
             try
             {
                 for (int i = 0; i < 50 && !File.Exists(port + "b"); i++)
@@ -143,17 +142,12 @@ namespace Tests.CommManager
                 Assert.True(Until(() => label.Text == "85℃"), "label7: " + label.Text);
                 // The choice is kept for the next start.
                 frm.LinkModel.Stop();
-                stopped = true;
                 Assert.Equal("T3001", ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["当前DTUID"]);
             }
             finally
             {
                 if (frm != null)
-                {
-                    if (!stopped)
-                        frm.LinkModel.Stop();
-                    frm.Dispose();
-                }
+                    StartTests.Stop(frm);
                 if (dtu != null)
                     dtu.Kill();
                 if (server != null)
@@ -185,8 +179,7 @@ namespace Tests.CommManager
             {
                 if (frm != null)
                 {
-                    frm.LinkModel.Stop();
-                    frm.Dispose();
+                    StartTests.Stop(frm);
                 }
                 server.Stop();
             }

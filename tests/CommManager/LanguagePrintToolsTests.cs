@@ -97,10 +97,7 @@ namespace Tests.CommManager
 
         static void Stop(FrmMdiMainBase frm)
         {
-            ((System.Windows.Forms.Timer)typeof(CommuStateTraceBase).GetField("timer1", BindingFlags.NonPublic | BindingFlags.Instance)
-                .GetValue(frm.CommStateTracer)).Stop();
-            frm.LinkModel.Stop();
-            frm.Dispose();
+            StartTests.Stop(frm);
         }
 
         [Fact]

@@ -30,8 +30,6 @@ namespace Tests.CommManager
         readonly FrmMdiMainBase frm;
         /// <summary>What the dialogs and notes said, in turn (a password form by its type, a message box by its text).</summary>
         readonly List<string> said = new List<string>();
-        /// <summary>The dialogs answered.</summary>
-        readonly List<Form> dialogs = new List<Form>();
 
         public LogonTests()
         {
@@ -55,11 +53,7 @@ namespace Tests.CommManager
         {
             // The notes close by themselves, before their owner goes.
             WaitFor(() => !Application.OpenForms.Cast<Form>().Any(f => f.Owner == frm && f.Visible));
-            frm.LinkModel.Stop();
-            // The closed dialogs go first (finalised later, they would lay out their owners' disposed controls).
-            foreach (Form dlg in dialogs.Concat(frm.OwnedForms).ToList())
-                dlg.Dispose();
-            frm.Dispose();
+            StartTests.Stop(frm);
             controller.Kill();
             socat.Kill();
             File.Delete(image);
@@ -91,7 +85,7 @@ namespace Tests.CommManager
                     FieldInfo msg = dlg.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance);
                     said.Add(pwdForm ? dlg.GetType().Name : lbl != null ? lbl.Text : msg != null ? (string)msg.GetValue(dlg) : dlg.GetType().Name);
                     answered[dlg] = said.Count;
-                    dialogs.Add(dlg);
+                    StartTests.Answered.Add(dlg);
                     if (pwdForm)
                     {
                         string pwd = passwords.Count > 0 ? passwords.Dequeue() : null;

@@ -2,12 +2,10 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
-using System.Reflection;
 using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
-using CommManager.CusCls.CommState;
 using CommManager.CusCls.General;
 using CommManager.Frms;
 using VelriFen.ControllerFrame;
@@ -96,10 +94,7 @@ namespace Tests.CommManager
                 if (frm != null)
                 {
                     // The link-state timer that Work started would go on ticking in the next tests' message loops.
-                    ((System.Windows.Forms.Timer)typeof(CommuStateTraceBase).GetField("timer1", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .GetValue(frm.CommStateTracer)).Stop();
-                    frm.LinkModel.Stop();
-                    frm.Dispose();
+                    StartTests.Stop(frm);
                 }
                 if (controller != null)
                     controller.Kill();

@@ -61,8 +61,7 @@ namespace Tests.CommManager
             {
                 if (frm != null)
                 {
-                    frm.LinkModel.Stop();
-                    frm.Dispose();
+                    StartTests.Stop(frm);
                 }
                 if (controller != null)
                     controller.Kill();

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
@@ -29,6 +30,43 @@ namespace Tests.CommManager
         }
 
         /// <summary>The environments other tests may have filled from their own objects.</summary>
+        /// <summary>
+        /// The dialogs a test answered. Mono keeps a closed dialog's owner, and a dialog that it finalizes after the
+        /// run (GDI+ shut down) fails the run as it leaves its owner: Stop disposes them.
+        /// </summary>
+        internal static readonly List<Form> Answered = new List<Form>();
+
+        /// <summary>
+        /// Ends a program that a test started: its link, then the window timers of its link-state tracer, its
+        /// controllers and its logic, which would otherwise go on ticking into the tests that follow (under another
+        /// objects context), its dialogs and its window.
+        /// </summary>
+        internal static void Stop(FrmMdiMainBase frm)
+        {
+            frm.LinkModel.Stop();
+            List<object> owners = new List<object> { frm.CommStateTracer, SpringIoc.Cxt["LinkModelOftenLogic"] };
+            ControllersManager conMan = (ControllersManager)SpringIoc.Cxt["ConMan"];
+            owners.AddRange(conMan.Controllers);
+            owners.AddRange(conMan.DefaultControllers);
+            foreach (UICntEle ele in UICntDicRef.Dic.UICnts.Values)
+                if (ele.cnt is Hashtable && ((Hashtable)ele.cnt)["Controllers"] is IEnumerable)
+                    foreach (object con in (IEnumerable)((Hashtable)ele.cnt)["Controllers"])
+                        owners.Add(con);
+            foreach (object owner in owners)
+                for (Type t = owner.GetType(); t != null; t = t.BaseType)
+                    foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                        if (f.GetValue(owner) is System.Windows.Forms.Timer)
+                            ((System.Windows.Forms.Timer)f.GetValue(owner)).Stop();
+            // The dialogs it showed are closed, not disposed: those answered go now, the others are finalized while
+            // their owner is still there.
+            foreach (Form dlg in Answered)
+                dlg.Dispose();
+            Answered.Clear();
+            GC.Collect();
+            GC.WaitForPendingFinalizers();
+            frm.Dispose();
+        }
+
         internal static void Forget(CWorkEnvironment env)
         {
             env.AppCfg = null;

@@ -3,11 +3,9 @@ using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
-using CommManager.CusCls.CommState;
 using CommManager.CusCls.General;
 using CommManager.Frms;
 using VelriFen.ControllerFrame;
@@ -99,10 +97,7 @@ namespace Tests.CommManager
             {
                 if (frm != null)
                 {
-                    ((System.Windows.Forms.Timer)typeof(CommuStateTraceBase).GetField("timer1", BindingFlags.NonPublic | BindingFlags.Instance)
-                        .GetValue(frm.CommStateTracer)).Stop();
-                    frm.LinkModel.Stop();
-                    frm.Dispose();
+                    StartTests.Stop(frm);
                 }
                 if (hid != null && !hid.HasExited)
                     hid.Kill();

@@ -44,12 +44,16 @@ namespace Tests.LControllerCommonCls
         public static List<string> Answer(string fileName, Action act)
         {
             List<string> texts = new List<string>();
+            // Disposed at the end: Mono keeps a closed dialog's owner, and one it finalizes after the run fails it.
+            List<Form> seen = new List<Form>();
             BindingFlags nonPublic = BindingFlags.NonPublic | BindingFlags.Instance;
             Timer timer = new Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
                 foreach (Form f in Application.OpenForms.Cast<Form>().ToList())
                 {
+                    if (f.GetType().Name == "MessageBoxForm" || f.GetType().Name == "DialogForm")
+                        seen.Add(f);
                     if (f.GetType().Name == "MessageBoxForm")
                     {
                         texts.Add((string)f.GetType().GetField("msgbox_text", nonPublic).GetValue(f));
@@ -71,6 +75,8 @@ namespace Tests.LControllerCommonCls
             finally
             {
                 timer.Dispose();
+                foreach (Form f in seen)
+                    f.Dispose();
             }
             return texts;
         }
