@@ -9,7 +9,7 @@ cd "$(dirname "$0")"
 export MONO_IOMAP=all
 shim=$PWD/stubs/ptyshim/ptyshim.so
 seed=$(mktemp)
-printf '0=7220\n256=5\n257=85\n258=7\n259=1\n260=40\n261=45\n262=9\n263=95\n264=90\n265=11\n266=120\n267=13\n268=2\n270=84\n271=51\n300=520\n301=30\n302=60\n303=4\n304=1\n310=5\n311=1\n' > "$seed"
+printf '0=7220\n256=5\n257=85\n258=7\n259=2\n260=40\n261=45\n262=9\n263=95\n264=90\n265=11\n266=120\n267=13\n268=2\n270=84\n271=51\n300=520\n301=30\n302=60\n303=4\n304=1\n310=5\n311=1\n' > "$seed"
 # The passwords (engineer 6666, technician 2222, operator 1111) and the serial number 722000001, low word first.
 printf '1003=6666\n1004=2222\n1005=1111\n1006=55425\n1007=11016\n' >> "$seed"
 # An active shutdown alarm (the first of 16 named alarms, 急停: code 3 in register 513) and six alarm history records

@@ -146,7 +146,7 @@ namespace Tests.CommManager
         [Fact]
         public void ReadConfigurationFillsThePagesAndCancelStopsIt()
         {
-            using (Program p = new Program("0=7220\n257=85\n259=1\n300=3\n345=2\n", "4"))
+            using (Program p = new Program("0=7220\n257=85\n259=2\n300=3\n345=2\n", "4"))
             {
                 // With a page shown the controller's model is polled and loads its configuration file (the defaults:
                 // 0, a pressure sensor).
@@ -225,7 +225,7 @@ namespace Tests.CommManager
                     Label threshold = p.Threshold();
                     Assert.True(WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
                     p.Mems.SetAlignmentValue("MemFlash", 257, 85);
-                    p.Mems.SetAlignmentValue("MemFlash", 259, 1);
+                    p.Mems.SetAlignmentValue("MemFlash", 259, 2);
 
                     p.FileCon.CfgFilePath = file;
                     p.FileMenu("保存").PerformClick();

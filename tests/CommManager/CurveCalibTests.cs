@@ -148,8 +148,8 @@ namespace Tests.CommManager
         public void AnEditedCurveReachesTheControllerOnOkAndNotOnCancel()
         {
             ushort[] curve = { 150, 125, 100, 80, 60, 40, 20, 0, 22, 40, 62, 105, 185, 340, 700, 1450 };
-            // A temperature sensor (1) and its first custom curve, read into the configuration when the link comes up.
-            string seed = "259=1\n" + string.Join("\n", curve.Select((v, i) => (1281 + i) + "=" + v)) + "\n";
+            // A temperature sensor (2) and its first custom curve, read into the configuration when the link comes up.
+            string seed = "259=2\n" + string.Join("\n", curve.Select((v, i) => (1281 + i) + "=" + v)) + "\n";
             using (Rig rig = new Rig(seed))
             {
                 Form page = rig.Page("传感器3节点", "传感器3页面");

@@ -115,7 +115,7 @@ namespace Tests.CommManager
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             string port = "/tmp/ttyd" + Process.GetCurrentProcess().Id;
             string image = Path.GetTempFileName();
-            File.WriteAllText(image, "257=85\n259=1\n");
+            File.WriteAllText(image, "257=85\n259=2\n");
             Process socat = StartTests.Start("socat", "pty,raw,echo=0,link=" + port + "a pty,raw,echo=0,link=" + port + "b");
             Process controller = null, dtu = null;
             CTrans server = null;

@@ -154,7 +154,7 @@ namespace Tests.CommManager
                 con.Mems.SetAlignmentOrBitLenValue(ver, 7220);
                 con.MsgHandlerBody(new CMsg { MsgType = EMsgType.MemChanged, MsgContent = con.UIElePsr.ConsMmRangeFromMemAddr(new List<MemAddress> { ver }) });
                 MemsManager mems = (MemsManager)SpringIoc.Cxt["MemMan"];
-                mems.SetUshortValues("MemFlash", 256, 0, new ushort[] { 5, 85, 7, 1 }, 0, 4);
+                mems.SetUshortValues("MemFlash", 256, 0, new ushort[] { 5, 85, 7, 2 }, 0, 4);
                 mems.SetUshortValues("MemFlash", 268, 0, new ushort[] { 2, 0, 84, 51, 0 }, 0, 5);
 
                 PrintCfg print = (PrintCfg)SpringIoc.Cxt["PrintCfg"];

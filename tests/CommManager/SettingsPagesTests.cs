@@ -39,7 +39,7 @@ namespace Tests.CommManager
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             string port = "/tmp/ttys" + Process.GetCurrentProcess().Id;
             string image = Path.GetTempFileName();
-            File.WriteAllText(image, "257=85\n259=1\n");
+            File.WriteAllText(image, "257=85\n259=2\n");
             Process socat = StartTests.Start("socat", "pty,raw,echo=0,link=" + port + "a pty,raw,echo=0,link=" + port + "b");
             Process controller = null;
             StringBuilder printed = new StringBuilder();
@@ -80,7 +80,7 @@ namespace Tests.CommManager
                 // A combo is written a second after it is chosen; the label follows the type.
                 type.SelectedIndex = 2;
                 Assert.True(WaitFor(() => threshold.Text == "85%"), threshold.Text);
-                Assert.True(WaitFor(() => { lock (printed) return printed.ToString().Contains("259=2"); }), printed.ToString());
+                Assert.True(WaitFor(() => { lock (printed) return printed.ToString().Contains("259=3"); }), printed.ToString());
 
                 // A check box's edit stays in the configuration for Write configuration through two seconds of polls.
                 lowWarning.Checked = true;

@@ -47,7 +47,7 @@ namespace Tests.CommManager
         {
             string dir = AppDomain.CurrentDomain.BaseDirectory;
             string image = Path.GetTempFileName();
-            File.WriteAllText(image, "257=85\n259=1\n");
+            File.WriteAllText(image, "257=85\n259=2\n");
             string device = Path.Combine(USBOperation.HIDDevice.DeviceDir, "vid_0483&pid_5750#1");
             Process hid = null;
             FrmMdiMainBase frm = null;
