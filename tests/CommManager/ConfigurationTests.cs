@@ -27,16 +27,6 @@ namespace Tests.CommManager
     // the program starts them, against the controller stand-in on a socat pty pair or with no controller at all.
     public class ConfigurationTests
     {
-        static bool WaitFor(Func<bool> done, int tenths = 150)
-        {
-            for (int i = 0; i < tenths && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
-            return done();
-        }
-
         /// <summary>A message box's OK or No, clicked while the program waits in it; the captions of the boxes answered.</summary>
         static System.Windows.Forms.Timer AnswerDialogs(List<string> answered)
         {
@@ -151,23 +141,23 @@ namespace Tests.CommManager
                 // With a page shown the controller's model is polled and loads its configuration file (the defaults:
                 // 0, a pressure sensor).
                 Label threshold = p.Threshold();
-                Assert.True(WaitFor(() => p.FileCon.CurModuleVer == 7220));
-                Assert.True(WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
+                Assert.True(StartTests.WaitFor(() => p.FileCon.CurModuleVer == 7220));
+                Assert.True(StartTests.WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
 
                 // Cancelled after the first of its blocks of 4 registers: the last block (345) never comes.
                 p.Tool(0).PerformClick();
-                Assert.True(WaitFor(() => p.Flash(257) == 85));
+                Assert.True(StartTests.WaitFor(() => p.Flash(257) == 85));
                 Application.OpenForms.OfType<FrmProgress>().Single().btnCancel.PerformClick();
-                WaitFor(() => false, 20);
+                StartTests.WaitFor(() => false, 20);
                 Assert.False(p.Reading());
                 Assert.Equal(0UL, p.Flash(345));
                 Assert.Equal("0kPa", threshold.Text);
 
                 // A whole read: every block, then the pages and the progress form closes.
                 p.Tool(0).PerformClick();
-                Assert.True(WaitFor(() => p.Flash(345) == 2 && !p.Reading()));
+                Assert.True(StartTests.WaitFor(() => p.Flash(345) == 2 && !p.Reading()));
                 Assert.Equal(3UL, p.Flash(300));
-                Assert.True(WaitFor(() => threshold.Text == "85℃"), threshold.Text);
+                Assert.True(StartTests.WaitFor(() => threshold.Text == "85℃"), threshold.Text);
             }
         }
 
@@ -177,7 +167,7 @@ namespace Tests.CommManager
             using (Program p = new Program("0=7220\n257=85\n300=3\n"))
             {
                 p.Threshold();
-                Assert.True(WaitFor(() => p.FileCon.CurModuleVer == 7220));
+                Assert.True(StartTests.WaitFor(() => p.FileCon.CurModuleVer == 7220));
                 // The configuration as the pages hold it: the defaults, and a threshold, a name and an output changed.
                 p.Mems.SetAlignmentValue("MemFlash", 257, 66);
                 p.Mems.SetAlignmentValues("MemFlash", 270, new ulong[] { 'A', 'B' }, 0, 2);
@@ -186,7 +176,7 @@ namespace Tests.CommManager
                 List<string> answered = new List<string>();
                 System.Windows.Forms.Timer answer = AnswerDialogs(answered);
                 p.Tool(1).PerformClick();
-                Assert.True(WaitFor(() => answered.Count > 0 && !p.Reading(), 300));
+                Assert.True(StartTests.WaitFor(() => answered.Count > 0 && !p.Reading(), 300));
                 answer.Stop();
 
                 // Every register of every item, with the value the configuration holds (the stand-in's 3 at 300
@@ -223,7 +213,7 @@ namespace Tests.CommManager
                 {
                     // The last model's configuration (DefaultLXCVer) is there with no controller; the page shows it.
                     Label threshold = p.Threshold();
-                    Assert.True(WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
+                    Assert.True(StartTests.WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
                     p.Mems.SetAlignmentValue("MemFlash", 257, 85);
                     p.Mems.SetAlignmentValue("MemFlash", 259, 2);
 
@@ -235,7 +225,7 @@ namespace Tests.CommManager
                     List<string> answered = new List<string>();
                     System.Windows.Forms.Timer answer = AnswerDialogs(answered);
                     p.FileMenu("新建 LXC7220").PerformClick();
-                    Assert.True(WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
+                    Assert.True(StartTests.WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
                     Assert.Equal("", p.FileCon.CfgFilePath);
 
                     // Opened again from the recent files: the saved values.
@@ -243,7 +233,7 @@ namespace Tests.CommManager
                     ToolStripMenuItem recent = p.FileMenu("最近打开");
                     typeof(ToolStripItem).GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(recent, new object[] { EventArgs.Empty });
                     recent.DropDownItems[0].PerformClick();
-                    Assert.True(WaitFor(() => threshold.Text == "85℃"), threshold.Text);
+                    Assert.True(StartTests.WaitFor(() => threshold.Text == "85℃"), threshold.Text);
                     Assert.Equal(file, p.FileCon.CfgFilePath);
                     answer.Stop();
                     Assert.Empty(answered);

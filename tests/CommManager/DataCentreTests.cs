@@ -89,16 +89,6 @@ namespace Tests.CommManager
             return (Control[])all.ToArray(typeof(Control));
         }
 
-        static bool Until(Func<bool> done)
-        {
-            for (int i = 0; i < 150 && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
-            return done();
-        }
-
         /// <summary>The link choice on the page 连接设置, as a user picks 通过数据中心连接.</summary>
         static void ChooseDataCentre()
         {
@@ -134,12 +124,12 @@ namespace Tests.CommManager
                 ChooseDataCentre();
                 // Logged on, the window 数据中心 lists the server's DTUs; the one chosen carries the sensor page's polling.
                 ListBox dtus = null;
-                Assert.True(Until(() => (dtus = Find<ListBox>("数据中心", "lstDTU")) != null && dtus.Items.Count > 0), "no DTU listed");
+                Assert.True(StartTests.WaitFor(() => (dtus = Find<ListBox>("数据中心", "lstDTU")) != null && dtus.Items.Count > 0), "no DTU listed");
                 Assert.StartsWith("T3001", dtus.Items[0].ToString());
                 dtus.SelectedIndex = 0;
                 ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["传感器3节点"]);
                 Label label = Find<Label>("传感器3页面", "label7");
-                Assert.True(Until(() => label.Text == "85℃"), "label7: " + label.Text);
+                Assert.True(StartTests.WaitFor(() => label.Text == "85℃"), "label7: " + label.Text);
                 // The choice is kept for the next start.
                 frm.LinkModel.Stop();
                 Assert.Equal("T3001", ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["当前DTUID"]);
@@ -172,7 +162,7 @@ namespace Tests.CommManager
                 frm = StartProgram(server.serverCfger.DCCListeningPort, "wrong");
                 ChooseDataCentre();
                 Label state = null;
-                Assert.True(Until(() => (state = Find<Label>("数据中心", "lblDCCState")) != null && state.Text == "数据中心拒绝登录"));
+                Assert.True(StartTests.WaitFor(() => (state = Find<Label>("数据中心", "lblDCCState")) != null && state.Text == "数据中心拒绝登录"));
                 Assert.False(frm.LinkModel.DataChannel.IsOpened);
             }
             finally

@@ -28,16 +28,6 @@ namespace Tests.CommManager
     // state of the status bar, through the program's start from the configuration it ships.
     public class LanguagePrintToolsTests
     {
-        static bool WaitFor(Func<bool> done, int tenths = 150)
-        {
-            for (int i = 0; i < tenths && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
-            return done();
-        }
-
         /// <summary>Main's start without the link (the serial port is this test's, which nothing serves).</summary>
         static FrmMdiMainBase Start(ref SimpleCfgFile oldAppCfg, string port = "/tmp/ttynone")
         {
@@ -117,7 +107,7 @@ namespace Tests.CommManager
                 Assert.True(MenuItem("中文菜单项").Checked);
 
                 MenuItem("英文菜单项").PerformClick();
-                Assert.True(WaitFor(() => file.Text == "File"), file.Text);
+                Assert.True(StartTests.WaitFor(() => file.Text == "File"), file.Text);
                 Assert.Equal("Link settings", link.Text);
                 Assert.Equal("Threshold", threshold.Text);
                 Assert.StartsWith("Sensor 3", page.Text);
@@ -128,11 +118,11 @@ namespace Tests.CommManager
                 Stop(frm);
                 frm = Start(ref oldAppCfg);
                 file = (ToolStripMenuItem)((MenuStrip)SpringIoc.Cxt["MainMenu"]).Items[0];
-                Assert.True(WaitFor(() => file.Text == "File"), file.Text);
+                Assert.True(StartTests.WaitFor(() => file.Text == "File"), file.Text);
                 Assert.Equal("Threshold", ((Label)Dock("传感器3节点", "传感器3页面").Controls.Find("label3", true)[0]).Text);
 
                 MenuItem("中文菜单项").PerformClick();
-                Assert.True(WaitFor(() => file.Text == "文件"), file.Text);
+                Assert.True(StartTests.WaitFor(() => file.Text == "文件"), file.Text);
             }
             finally
             {
@@ -183,18 +173,18 @@ namespace Tests.CommManager
                 // 窗口 → 数据查看 shows the data viewer and hides it again.
                 Form viewer = (Form)SpringIoc.Cxt["数据查看窗口"];
                 MenuItem("数据查看菜单项").PerformClick();
-                Assert.True(WaitFor(() => viewer.Visible));
+                Assert.True(StartTests.WaitFor(() => viewer.Visible));
                 MenuItem("数据查看菜单项").PerformClick();
-                Assert.True(WaitFor(() => !viewer.Visible));
+                Assert.True(StartTests.WaitFor(() => !viewer.Visible));
 
                 // The serial fields show while the link is the serial port (Vi over DataChIndexRef), with their tips.
                 Form page = Dock("连接设置节点", "连接设置");
                 Control baud = Bound(page, "波特率");
-                Assert.True(WaitFor(() => baud.Visible));
+                Assert.True(StartTests.WaitFor(() => baud.Visible));
                 ToolTip tip = (ToolTip)typeof(ToolTipCon).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SpringIoc.Cxt["ToolTipCon"]);
                 Assert.Equal("串口的波特率，与控制器的一致", tip.GetToolTip(baud));
                 frm.LinkModel.DataChIndex = 2;
-                Assert.True(WaitFor(() => !baud.Visible));
+                Assert.True(StartTests.WaitFor(() => !baud.Visible));
                 Assert.False(Bound(page, "串口设置标签").Visible);
 
                 // The factory page's button clears the serial number to write.
@@ -232,17 +222,17 @@ namespace Tests.CommManager
                 Control live = (Control)SpringIoc.Cxt["ImgAni"];
                 Control error = (Control)SpringIoc.Cxt["lblComError"];
                 Control silent = (Control)SpringIoc.Cxt["lblNoComunication"];
-                Assert.True(WaitFor(() => live.Visible));
+                Assert.True(StartTests.WaitFor(() => live.Visible));
 
                 // The stand-in garbles its replies (SIGUSR1): the error box, not the silent link's.
                 Process.Start("kill", "-USR1 " + controller.Id).WaitForExit();
-                Assert.True(WaitFor(() => error.Visible && !live.Visible));
+                Assert.True(StartTests.WaitFor(() => error.Visible && !live.Visible));
                 Assert.False(silent.Visible);
 
                 // No reply at all is no communication.
                 controller.Kill();
                 controller = null;
-                Assert.True(WaitFor(() => silent.Visible && !error.Visible));
+                Assert.True(StartTests.WaitFor(() => silent.Visible && !error.Visible));
             }
             finally
             {

@@ -52,7 +52,7 @@ namespace Tests.CommManager
         public void Dispose()
         {
             // The notes close by themselves, before their owner goes.
-            WaitFor(() => !Application.OpenForms.Cast<Form>().Any(f => f.Owner == frm && f.Visible));
+            StartTests.WaitFor(() => !Application.OpenForms.Cast<Form>().Any(f => f.Owner == frm && f.Visible));
             StartTests.Stop(frm);
             controller.Kill();
             socat.Kill();
@@ -116,15 +116,6 @@ namespace Tests.CommManager
             return null;
         }
 
-        static void WaitFor(Func<bool> done)
-        {
-            for (int i = 0; i < 150 && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
-        }
-
         [Fact]
         public void AWrongPasswordIsRefusedAndTheEngineersLogsOn()
         {
@@ -133,7 +124,7 @@ namespace Tests.CommManager
 
             System.Windows.Forms.Timer t = Answer(new Queue<string>(new[] { "1234", "6666" }));
             ((Button)PageControl("厂家设置", "btnLogon")).PerformClick();
-            WaitFor(() => said.Contains("登录成功。") && status.Text == "3");
+            StartTests.WaitFor(() => said.Contains("登录成功。") && status.Text == "3");
             t.Stop();
 
             Assert.Equal(new[] { "FrmLogonModule", "登录失败。", "FrmLogonModule", "登录成功。" }, said);
@@ -158,14 +149,14 @@ namespace Tests.CommManager
 
                 // The model and serial number as the controller has them.
                 ((Button)PageControl("厂家设置", "btnReadVer")).PerformClick();
-                WaitFor(() => serialNo.Text == "722000001");
+                StartTests.WaitFor(() => serialNo.Text == "722000001");
                 Assert.Equal("7220", PageControl("厂家设置", "lblModuleVer").Text);
 
                 // A generated number, the first after the cursor that the ids file does not hold, written after the
                 // engineer password (a wrong one first); the controller leaves the factory status afterwards.
                 ((CheckBox)PageControl("厂家设置", "chkAutoSerialNo")).Checked = true;
                 ((Button)PageControl("厂家设置", "btnWriteSerialNo")).PerformClick();
-                WaitFor(() => serialNo.Text == "722002004");
+                StartTests.WaitFor(() => serialNo.Text == "722002004");
                 t.Stop();
 
                 Assert.Equal("722002004", serialNo.Text);

@@ -22,17 +22,6 @@ namespace Tests.CommManager
     // controller.
     public class SettingsPagesTests
     {
-        /// <summary>Runs the message loop until done holds, at most tenths of a second.</summary>
-        static bool WaitFor(Func<bool> done, int tenths = 150)
-        {
-            for (int i = 0; i < tenths && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
-            return done();
-        }
-
         [Fact]
         public void ThePageShowsTheControllersSettingsAndSendsAnEdit()
         {
@@ -74,17 +63,17 @@ namespace Tests.CommManager
                 CheckBox lowWarning = (CheckBox)page.Controls.Find("checkBox5", true)[0];
 
                 // The seeded threshold, in the unit of the seeded type (温度).
-                Assert.True(WaitFor(() => threshold.Text == "85℃"), threshold.Text);
+                Assert.True(StartTests.WaitFor(() => threshold.Text == "85℃"), threshold.Text);
                 Assert.Equal("温度", type.Text);
 
                 // A combo is written a second after it is chosen; the label follows the type.
                 type.SelectedIndex = 2;
-                Assert.True(WaitFor(() => threshold.Text == "85%"), threshold.Text);
-                Assert.True(WaitFor(() => { lock (printed) return printed.ToString().Contains("259=3"); }), printed.ToString());
+                Assert.True(StartTests.WaitFor(() => threshold.Text == "85%"), threshold.Text);
+                Assert.True(StartTests.WaitFor(() => { lock (printed) return printed.ToString().Contains("259=3"); }), printed.ToString());
 
                 // A check box's edit stays in the configuration for Write configuration through two seconds of polls.
                 lowWarning.Checked = true;
-                WaitFor(() => false, 20);
+                StartTests.WaitFor(() => false, 20);
                 bool bit = false;
                 Assert.True(((MemsManager)SpringIoc.Cxt["MemMan"]).GetBitValue("MemFlash", 256, 1, ref bit) && bit);
                 Assert.True(lowWarning.Checked);

@@ -67,6 +67,17 @@ namespace Tests.CommManager
             frm.Dispose();
         }
 
+        /// <summary>Runs the message loop until done holds, at most tenths of a second.</summary>
+        internal static bool WaitFor(Func<bool> done, int tenths = 150)
+        {
+            for (int i = 0; i < tenths && !done(); i++)
+            {
+                Application.DoEvents();
+                Thread.Sleep(100);
+            }
+            return done();
+        }
+
         internal static void Forget(CWorkEnvironment env)
         {
             env.AppCfg = null;

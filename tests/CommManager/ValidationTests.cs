@@ -35,7 +35,7 @@ namespace Tests.CommManager
                 System.Windows.Forms.Timer t = Answer(new Queue<string>(new[] { "123", "6666" }));
                 ((CheckBox)PageControl("厂家设置", "chkAutoSerialNo")).Checked = true;
                 ((Button)PageControl("厂家设置", "btnWriteSerialNo")).PerformClick();
-                WaitFor(() => serialNo.Text == "722002004");
+                StartTests.WaitFor(() => serialNo.Text == "722002004");
                 t.Stop();
 
                 // Three digits: the validator's message, the dialog stays and nothing is sent; then the four go.
