@@ -63,7 +63,6 @@ namespace Controller
                 Thread hid = new Thread(ServeHid);
                 hid.IsBackground = true;
                 hid.Start(hidPath);
-                Console.WriteLine("serving " + hidPath);
                 UnixSignal.WaitAny(new UnixSignal[] { new UnixSignal(Signum.SIGTERM), new UnixSignal(Signum.SIGINT) });
                 File.Delete(hidPath);
                 return;
@@ -137,6 +136,8 @@ namespace Controller
             Socket listener = new Socket(AddressFamily.Unix, SocketType.Stream, ProtocolType.Unspecified);
             listener.Bind(new UnixEndPoint(path));
             listener.Listen(4);
+            // Said once the device answers: a socket left by a killed stand-in is there before that.
+            Console.WriteLine("serving " + path);
             while (true)
             {
                 Socket client = listener.Accept();

@@ -70,8 +70,7 @@ namespace Tests.CommManager
                 // The device comes after the start; "USB 连接" in the link list lists it.
                 hid = Process.Start(new ProcessStartInfo("mono", Path.Combine(dir, "../../stubs/Controller/bin/Controller.exe") + " hid " + image)
                     { UseShellExecute = false, RedirectStandardOutput = true });
-                for (int i = 0; i < 50 && !File.Exists(device); i++)
-                    Thread.Sleep(100);
+                hid.StandardOutput.ReadLine();
                 ComboBox link = All(Docked("连接设置")).OfType<ComboBox>()
                     .First(c => c.Items.OfType<ConnTypeCon.ConnTypeEle>().Any());
                 link.SelectedItem = link.Items.OfType<ConnTypeCon.ConnTypeEle>().First(e => e.Type == ConnTypeCon.ConnType.USB);
