@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Drawing;
@@ -9,14 +8,11 @@ using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
-using CommManager.CusCls.General;
 using CommManager.Frms;
 using VelriFen.ControllerFrame;
-using VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.Globals;
 using VelriFen.UCs;
-using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace Tests.CommManager
@@ -25,50 +21,16 @@ namespace Tests.CommManager
     // stand-in on a socat pty pair: the indication, the system-control keys, the alarm history and its grid tools.
     public class AlarmTests : IDisposable
     {
-        readonly string dir = AppDomain.CurrentDomain.BaseDirectory;
-        readonly string port = "/tmp/ttya" + Process.GetCurrentProcess().Id;
-        readonly string image = Path.GetTempFileName();
         readonly List<string> files = new List<string>();
-        Process socat, controller;
-        FrmMdiMainBase frm;
+        StartTests.Program p;
         /// <summary>What the save and open dialogs are answered with, in turn.</summary>
         readonly Queue<string> dialogAnswers = new Queue<string>();
         readonly System.Windows.Forms.Timer answerer = new System.Windows.Forms.Timer { Interval = 200 };
 
-        static Process Start(string file, string args)
-        {
-            return Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true });
-        }
-
-        static void Forget(CWorkEnvironment env)
-        {
-            env.AppCfg = null;
-            env.StrRes = null;
-            env.UIMsgInPipe = null;
-            env.LogWraper = null;
-            env.GeneralRefCon = null;
-            env.UIControllerBinder = null;
-            env.MFrm = null;
-            env.UIValidateMan = null;
-            env.Vars = null;
-        }
-
         /// <summary>The stand-in seeded with the image lines, and Main's start with the link on this test's pty.</summary>
         void StartWith(string seed)
         {
-            File.WriteAllText(image, seed);
-            socat = Start("socat", "pty,raw,echo=0,link=" + port + "a pty,raw,echo=0,link=" + port + "b");
-            for (int i = 0; i < 50 && !File.Exists(port + "b"); i++)
-                Thread.Sleep(100);
-            controller = Start("mono", Path.Combine(dir, "../../stubs/Controller/bin/Controller.exe") + " " + port + "b " + image);
-            Forget(CWorkEnvRef.env);
-            Forget(GeneralProcessFlowEnv.env);
-            SimpleCfgFile oldAppCfg = null;
-            CxtEnv.InitialCxtEnv(ref oldAppCfg);
-            ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["COMPara"] = port + "a,9600,8,1,0";
-            global::CommManager.Program.LoadUIDics();
-            frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
-            frm.Show();
+            p = new StartTests.Program(seed);
             // Message boxes are closed; a save or open dialog gets the next answer typed in.
             answerer.Tick += delegate
             {
@@ -116,8 +78,7 @@ namespace Tests.CommManager
         /// <summary>A page as its tree node docks it.</summary>
         Form Page(string node, string name)
         {
-            ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic[node]);
-            Form page = ((DockPanel)SpringIoc.Cxt["MainDockPanel"]).Contents.Cast<Form>().First(f => f.Name == name);
+            Form page = p.Page(node, name);
             WaitFor(() => false, 500);
             return page;
         }
@@ -132,15 +93,9 @@ namespace Tests.CommManager
         public void Dispose()
         {
             answerer.Stop();
-            if (frm != null)
-            {
-                StartTests.Stop(frm);
-            }
-            if (controller != null)
-                controller.Kill();
-            if (socat != null)
-                socat.Kill();
-            foreach (string f in files.Concat(new[] { image, port + "a", port + "b" }))
+            if (p != null)
+                p.Dispose();
+            foreach (string f in files)
                 File.Delete(f);
         }
 
@@ -177,7 +132,7 @@ namespace Tests.CommManager
             // A read cancelled while its second block is on the way keeps the first block (4 records a read).
             button("读取报警").PerformClick();
             Assert.True(WaitFor(() => grid.Rows.Count == 4));
-            for (int i = 0; i < 2000 && !frm.LinkModel.DataChannel.bIsBusy; i++)
+            for (int i = 0; i < 2000 && !p.Frm.LinkModel.DataChannel.bIsBusy; i++)
                 Thread.Sleep(1);
             button("取消读取报警").PerformClick();
             WaitFor(() => false, 2000);

@@ -1,24 +1,18 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
-using CommManager.CusCls.General;
 using CommManager.Frms;
 using VelriFen.ControllerFrame;
-using VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.Frms;
 using VelriFen.Globals;
 using VelriFen.LittleDB;
 using VelriFen.LittleDB.MemDB;
-using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
 namespace Tests.CommManager
@@ -47,116 +41,62 @@ namespace Tests.CommManager
             return t;
         }
 
-        class Program : IDisposable
+        static OpenFileCon FileCon { get { return (OpenFileCon)SpringIoc.Cxt["OpenFileCon"]; } }
+        static MemsManager Mems { get { return (MemsManager)SpringIoc.Cxt["MemMan"]; } }
+
+        static ToolStripItem Tool(int i)
         {
-            public FrmMdiMainBase Frm;
-            public Process Socat, Controller;
-            public StringBuilder Printed = new StringBuilder();
-            public string Port = "/tmp/ttyc" + Process.GetCurrentProcess().Id;
-            public string Image = Path.GetTempFileName();
-            public OpenFileCon FileCon { get { return (OpenFileCon)SpringIoc.Cxt["OpenFileCon"]; } }
-            public MemsManager Mems { get { return (MemsManager)SpringIoc.Cxt["MemMan"]; } }
+            return ((ToolStrip)SpringIoc.Cxt["CfgStrip"]).Items[i];
+        }
 
-            /// <summary>Main's start with the link on this test's pty; a stand-in seeded from seed if one is given.</summary>
-            public Program(string seed, string regsPerRead = null)
-            {
-                if (seed != null)
-                {
-                    File.WriteAllText(Image, seed);
-                    Socat = StartTests.Start("socat", "pty,raw,echo=0,link=" + Port + "a pty,raw,echo=0,link=" + Port + "b");
-                    for (int i = 0; i < 50 && !File.Exists(Port + "b"); i++)
-                        Thread.Sleep(100);
-                    Controller = StartTests.Start("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/Controller/bin/Controller.exe") + " " + Port + "b " + Image);
-                    Controller.OutputDataReceived += delegate(object s, DataReceivedEventArgs e) { lock (Printed) Printed.AppendLine(e.Data); };
-                    Controller.BeginOutputReadLine();
-                }
-                StartTests.Forget(CWorkEnvRef.env);
-                StartTests.Forget(GeneralProcessFlowEnv.env);
-                SimpleCfgFile oldAppCfg = null;
-                CxtEnv.InitialCxtEnv(ref oldAppCfg);
-                SimpleCfgFile appCfg = (SimpleCfgFile)SpringIoc.Cxt["AppCfg"];
-                appCfg["COMPara"] = Port + "a,9600,8,1,0";
-                if (regsPerRead != null)
-                    appCfg["单此读地址长度"] = regsPerRead;
-                global::CommManager.Program.LoadUIDics();
-                Frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
-                ToolStripContainer tsc = (ToolStripContainer)SpringIoc.Cxt["MainTSC"];
-                CxtEnv.AddMenu2ToolStripContainer(tsc, "MainMenu");
-                CxtEnv.AddToolLs2ToolStripContainer(tsc, "TSList");
-                Frm.Show();
-            }
+        static ToolStripMenuItem FileMenu(string text)
+        {
+            ToolStripMenuItem file = (ToolStripMenuItem)((MenuStrip)SpringIoc.Cxt["MainMenu"]).Items[0];
+            return file.DropDownItems.OfType<ToolStripMenuItem>().First(m => m.Text == text);
+        }
 
-            public ToolStripItem Tool(int i)
-            {
-                return ((ToolStrip)SpringIoc.Cxt["CfgStrip"]).Items[i];
-            }
+        /// <summary>Sensor 3's page as its tree node docks it, and its low shutdown threshold's label.</summary>
+        static Label Threshold(StartTests.Program p)
+        {
+            return (Label)p.Page("传感器3节点", "传感器3页面").Controls.Find("label7", true)[0];
+        }
 
-            public ToolStripMenuItem FileMenu(string text)
-            {
-                ToolStripMenuItem file = (ToolStripMenuItem)((MenuStrip)SpringIoc.Cxt["MainMenu"]).Items[0];
-                return file.DropDownItems.OfType<ToolStripMenuItem>().First(m => m.Text == text);
-            }
+        static ulong Flash(int addr)
+        {
+            ulong v = 0;
+            Mems.GetAlignmentValue("MemFlash", addr, ref v);
+            return v;
+        }
 
-            /// <summary>Sensor 3's page as its tree node docks it, and its low shutdown threshold's label.</summary>
-            public Label Threshold()
-            {
-                ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["传感器3节点"]);
-                foreach (IDockContent cnt in ((DockPanel)SpringIoc.Cxt["MainDockPanel"]).Contents)
-                    if (((Form)cnt).Name == "传感器3页面")
-                        return (Label)((Form)cnt).Controls.Find("label7", true)[0];
-                return null;
-            }
-
-            public ulong Flash(int addr)
-            {
-                ulong v = 0;
-                Mems.GetAlignmentValue("MemFlash", addr, ref v);
-                return v;
-            }
-
-            public bool Reading()
-            {
-                return Application.OpenForms.OfType<FrmProgress>().Any();
-            }
-
-            public void Dispose()
-            {
-                StartTests.Stop(Frm);
-                if (Controller != null)
-                {
-                    Controller.Kill();
-                    Socat.Kill();
-                }
-                File.Delete(Image);
-                File.Delete(Port + "a");
-                File.Delete(Port + "b");
-            }
+        static bool Reading()
+        {
+            return Application.OpenForms.OfType<FrmProgress>().Any();
         }
 
         [Fact]
         public void ReadConfigurationFillsThePagesAndCancelStopsIt()
         {
-            using (Program p = new Program("0=7220\n257=85\n259=2\n300=3\n345=2\n", "4"))
+            using (StartTests.Program p = new StartTests.Program("0=7220\n257=85\n259=2\n300=3\n345=2\n", "单此读地址长度=4"))
             {
                 // With a page shown the controller's model is polled and loads its configuration file (the defaults:
                 // 0, a pressure sensor).
-                Label threshold = p.Threshold();
-                Assert.True(StartTests.WaitFor(() => p.FileCon.CurModuleVer == 7220));
+                Label threshold = Threshold(p);
+                Assert.True(StartTests.WaitFor(() => FileCon.CurModuleVer == 7220));
                 Assert.True(StartTests.WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
 
                 // Cancelled after the first of its blocks of 4 registers: the last block (345) never comes.
-                p.Tool(0).PerformClick();
-                Assert.True(StartTests.WaitFor(() => p.Flash(257) == 85));
+                Tool(0).PerformClick();
+                Assert.True(StartTests.WaitFor(() => Flash(257) == 85));
                 Application.OpenForms.OfType<FrmProgress>().Single().btnCancel.PerformClick();
                 StartTests.WaitFor(() => false, 20);
-                Assert.False(p.Reading());
-                Assert.Equal(0UL, p.Flash(345));
+                Assert.False(Reading());
+                Assert.Equal(0UL, Flash(345));
                 Assert.Equal("0kPa", threshold.Text);
 
                 // A whole read: every block, then the pages and the progress form closes.
-                p.Tool(0).PerformClick();
-                Assert.True(StartTests.WaitFor(() => p.Flash(345) == 2 && !p.Reading()));
-                Assert.Equal(3UL, p.Flash(300));
+                Tool(0).PerformClick();
+                Assert.True(StartTests.WaitFor(() => Flash(345) == 2 && !Reading()));
+                Assert.Equal(3UL, Flash(300));
                 Assert.True(StartTests.WaitFor(() => threshold.Text == "85℃"), threshold.Text);
             }
         }
@@ -164,26 +104,26 @@ namespace Tests.CommManager
         [Fact]
         public void WriteConfigurationSendsEveryItem()
         {
-            using (Program p = new Program("0=7220\n257=85\n300=3\n"))
+            using (StartTests.Program p = new StartTests.Program("0=7220\n257=85\n300=3\n"))
             {
-                p.Threshold();
-                Assert.True(StartTests.WaitFor(() => p.FileCon.CurModuleVer == 7220));
+                Threshold(p);
+                Assert.True(StartTests.WaitFor(() => FileCon.CurModuleVer == 7220));
                 // The configuration as the pages hold it: the defaults, and a threshold, a name and an output changed.
-                p.Mems.SetAlignmentValue("MemFlash", 257, 66);
-                p.Mems.SetAlignmentValues("MemFlash", 270, new ulong[] { 'A', 'B' }, 0, 2);
-                p.Mems.SetAlignmentValue("MemFlash", 345, 1);
+                Mems.SetAlignmentValue("MemFlash", 257, 66);
+                Mems.SetAlignmentValues("MemFlash", 270, new ulong[] { 'A', 'B' }, 0, 2);
+                Mems.SetAlignmentValue("MemFlash", 345, 1);
 
                 List<string> answered = new List<string>();
                 System.Windows.Forms.Timer answer = AnswerDialogs(answered);
-                p.Tool(1).PerformClick();
-                Assert.True(StartTests.WaitFor(() => answered.Count > 0 && !p.Reading(), 300));
+                Tool(1).PerformClick();
+                Assert.True(StartTests.WaitFor(() => answered.Count > 0 && !Reading(), 300));
                 answer.Stop();
 
                 // Every register of every item, with the value the configuration holds (the stand-in's 3 at 300
                 // gives way to the default 0).
                 Dictionary<int, int> image = new Dictionary<int, int>();
                 lock (p.Printed)
-                    foreach (string line in p.Printed.ToString().Split('\n').Where(l => l.StartsWith("01-06-")))
+                    foreach (string line in p.Printed.Where(l => l.StartsWith("01-06-")))
                     {
                         byte[] q = line.Split(' ')[0].Split('-').Select(h => Convert.ToByte(h, 16)).ToArray();
                         image[q[2] << 8 | q[3]] = q[4] << 8 | q[5];
@@ -193,7 +133,7 @@ namespace Tests.CommManager
                 {
                     MemAddress ma = unit.ToMemAddr();
                     for (int r = ma.Addr; r < ma.Addr + ma.Len; r++, regs++)
-                        Assert.Equal((int)p.Flash(r), image[r]);
+                        Assert.Equal((int)Flash(r), image[r]);
                 }
                 Assert.Equal(74, regs);
                 Assert.Equal(66, image[257]);
@@ -209,32 +149,32 @@ namespace Tests.CommManager
             string file = Path.GetTempFileName();
             try
             {
-                using (Program p = new Program(null))
+                using (StartTests.Program p = new StartTests.Program(null))
                 {
                     // The last model's configuration (DefaultLXCVer) is there with no controller; the page shows it.
-                    Label threshold = p.Threshold();
+                    Label threshold = Threshold(p);
                     Assert.True(StartTests.WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
-                    p.Mems.SetAlignmentValue("MemFlash", 257, 85);
-                    p.Mems.SetAlignmentValue("MemFlash", 259, 2);
+                    Mems.SetAlignmentValue("MemFlash", 257, 85);
+                    Mems.SetAlignmentValue("MemFlash", 259, 2);
 
-                    p.FileCon.CfgFilePath = file;
-                    p.FileMenu("保存").PerformClick();
+                    FileCon.CfgFilePath = file;
+                    FileMenu("保存").PerformClick();
                     Assert.Contains("传感器3过低停机阀值#MemUnit#1#3#MemFlash#1#1#0#1##0#65535#0#1#85", File.ReadAllText(file));
 
                     // New: the module's defaults, with no question (the configuration was saved).
                     List<string> answered = new List<string>();
                     System.Windows.Forms.Timer answer = AnswerDialogs(answered);
-                    p.FileMenu("新建 LXC7220").PerformClick();
+                    FileMenu("新建 LXC7220").PerformClick();
                     Assert.True(StartTests.WaitFor(() => threshold.Text == "0kPa"), threshold.Text);
-                    Assert.Equal("", p.FileCon.CfgFilePath);
+                    Assert.Equal("", FileCon.CfgFilePath);
 
                     // Opened again from the recent files: the saved values.
                     ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["RecentOpenFiles"] = file;
-                    ToolStripMenuItem recent = p.FileMenu("最近打开");
+                    ToolStripMenuItem recent = FileMenu("最近打开");
                     typeof(ToolStripItem).GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(recent, new object[] { EventArgs.Empty });
                     recent.DropDownItems[0].PerformClick();
                     Assert.True(StartTests.WaitFor(() => threshold.Text == "85℃"), threshold.Text);
-                    Assert.Equal(file, p.FileCon.CfgFilePath);
+                    Assert.Equal(file, FileCon.CfgFilePath);
                     answer.Stop();
                     Assert.Empty(answered);
                 }

@@ -5,14 +5,11 @@ using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
-using CommManager.Frms;
 using CommManager.CusCls.General;
 using CommManager.Frms.LXC7xxx;
 using VelriFen.ControllerFrame;
-using VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.Globals;
 using WeifenLuo.WinFormsUI.Docking;
@@ -24,41 +21,31 @@ namespace Tests.CommManager
     // (passwords: engineer 6666, technician 2222, operator 1111; model 7220, serial number 722000001).
     public partial class LogonTests : IDisposable
     {
-        readonly string port = "/tmp/ttyl" + Process.GetCurrentProcess().Id;
-        readonly string image = Path.GetTempFileName();
-        readonly Process socat, controller;
-        readonly FrmMdiMainBase frm;
+        readonly StartTests.Program p = new StartTests.Program("0=7220\n1003=6666\n1004=2222\n1005=1111\n1006=55425\n1007=11016\n");
         /// <summary>What the dialogs and notes said, in turn (a password form by its type, a message box by its text).</summary>
         readonly List<string> said = new List<string>();
-
-        public LogonTests()
-        {
-            File.WriteAllText(image, "0=7220\n1003=6666\n1004=2222\n1005=1111\n1006=55425\n1007=11016\n");
-            socat = StartTests.Start("socat", "pty,raw,echo=0,link=" + port + "a pty,raw,echo=0,link=" + port + "b");
-            for (int i = 0; i < 50 && !File.Exists(port + "b"); i++)
-                Thread.Sleep(100);
-            controller = StartTests.Start("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/Controller/bin/Controller.exe") + " " + port + "b " + image);
-
-            StartTests.Forget(CWorkEnvRef.env);
-            StartTests.Forget(GeneralProcessFlowEnv.env);
-            SimpleCfgFile oldAppCfg = null;
-            CxtEnv.InitialCxtEnv(ref oldAppCfg);
-            ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["COMPara"] = port + "a,9600,8,1,0";
-            global::CommManager.Program.LoadUIDics();
-            frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
-            frm.Show();
-        }
 
         public void Dispose()
         {
             // The notes close by themselves, before their owner goes.
-            StartTests.WaitFor(() => !Application.OpenForms.Cast<Form>().Any(f => f.Owner == frm && f.Visible));
-            StartTests.Stop(frm);
-            controller.Kill();
-            socat.Kill();
-            File.Delete(image);
-            File.Delete(port + "a");
-            File.Delete(port + "b");
+            StartTests.WaitFor(() => !Application.OpenForms.Cast<Form>().Any(f => f.Owner == p.Frm && f.Visible));
+            p.Dispose();
+        }
+
+        /// <summary>
+        /// The ids files of the factory page in a folder of their own (the serial number cursor at 2003, which the
+        /// file holds), named in AppCfg; the folder is returned for the test to delete.
+        /// </summary>
+        static string IdsFiles()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "ids" + Process.GetCurrentProcess().Id);
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "IDsAppCfg.txt"), "SNoMin=2002\nSNoMax=99999\nSNoCur=2003\n");
+            File.WriteAllText(Path.Combine(dir, "ModuleSNos.txt"), "722002003\n");
+            SimpleCfgFile appCfg = (SimpleCfgFile)SpringIoc.Cxt["AppCfg"];
+            appCfg["autoGenAppCfgPath"] = Path.Combine(dir, "IDsAppCfg.txt");
+            appCfg["idsFilePath"] = Path.Combine(dir, "ModuleSNos.txt");
+            return dir;
         }
 
         /// <summary>
@@ -75,7 +62,7 @@ namespace Tests.CommManager
             {
                 foreach (Form dlg in Application.OpenForms.Cast<Form>().ToList())
                 {
-                    if (dlg == frm || !dlg.Visible || !(dlg.Owner == frm || dlg.Modal))
+                    if (dlg == p.Frm || !dlg.Visible || !(dlg.Owner == p.Frm || dlg.Modal))
                         continue;
                     bool pwdForm = dlg is FrmLogonModule || dlg is FrmInputPwd;
                     if (answered.ContainsKey(dlg) && !(pwdForm && said.Count > answered[dlg]))
@@ -134,13 +121,7 @@ namespace Tests.CommManager
         [Fact]
         public void TheFactoryPageWritesAGeneratedSerialNumberAfterTheEngineerPassword()
         {
-            string dir = Path.Combine(Path.GetTempPath(), "ids" + Process.GetCurrentProcess().Id);
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "IDsAppCfg.txt"), "SNoMin=2002\nSNoMax=99999\nSNoCur=2003\n");
-            File.WriteAllText(Path.Combine(dir, "ModuleSNos.txt"), "722002003\n");
-            SimpleCfgFile appCfg = (SimpleCfgFile)SpringIoc.Cxt["AppCfg"];
-            appCfg["autoGenAppCfgPath"] = Path.Combine(dir, "IDsAppCfg.txt");
-            appCfg["idsFilePath"] = Path.Combine(dir, "ModuleSNos.txt");
+            string dir = IdsFiles();
             try
             {
                 ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["厂家设置节点"]);

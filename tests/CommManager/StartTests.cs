@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -29,7 +30,78 @@ namespace Tests.CommManager
             return Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true });
         }
 
-        /// <summary>The environments other tests may have filled from their own objects.</summary>
+        /// <summary>
+        /// Main's start as the tests run it, from the configuration the program ships: the controller stand-in seeded
+        /// with seed (addr=value lines; no stand-in when seed is null) on a socat pty pair, the link on its pty, the
+        /// settings ("key=value") put in AppCfg before the dictionaries load, the menu and the tool strips, the window
+        /// shown. The link-state tracer's work (the read when the link comes up) is the test's to start. Dispose ends it all.
+        /// </summary>
+        internal sealed class Program : IDisposable
+        {
+            public FrmMdiMainBase Frm;
+            public SimpleCfgFile OldAppCfg;
+            public Process Socat, Controller;
+            /// <summary>The lines the stand-in printed.</summary>
+            public readonly List<string> Printed = new List<string>();
+            public readonly string Port = "/tmp/ttyc" + Process.GetCurrentProcess().Id;
+            readonly string image = Path.GetTempFileName();
+
+            public Program(string seed, params string[] settings)
+            {
+                if (seed != null)
+                {
+                    File.WriteAllText(image, seed);
+                    Socat = Start("socat", "pty,raw,echo=0,link=" + Port + "a pty,raw,echo=0,link=" + Port + "b");
+                    for (int i = 0; i < 50 && !File.Exists(Port + "b"); i++)
+                        Thread.Sleep(100);
+                    Controller = Start("mono", Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../stubs/Controller/bin/Controller.exe") + " " + Port + "b " + image);
+                    Controller.OutputDataReceived += (s, e) => { if (e.Data != null) lock (Printed) Printed.Add(e.Data); };
+                    Controller.BeginOutputReadLine();
+                }
+                Forget(CWorkEnvRef.env);
+                Forget(GeneralProcessFlowEnv.env);
+                CxtEnv.InitialCxtEnv(ref OldAppCfg);
+                SimpleCfgFile appCfg = (SimpleCfgFile)SpringIoc.Cxt["AppCfg"];
+                appCfg["COMPara"] = Port + "a,9600,8,1,0";
+                foreach (string setting in settings)
+                    appCfg[setting.Substring(0, setting.IndexOf('='))] = setting.Substring(setting.IndexOf('=') + 1);
+                global::CommManager.Program.LoadUIDics();
+                Frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
+                ToolStripContainer tsc = (ToolStripContainer)SpringIoc.Cxt["MainTSC"];
+                CxtEnv.AddMenu2ToolStripContainer(tsc, "MainMenu");
+                CxtEnv.AddToolLs2ToolStripContainer(tsc, "TSList");
+                Frm.Show();
+            }
+
+            /// <summary>The page a tree node docks.</summary>
+            public Form Page(string node, string name)
+            {
+                ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic[node]);
+                return ((DockPanel)SpringIoc.Cxt["MainDockPanel"]).Contents.Cast<Form>().First(f => f.Name == name);
+            }
+
+            /// <summary>Whether the stand-in printed such a line.</summary>
+            public bool Prints(Func<string, bool> line)
+            {
+                lock (Printed)
+                    return Printed.Any(line);
+            }
+
+            public void Dispose()
+            {
+                Stop(Frm);
+                if (Controller != null)
+                {
+                    if (!Controller.HasExited)
+                        Controller.Kill();
+                    Socat.Kill();
+                }
+                File.Delete(image);
+                File.Delete(Port + "a");
+                File.Delete(Port + "b");
+            }
+        }
+
         /// <summary>
         /// The dialogs a test answered. Mono keeps a closed dialog's owner, and a dialog that it finalizes after the
         /// run (GDI+ shut down) fails the run as it leaves its owner: Stop disposes them.
@@ -78,6 +150,7 @@ namespace Tests.CommManager
             return done();
         }
 
+        /// <summary>Empties an environment that another test filled from its own objects.</summary>
         internal static void Forget(CWorkEnvironment env)
         {
             env.AppCfg = null;
@@ -95,13 +168,7 @@ namespace Tests.CommManager
         public void TheReportedModelLoadsItsModuleFolder()
         {
             // Main's start without the link; then the controller's "Module Version" (UIRef/Main.uiref) reads 7220.
-            Forget(CWorkEnvRef.env);
-            Forget(GeneralProcessFlowEnv.env);
-            SimpleCfgFile oldAppCfg = null;
-            CxtEnv.InitialCxtEnv(ref oldAppCfg);
-            global::CommManager.Program.LoadUIDics();
-            FrmMdiMainBase frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
-            try
+            using (Program p = new Program(null))
             {
                 OpenFileCon con = (OpenFileCon)SpringIoc.Cxt["OpenFileCon"];
                 MemAddress ver = con.GetAddrFrmUIRef("Module Version");
@@ -112,10 +179,6 @@ namespace Tests.CommManager
                 Assert.Equal(7220, con.CurModuleVer);
                 Assert.Equal("LXC7220", ((TreeView)SpringIoc.Cxt["naviTree"]).Nodes[0].Text);
                 Assert.Equal("传感器3 (LXC7220)", ((Hashtable)UICntDicRef.Dic["传感器3页面"])["FormText"]);
-            }
-            finally
-            {
-                frm.Dispose();
             }
         }
     }

@@ -1,15 +1,11 @@
 using System;
-using System.Collections;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
-using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
-using CommManager.CusCls.General;
 using CommManager.Frms;
 using VelriFen.ControllerFrame;
-using VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.Globals;
 using WeifenLuo.WinFormsUI.Docking;
@@ -22,24 +18,9 @@ namespace Tests.CommManager
     // pulling the device breaks the link.
     public class USBLinkTests
     {
-        static Form Docked(string name)
-        {
-            DockPanel dockPanel = (DockPanel)SpringIoc.Cxt["MainDockPanel"];
-            return dockPanel.Contents.Cast<Form>().First(f => f.Name == name);
-        }
-
         static System.Collections.Generic.IEnumerable<Control> All(Control c)
         {
             return c.Controls.Cast<Control>().SelectMany(x => new[] { x }.Concat(All(x)));
-        }
-
-        static void Wait(Func<bool> done)
-        {
-            for (int i = 0; i < 100 && !done(); i++)
-            {
-                Application.DoEvents();
-                Thread.Sleep(100);
-            }
         }
 
         [Fact]
@@ -50,54 +31,44 @@ namespace Tests.CommManager
             File.WriteAllText(image, "257=85\n259=2\n");
             string device = Path.Combine(USBOperation.HIDDevice.DeviceDir, "vid_0483&pid_5750#1");
             Process hid = null;
-            FrmMdiMainBase frm = null;
+            StartTests.Program p = null;
             try
             {
-                // Main's start, the tool strips included.
-                StartTests.Forget(CWorkEnvRef.env);
-                StartTests.Forget(GeneralProcessFlowEnv.env);
-                SimpleCfgFile oldAppCfg = null;
-                CxtEnv.InitialCxtEnv(ref oldAppCfg);
-                global::CommManager.Program.LoadUIDics();
-                frm = (FrmMdiMainBase)SpringIoc.Cxt["applicationMForm"];
-                CxtEnv.AddToolLs2ToolStripContainer((ToolStripContainer)SpringIoc.Cxt["MainTSC"], "TSList");
-                frm.Show();
-                frm.CommStateTracer.Work();
-                DockPanelCntsCon docker = (DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"];
-                docker.ControlWndByDic((Hashtable)UICntDicRef.Dic["连接设置节点"]);
-                docker.ControlWndByDic((Hashtable)UICntDicRef.Dic["传感器3节点"]);
+                // Main's start; the link's settings and the sensor page docked.
+                p = new StartTests.Program(null);
+                p.Frm.CommStateTracer.Work();
+                Form linkPage = p.Page("连接设置节点", "连接设置");
+                Form page = p.Page("传感器3节点", "传感器3页面");
 
                 // The device comes after the start; "USB 连接" in the link list lists it.
                 hid = Process.Start(new ProcessStartInfo("mono", Path.Combine(dir, "../../stubs/Controller/bin/Controller.exe") + " hid " + image)
                     { UseShellExecute = false, RedirectStandardOutput = true });
                 hid.StandardOutput.ReadLine();
-                ComboBox link = All(Docked("连接设置")).OfType<ComboBox>()
+                ComboBox link = All(linkPage).OfType<ComboBox>()
                     .First(c => c.Items.OfType<ConnTypeCon.ConnTypeEle>().Any());
                 link.SelectedItem = link.Items.OfType<ConnTypeCon.ConnTypeEle>().First(e => e.Type == ConnTypeCon.ConnType.USB);
                 ToolStrip usbStrip = (ToolStrip)SpringIoc.Cxt["USBSettingStrip"];
                 ComboBox devices = usbStrip.Items.OfType<ToolStripComboBox>().First().ComboBox;
-                Wait(() => devices.SelectedItem is global::CommManager.CusCls.DeviceViewItem);
+                StartTests.WaitFor(() => devices.SelectedItem is global::CommManager.CusCls.DeviceViewItem);
                 Assert.Equal(device, ((global::CommManager.CusCls.DeviceViewItem)devices.SelectedItem).ID);
                 Assert.True(usbStrip.Visible);
 
                 // The configuration read when the link comes up reaches the sensor page over USB.
-                Control label = Docked("传感器3页面").Controls.Find("label7", true)[0];
-                Wait(() => label.Text == "85℃");
+                Control label = page.Controls.Find("label7", true)[0];
+                StartTests.WaitFor(() => label.Text == "85℃");
                 Assert.Equal("85℃", label.Text);
-                Assert.Same(SpringIoc.Cxt["USBDataCh"], frm.LinkModel.DataChannel);
+                Assert.Same(SpringIoc.Cxt["USBDataCh"], p.Frm.LinkModel.DataChannel);
 
                 // Pulling the device closes the channel that the link sends on.
                 Process.Start("kill", hid.Id.ToString()).WaitForExit();
-                Wait(() => !frm.LinkModel.DataChannel.IsOpened);
-                Assert.False(frm.LinkModel.DataChannel.IsOpened);
+                StartTests.WaitFor(() => !p.Frm.LinkModel.DataChannel.IsOpened);
+                Assert.False(p.Frm.LinkModel.DataChannel.IsOpened);
                 Assert.False(File.Exists(device));
             }
             finally
             {
-                if (frm != null)
-                {
-                    StartTests.Stop(frm);
-                }
+                if (p != null)
+                    p.Dispose();
                 if (hid != null && !hid.HasExited)
                     hid.Kill();
                 File.Delete(image);

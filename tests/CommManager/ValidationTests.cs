@@ -5,7 +5,6 @@ using System.Linq;
 using System.Windows.Forms;
 using CommManager.Controllers;
 using VelriFen.ControllerFrame;
-using VelriFen.Globals;
 using Xunit;
 
 namespace Tests.CommManager
@@ -17,17 +16,7 @@ namespace Tests.CommManager
         [Fact]
         public void AnEngineerPasswordOfTheWrongLengthIsRefusedAndNotSent()
         {
-            // The registers written to the stand-in, as it prints them.
-            List<string> written = new List<string>();
-            controller.OutputDataReceived += (s, e) => { if (e.Data != null && !e.Data.Contains(" ")) lock (written) written.Add(e.Data); };
-            controller.BeginOutputReadLine();
-            string dir = Path.Combine(Path.GetTempPath(), "ids" + System.Diagnostics.Process.GetCurrentProcess().Id);
-            Directory.CreateDirectory(dir);
-            File.WriteAllText(Path.Combine(dir, "IDsAppCfg.txt"), "SNoMin=2002\nSNoMax=99999\nSNoCur=2003\n");
-            File.WriteAllText(Path.Combine(dir, "ModuleSNos.txt"), "722002003\n");
-            SimpleCfgFile appCfg = (SimpleCfgFile)SpringIoc.Cxt["AppCfg"];
-            appCfg["autoGenAppCfgPath"] = Path.Combine(dir, "IDsAppCfg.txt");
-            appCfg["idsFilePath"] = Path.Combine(dir, "ModuleSNos.txt");
+            string dir = IdsFiles();
             try
             {
                 ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["厂家设置节点"]);
@@ -41,8 +30,9 @@ namespace Tests.CommManager
                 // Three digits: the validator's message, the dialog stays and nothing is sent; then the four go.
                 Assert.Equal(new[] { "FrmInputPwd", "密码必须输入4个字符", "FrmInputPwd" }, said.Take(3));
                 Assert.DoesNotContain("未能进入工程师登录状态。", said);
-                lock (written)
-                    Assert.Equal("1001=6666", written.First(l => l.StartsWith("1001=")));
+                // The registers written to the stand-in, as it prints them.
+                lock (p.Printed)
+                    Assert.Equal("1001=6666", p.Printed.First(l => l.StartsWith("1001=")));
                 Assert.Equal("722002004", serialNo.Text);
             }
             finally
