@@ -11,6 +11,7 @@ using PeldeZa;
 using PeldeZa.CusClass;
 using PeldeZa.CusClass.Console;
 using PeldeZa.CusClass.DBTrans;
+using PeldeZa.CusClass.DCCLink;
 using PeldeZa.CusClass.DTULink;
 using PeldeZa.CusClass.TransManager.DataStruct;
 using PeldeZa.WorkFlow;
@@ -34,7 +35,8 @@ namespace Tests.PeldeZa
 
     /// <summary>
     /// A started server with a DTU logged on as C1001 that answers as a modem does (link tests, general commands and
-    /// user data back), the upgrade file upfiles/7.hex served, and the console's IPC object in a domain of its own.
+    /// user data back), DCC logons as admin/dcc123, the upgrade file upfiles/7.hex served, and the console's IPC
+    /// object in a domain of its own.
     /// </summary>
     public class ServerWithConsole : IDisposable
     {
@@ -60,8 +62,13 @@ namespace Tests.PeldeZa
             l.Start();
             t.serverCfger.DTUListeningPort = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
             l.Stop();
-            t.serverCfger.BListenDCC = false;
+            l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            t.serverCfger.DCCListeningPort = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
             t.serverCfger.DTULogonPwd = "dtu123";
+            t.serverCfger.DCCUserName = "admin";
+            t.serverCfger.DCCLogonPwd = "dcc123";
             GeneralProcessFlowEnv.env.LogWraper = new LogFileWraper { LogFile = new CLogFileAutoPaging() };
             dtuPipe.onMsg = m =>
             {
@@ -72,10 +79,21 @@ namespace Tests.PeldeZa
             dtu.msgBroadcastor = dtuPipe;
             t.Start();
             Assert.NotNull(Net.Wait(() => t.dtuServices.dtuAnalyser.DTUNetServer));
+            Assert.NotNull(Net.Wait(() => t.dccServices.dccAnalyser.DCCNetServer));
             dtu.Start();
+            LogOn();
+        }
+
+        /// <summary>The DTU links to the server and logs on; the server's answer (0x0F) has come.</summary>
+        public void LogOn()
+        {
+            Func<CMsg, bool> answer = m => m.MsgContent is DTUProtocalBag && ((DTUProtocalBag)m.MsgContent).MsgType == 0x0F;
+            int answers;
+            lock (dtuPipe.msgs)
+                answers = dtuPipe.msgs.Count(answer);
             dtu.OpenLinkToServer("127.0.0.1", t.serverCfger.DTUListeningPort);
             Send(0x0E, "30,90,GPRS,C1001,pump,0,dtu123");
-            Assert.NotNull(dtuPipe.WaitFor(m => m.MsgContent is DTUProtocalBag && ((DTUProtocalBag)m.MsgContent).MsgType == 0x0F));
+            Assert.NotNull(dtuPipe.WaitFor(answer, answers + 1));
         }
 
         public void Send(byte type, string text)
@@ -216,6 +234,90 @@ namespace Tests.PeldeZa
             Assert.Equal(2, r.Length);
             Assert.Equal(string.Concat(s.hexLines.Take(20)), StrHelper.AscArr2Str(r[0].Cnt));
             Assert.Equal(string.Concat(s.hexLines.Skip(40)), StrHelper.AscArr2Str(r[1].Cnt));
+        }
+
+        [Fact]
+        public void TheNetworkServicesStopAndStartFromTheConsole()
+        {
+            s.Console(new ConCommand { cmdType = EConCommand.StopNetServices });
+            Assert.False(s.Answer(c => c.cmdType == EConCommand.NetServicesStatus).bNetServicesRunning);
+            Assert.Throws<SocketException>(() => new TcpClient("127.0.0.1", s.t.serverCfger.DTUListeningPort));
+
+            s.Console(new ConCommand { cmdType = EConCommand.StartNetServices });
+            Assert.True(s.Answer(c => c.cmdType == EConCommand.NetServicesStatus).bNetServicesRunning);
+            // The DTU logs on again, as a modem does after the break.
+            s.LogOn();
+        }
+
+        [Fact]
+        public void ADCCListedByTheConsoleIsUnlinkedFromIt()
+        {
+            dccAnalyserForClient dcc = new dccAnalyserForClient();
+            // No relinking after the break, so the list is read once it has gone.
+            DCCClientBagDispather dispather = new DCCClientBagDispather { dccAnalyserForC = dcc, dccUserName = "admin", dccPwd = "dcc123", exceptionBreakRelinkTimes = 0 };
+            Pipe ui = new Pipe();
+            dispather.frmMsgBroadcastor = ui;
+            dcc.msgBroadcastor = dispather;
+            dcc.Start();
+            dispather.Start();
+            try
+            {
+                dcc.OpenLinkToServer("127.0.0.1", s.t.serverCfger.DCCListeningPort);
+                Assert.NotNull(ui.WaitFor(m => m.MsgType == EMsgType.logonDCCOK));
+                s.Answer(c => false, 1);
+                s.Console(new ConCommand { cmdType = EConCommand.GetDCCList });
+                IPEndPoint link = s.Answer(c => c.cmdType == EConCommand.DCCOnline).ipEndPoint;
+                s.Console(new ConCommand { cmdType = EConCommand.UnLinkDCC, ipEndPoint = link });
+                Assert.Equal(link.ToString(), s.Answer(c => c.cmdType == EConCommand.DCCOffline).ipEndPoint.ToString());
+                s.Console(new ConCommand { cmdType = EConCommand.GetDCCList });
+                Assert.Null(s.Answer(c => c.cmdType == EConCommand.DCCOnline, 1));
+            }
+            finally
+            {
+                dcc.Stop();
+                dispather.Stop();
+            }
+        }
+
+        [Fact]
+        public void TheServerOptionsComeToTheConsoleAndAChangedOneIsSavedInTheServersFile()
+        {
+            // The server's options file (the tests start it without one).
+            string xml = Path.GetTempFileName();
+            string started = s.t.serverCfger.xmlPath;
+            s.t.serverCfger.xmlPath = xml;
+            try
+            {
+                s.Console(new ConCommand { cmdType = EConCommand.GetServerOption });
+                DCConfigXmlReader options = s.Answer(c => c.cmdType == EConCommand.GetServerOption).serverOption;
+                Assert.Equal(s.t.serverCfger.DTUListeningPort, options.DTUListeningPort);
+                Assert.Equal("dtu123", options.DTULogonPwd);
+
+                options.IntervalDetectedNoChangeTimes = 5;
+                s.Console(new ConCommand { cmdType = EConCommand.UpdateServerOption, serverOption = options });
+                DCConfigXmlReader saved = Net.Wait(() =>
+                {
+                    DCConfigXmlReader r = new DCConfigXmlReader();
+                    try
+                    {
+                        r.LoadXml(xml);
+                    }
+                    catch (Exception)
+                    {
+                        return null;
+                    }
+                    return r;
+                });
+                Assert.Equal(5, saved.IntervalDetectedNoChangeTimes);
+                Assert.Equal("dtu123", saved.DTULogonPwd);
+                Assert.Equal(5, s.t.serverCfger.IntervalDetectedNoChangeTimes);
+            }
+            finally
+            {
+                s.t.serverCfger.IntervalDetectedNoChangeTimes = 3;
+                s.t.serverCfger.xmlPath = started;
+                File.Delete(xml);
+            }
         }
     }
 }
