@@ -111,12 +111,14 @@ namespace Tests.CommManager
         /// <summary>
         /// Ends a program that a test started: its link, then the window timers of its link-state tracer, its
         /// controllers and its logic, which would otherwise go on ticking into the tests that follow (under another
-        /// objects context), its dialogs and its window.
+        /// objects context), the thread-pool timer of its write delayer (left running, the timers of every start
+        /// keep the domain's timer thread busy, and an unload that aborts it in the middle hangs the run), its
+        /// dialogs and its window.
         /// </summary>
         internal static void Stop(FrmMdiMainBase frm)
         {
             frm.LinkModel.Stop();
-            List<object> owners = new List<object> { frm.CommStateTracer, SpringIoc.Cxt["LinkModelOftenLogic"] };
+            List<object> owners = new List<object> { frm.CommStateTracer, SpringIoc.Cxt["LinkModelOftenLogic"], SpringIoc.Cxt["WriteDelayer"] };
             ControllersManager conMan = (ControllersManager)SpringIoc.Cxt["ConMan"];
             owners.AddRange(conMan.Controllers);
             owners.AddRange(conMan.DefaultControllers);
@@ -129,6 +131,8 @@ namespace Tests.CommManager
                     foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                         if (f.GetValue(owner) is System.Windows.Forms.Timer)
                             ((System.Windows.Forms.Timer)f.GetValue(owner)).Stop();
+                        else if (f.GetValue(owner) is System.Threading.Timer)
+                            ((System.Threading.Timer)f.GetValue(owner)).Dispose();
             // The dialogs it showed are closed, not disposed: those answered go now, the others are finalized while
             // their owner is still there.
             foreach (Form dlg in Answered)
