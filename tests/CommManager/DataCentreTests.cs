@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Diagnostics;
 using System.IO;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using System.Windows.Forms;
@@ -26,21 +25,12 @@ namespace Tests.CommManager
     // and the controller stand-in behind it on a socat pty pair.
     public class DataCentreTests
     {
-        static ushort FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            ushort port = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         static CTrans StartServer()
         {
             global::PeldeZa.Program.CreateDb();
             CTrans t = Net.NewTrans();
-            t.serverCfger.DTUListeningPort = FreePort();
-            t.serverCfger.DCCListeningPort = FreePort();
+            t.serverCfger.DTUListeningPort = Net.FreePort();
+            t.serverCfger.DCCListeningPort = Net.FreePort();
             t.serverCfger.DTULogonPwd = "dtu123";
             t.serverCfger.DCCUserName = "admin";
             t.serverCfger.DCCLogonPwd = "dcc123";

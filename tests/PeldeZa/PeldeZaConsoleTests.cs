@@ -58,14 +58,8 @@ namespace Tests.PeldeZa
             Directory.CreateDirectory(upfiles);
             File.WriteAllText(upfiles + "/7.hex", string.Join("\r\n", hexLines) + "\r\n");
             Program.CreateDb();
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            t.serverCfger.DTUListeningPort = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            t.serverCfger.DCCListeningPort = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            t.serverCfger.DTUListeningPort = Net.FreePort();
+            t.serverCfger.DCCListeningPort = Net.FreePort();
             t.serverCfger.DTULogonPwd = "dtu123";
             t.serverCfger.DCCUserName = "admin";
             t.serverCfger.DCCLogonPwd = "dcc123";
@@ -186,10 +180,7 @@ namespace Tests.PeldeZa
         [Fact]
         public void ADTUMappedToATCPPortCarriesDataBothWaysUntilTheMappingIsDeleted()
         {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            string port = ((IPEndPoint)l.LocalEndpoint).Port.ToString();
-            l.Stop();
+            string port = Net.FreePort().ToString();
             MappingEntry map = new MappingEntry { MAType = ETransitionInterfaceType.DTU_ETI, MAID = "C1001", MBType = ETransitionInterfaceType.TCP_ETI, MBID = port };
             s.Console(new ConCommand { cmdType = EConCommand.AddDTUMap, mapInfo = map });
             Assert.Equal(EMapToResult.OK, s.Answer(c => c.cmdType == EConCommand.DTUMapAddResult).mapResult);

@@ -47,6 +47,16 @@ namespace Tests.PeldeZa
     {
         static List<TcpClient> peers = new List<TcpClient>();
 
+        /// <summary>A loopback port that nothing listens on.</summary>
+        public static ushort FreePort()
+        {
+            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+            l.Start();
+            ushort port = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
+            l.Stop();
+            return port;
+        }
+
         public static T Wait<T>(Func<T> get) where T : class
         {
             for (int i = 0; i < 200; i++)

@@ -1,6 +1,5 @@
 using System;
 using System.Net;
-using System.Net.Sockets;
 using AppCommonClassLibrary.AppCommonClass;
 using PeldeZa;
 using PeldeZa.CusClass;
@@ -17,22 +16,13 @@ namespace Tests.PeldeZa
 {
     public class PeldeZaServerTests
     {
-        static ushort FreePort()
-        {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            ushort port = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
-            return port;
-        }
-
         [Fact]
         public void ADTULogsOnAndADCCClientGetsItsStatusAndUserDataBothWays()
         {
             Program.CreateDb();
             CTrans t = Net.NewTrans();
-            t.serverCfger.DTUListeningPort = FreePort();
-            t.serverCfger.DCCListeningPort = FreePort();
+            t.serverCfger.DTUListeningPort = Net.FreePort();
+            t.serverCfger.DCCListeningPort = Net.FreePort();
             t.serverCfger.DTULogonPwd = "dtu123";
             t.serverCfger.DCCUserName = "admin";
             t.serverCfger.DCCLogonPwd = "dcc123";

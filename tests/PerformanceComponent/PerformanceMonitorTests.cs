@@ -1,6 +1,5 @@
 using System;
 using System.Data;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using PerformanceComponent.BagProClass;
@@ -28,10 +27,7 @@ namespace Tests.PerformanceComponent
         [Fact]
         public void EventsSentOverLoopbackAreListedInOrderAndTheLinkShowsOnline()
         {
-            TcpListener l = new TcpListener(IPAddress.Loopback, 0);
-            l.Start();
-            ushort port = (ushort)((IPEndPoint)l.LocalEndpoint).Port;
-            l.Stop();
+            ushort port = Tests.PeldeZa.Net.FreePort();
             Probe frm = new Probe();
             CServerBagDispatcher dispatcher = new CServerBagDispatcher { msgBroadcastor = frm };
             CNetManager netManager = new CNetManager { msgBroadcastor = dispatcher, DCCListeningPort = port };

@@ -5,7 +5,6 @@ using System.Data;
 using System.Data.SqlServerCe;
 using System.IO;
 using System.Linq;
-using System.Net;
 using System.Net.Sockets;
 using System.Threading;
 using VelriFen.Globals;
@@ -122,10 +121,7 @@ namespace Tests.VelriFen
         [Fact]
         public void ServerAndClientManagersExchangeABag()
         {
-            TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-            probe.Start();
-            ushort port = (ushort)((IPEndPoint)probe.LocalEndpoint).Port;
-            probe.Stop();
+            ushort port = Tests.PeldeZa.Net.FreePort();
 
             Inbox atServer = new Inbox(), atClient = new Inbox();
             CNetManager server = new CNetManager { DCCListeningPort = port, msgBroadcastor = atServer };
