@@ -25,21 +25,6 @@ namespace Tests.CommManager
     // and the controller stand-in behind it on a socat pty pair.
     public class DataCentreTests
     {
-        static CTrans StartServer()
-        {
-            global::PeldeZa.Program.CreateDb();
-            CTrans t = Net.NewTrans();
-            t.serverCfger.DTUListeningPort = Net.FreePort();
-            t.serverCfger.DCCListeningPort = Net.FreePort();
-            t.serverCfger.DTULogonPwd = "dtu123";
-            t.serverCfger.DCCUserName = "admin";
-            t.serverCfger.DCCLogonPwd = "dcc123";
-            CRefEnvironment.GetEnvironment().AppCfgFile.parseStr("NoCtrlByMonitorIDs=19,22" + Environment.NewLine);
-            t.Start();
-            Assert.NotNull(Net.Wait(() => t.dccServices.dccAnalyser.DCCNetServer));
-            return t;
-        }
-
         /// <summary>Main's start with the server's DCC port and the password given in AppCfg.</summary>
         static FrmMdiMainBase StartProgram(ushort dccPort, string pwd)
         {
@@ -105,7 +90,7 @@ namespace Tests.CommManager
                 for (int i = 0; i < 50 && !File.Exists(port + "b"); i++)
                     Thread.Sleep(100);
                 controller = StartTests.Start("mono", Path.Combine(dir, "../../stubs/Controller/bin/Controller.exe") + " " + port + "b " + image);
-                server = StartServer();
+                server = Net.StartServer();
                 dtu = StartTests.Start("mono", Path.Combine(dir, "../../stubs/PeldeZaDTU/bin/PeldeZaDTU.exe") + " 127.0.0.1 "
                     + server.serverCfger.DTUListeningPort + " T3001 dtu123 com=" + port + "a");
                 Assert.NotNull(Net.Wait(() => server.GetDTUInfo("T3001")));
@@ -145,7 +130,7 @@ namespace Tests.CommManager
         [Fact]
         public void AWrongDCCPasswordIsRefusedAndSaidSo()
         {
-            CTrans server = StartServer();
+            CTrans server = Net.StartServer();
             FrmMdiMainBase frm = null;
             try
             {

@@ -47,6 +47,25 @@ namespace Tests.PeldeZa
     {
         static List<TcpClient> peers = new List<TcpClient>();
 
+        /// <summary>
+        /// A started server on free ports, DTUs logging on with dtu123 and DCCs as admin/dcc123, its DCC listener up.
+        /// </summary>
+        public static CTrans StartServer()
+        {
+            Program.CreateDb();
+            CTrans t = NewTrans();
+            t.serverCfger.DTUListeningPort = FreePort();
+            t.serverCfger.DCCListeningPort = FreePort();
+            t.serverCfger.DTULogonPwd = "dtu123";
+            t.serverCfger.DCCUserName = "admin";
+            t.serverCfger.DCCLogonPwd = "dcc123";
+            // As the shipped EvdaBex.dat: monitoring a DTU (19) and asking its status (22) need no monitored DTU.
+            CRefEnvironment.GetEnvironment().AppCfgFile.parseStr("NoCtrlByMonitorIDs=19,22" + Environment.NewLine);
+            t.Start();
+            Assert.NotNull(Wait(() => t.dccServices.dccAnalyser.DCCNetServer));
+            return t;
+        }
+
         /// <summary>A loopback port that nothing listens on.</summary>
         public static ushort FreePort()
         {

@@ -19,25 +19,15 @@ namespace Tests.PeldeZa
         [Fact]
         public void ADTULogsOnAndADCCClientGetsItsStatusAndUserDataBothWays()
         {
-            Program.CreateDb();
-            CTrans t = Net.NewTrans();
-            t.serverCfger.DTUListeningPort = Net.FreePort();
-            t.serverCfger.DCCListeningPort = Net.FreePort();
-            t.serverCfger.DTULogonPwd = "dtu123";
-            t.serverCfger.DCCUserName = "admin";
-            t.serverCfger.DCCLogonPwd = "dcc123";
-            // As the shipped EvdaBex.dat: monitoring a DTU (19) and asking its status (22) need no monitored DTU.
-            CRefEnvironment.GetEnvironment().AppCfgFile.parseStr("NoCtrlByMonitorIDs=19,22" + Environment.NewLine);
             GeneralProcessFlowEnv.env.LogWraper = new LogFileWraper { LogFile = new CLogFileAutoPaging() };
+            CTrans t = Net.StartServer();
             DTUClient dtu = new DTUClient();
             Pipe dtuPipe = new Pipe();
             dccAnalyserForClient dcc = new dccAnalyserForClient();
             DCCClientBagDispather dispather = new DCCClientBagDispather { dccAnalyserForC = dcc, dccUserName = "admin", dccPwd = "dcc123" };
             Pipe ui = new Pipe();
-            t.Start();
             try
             {
-                Assert.NotNull(Net.Wait(() => t.dccServices.dccAnalyser.DCCNetServer));
                 dtuPipe.onMsg = m =>
                 {
                     DTUProtocalBag bag = m.MsgContent as DTUProtocalBag;
