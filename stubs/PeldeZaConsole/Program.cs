@@ -1,7 +1,7 @@
 // Stands in for the data-centre server's console program (not in the repository): it serves the IPC object that
 // 004's ConsoleAnalyser links to (an IPCSender at ipc://frDCChannel/sever), puts one ConCommand there for the
-// server and prints every ConCommand the server sends back, until the answer it asked for has come (10 s at most),
-// or until Enter without a command.
+// server and prints every ConCommand the server sends back, until the answer it asked for has come (10 s at most)
+// and half a second has passed with nothing more (a list comes as one answer an entry), or until Enter without a command.
 // Usage: PeldeZaConsole.exe [<EConCommand name> [<arguments>]], the arguments as each command needs them:
 //   GetDTUStatus <DTU id, -1: all>   AddDTU|UpdateDTU <DTU id> <alias>   DelDTU|OrderDTUOffline <DTU id>
 //   UserData <DTU id> <text>   StartLinkTest <DTU id> <bag length, at least 6> <timeout s>   StopLinkTest <DTU id>
@@ -105,7 +105,7 @@ class PeldeZaConsole
         if (!answers.ContainsKey(cmd.cmdType))
             Receive(EConCommand.None, DateTime.Now.AddSeconds(1));
         else if (Receive(answers[cmd.cmdType], DateTime.Now.AddSeconds(10)) != null)
-            Receive(EConCommand.None, DateTime.Now.AddSeconds(0.5));
+            while (Receive(EConCommand.None, DateTime.Now.AddSeconds(0.5)) != null) { }
         else
             Console.WriteLine("no " + answers[cmd.cmdType] + " came");
     }
