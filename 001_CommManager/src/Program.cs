@@ -43,11 +43,13 @@ namespace CommManager
             UICntDic dic = new UICntDic();
             dic.Cxt = SpringIoc.Cxt;
             dic.LoadStaticDataFromDir(CCommon.GetExeDirPath() + "\\UIDics", false, false);
-            // The named addresses looked up before a configuration is open (UIRef/*.uiref: "Module Version"), and the
-            // empty configuration that OpenFileCon lays a model's configuration file on.
+            // The named addresses looked up before a configuration is open (UIRef/*.uiref: "Module Version"), with the
+            // start value an entry gives put in memory, and the empty configuration that OpenFileCon lays a model's
+            // configuration file on.
             dic.UIRefs = new ConfigFile();
             foreach (DbBase uiRef in MemAndCfgFileInteract.GetUIRefFromDir(CCommon.GetExeDirPath() + "\\UIRef"))
                 dic.UIRefs.OverWriteJustCnt(uiRef);
+            MemAndCfgFileInteract.Cfg2Mem(dic.UIRefs as ConfigFile, SpringIoc.Cxt["MemMan"] as MemsManager);
             ConfigFileManager.Backup2 = new ConfigFile();
             UICntDicRef.Dic2 = dic;
             UICntDicRef.Dic3 = dic.MakeACopy();

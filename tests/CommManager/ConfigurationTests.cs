@@ -140,6 +140,13 @@ namespace Tests.CommManager
                 Assert.Equal('B', image[271]);
                 Assert.Equal(0, image[300]);
                 Assert.Equal(1, image[345]);
+                // One closing command (an empty 0x38), after the last register.
+                lock (p.Printed)
+                {
+                    List<string> writes = p.Printed.Where(l => l.StartsWith("01-06-") || l.StartsWith("01-38-")).ToList();
+                    Assert.Single(writes, l => l.StartsWith("01-38-"));
+                    Assert.StartsWith("01-38-", writes.Last());
+                }
             }
         }
 

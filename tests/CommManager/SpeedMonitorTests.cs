@@ -1,12 +1,15 @@
 using System.Collections;
+using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.Controllers;
+using CommManager.Controllers.SmS;
 using CommManager.CusCls.General;
 using CommManager.Frms;
 using pictureView;
+using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.Globals;
@@ -24,11 +27,25 @@ namespace Tests.CommManager
             using (StartTests.Program p = new StartTests.Program(""))
             {
                 // The page as its tree node docks it; the samples (raw 7250-7750, drawn x0.2) reach the live chart.
-                CFalse3DPicViewer chart = (CFalse3DPicViewer)p.Page("转速监控节点", "转速监控").Controls.Find("转速实时曲线", true)[0];
+                Form page = p.Page("转速监控节点", "转速监控");
+                CFalse3DPicViewer chart = (CFalse3DPicViewer)page.Controls.Find("转速实时曲线", true)[0];
                 StartTests.WaitFor(() => chart.arrS.Count > 0, 100);
                 Assert.Equal(1, chart.arrS.Count);
                 foreach (YDataInfo y in chart.arrS.Values)
                     Assert.InRange(y.yArr[y.yArr.Length - 1], 1450, 1550);
+
+                // The playback speed starts at normal (1000 per mille), and 快放 halves the factor (twice
+                // the speed) from the first playback on.
+                SingleDataRealMonitorNoSysTime monitor = (SingleDataRealMonitorNoSysTime)SpringIoc.Cxt["SpeedMonitor"];
+                Assert.Equal(1000, monitor.PlaybackTimeMulti);
+                Stack<Control> controls = new Stack<Control>(new Control[] { page });
+                while (controls.Count > 0)
+                    foreach (Control c in controls.Pop().Controls)
+                        if (c.Text == "快放")
+                            ((Button)c).PerformClick();
+                        else
+                            controls.Push(c);
+                Assert.True(StartTests.WaitFor(() => monitor.PlaybackTimeMulti == 500), monitor.PlaybackTimeMulti.ToString());
             }
         }
     }

@@ -235,8 +235,8 @@ namespace CommManager.Controllers
                             cmd.para = cmdActionLabel;
                             cmds.Add(cmd);
                             // The closing command is appended only after the last register of the
-                            // last chunk, so the device receives it exactly once per write.
-                            if (writeAddrs.Count == writeIndex + 1 && j == item.Len - 1)//发送最后一条结尾指令
+                            // last item of the last chunk, so the device receives it exactly once per write.
+                            if (writeAddrs.Count == writeIndex + 1 && item == writeAddrs[i][writeAddrs[i].Count - 1] && j == item.Len - 1)//发送最后一条结尾指令
                             {
                                 cmd = LinkModel.MPTI.ConstructCmd(lastWFunCode, 0, 0, true, item);//发送连续单个写结束
                                 cmd.para = cmdActionLabel;

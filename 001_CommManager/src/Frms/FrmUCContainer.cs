@@ -9,7 +9,7 @@ using VelriFen.Globals;
 namespace CommManager.Frms
 {
     /// <summary>
-    /// Borderless tool window sized to the hosted user control.
+    /// Borderless tool window sized to the hosted user control; it scrolls when docked smaller than the control.
     /// </summary>
     public class FrmUCContainer : FrmBaseController
     {
@@ -33,6 +33,7 @@ namespace CommManager.Frms
             if (Cnt != null)
                 this.Size = Cnt.Size;
             this.FormBorderStyle = FormBorderStyle.FixedToolWindow;
+            this.AutoScroll = true;
 
             this.Text = "";
             this.MaximizeBox = false;
