@@ -104,7 +104,7 @@ namespace Tests.CommManager
         {
             // Alarm 0 (急停) is a shutdown (code 3) of 16 named alarms; no warning (code 2).
             StartWith("512=16\n513=0x3000\n");
-            Form keys = Page("远程控制节点", "远程控制");
+            Form keys = Page("远程控制节点", "远程控制页面");
             Label shutdown = (Label)SpringIoc.Cxt["停机指示标签"], warning = (Label)SpringIoc.Cxt["警告指示标签"];
             Assert.True(WaitFor(() => shutdown.BackColor == Color.Red || shutdown.ForeColor == Color.Red));
             Assert.Equal(Color.Silver, warning.BackColor);
@@ -123,7 +123,7 @@ namespace Tests.CommManager
             for (int k = 0; k < 6; k++)
                 seed += string.Join("\n", Enumerable.Range(0, 6).Select(j => (0x6002 + k * 92 + j) + "=" + (j < 3 ? 380 + k + j : 10 + k + j - 3))) + "\n";
             StartWith(seed);
-            Form page = Page("报警记录节点", "报警记录");
+            Form page = Page("报警记录节点", "报警记录页面");
             UCDGVPagableList list = Descendants(page).OfType<UCDGVPagableList>().Single();
             DataGridView grid = list.dataGridView1;
             Func<string, Button> button = name => (Button)page.Controls.Find(name, true)[0];
@@ -182,7 +182,7 @@ namespace Tests.CommManager
             ((SimpleCfgFile)SpringIoc.Cxt["AppCfg"])["报警记录显示列"] = "序号,发电机L1-L2,发电机电流L1";
             string alr = TempFile(".alr");
             File.WriteAllText(alr, string.Join(";", Enumerable.Range(1, 3).Select(n => n + "=" + (380 + n) + ",0,0," + (10 + n))));
-            Form page = Page("报警记录节点", "报警记录");
+            Form page = Page("报警记录节点", "报警记录页面");
             DataGridView grid = Descendants(page).OfType<UCDGVPagableList>().Single().dataGridView1;
             dialogAnswers.Enqueue(alr);
             ((Button)page.Controls.Find("导入报警", true)[0]).PerformClick();

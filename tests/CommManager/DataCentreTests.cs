@@ -68,7 +68,7 @@ namespace Tests.CommManager
         static void ChooseDataCentre()
         {
             ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["连接设置节点"]);
-            ComboBox link = Find<ComboBox>("连接设置");
+            ComboBox link = Find<ComboBox>("连接设置页面");
             foreach (object item in link.Items)
                 if (((ConnTypeCon.ConnTypeEle)item).Type == ConnTypeCon.ConnType.DataCenter)
                     link.SelectedItem = item;
@@ -99,7 +99,7 @@ namespace Tests.CommManager
                 ChooseDataCentre();
                 // Logged on, the window 数据中心 lists the server's DTUs; the one chosen carries the sensor page's polling.
                 ListBox dtus = null;
-                Assert.True(StartTests.WaitFor(() => (dtus = Find<ListBox>("数据中心", "lstDTU")) != null && dtus.Items.Count > 0), "no DTU listed");
+                Assert.True(StartTests.WaitFor(() => (dtus = Find<ListBox>("数据中心页面", "lstDTU")) != null && dtus.Items.Count > 0), "no DTU listed");
                 Assert.StartsWith("T3001", dtus.Items[0].ToString());
                 dtus.SelectedIndex = 0;
                 ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["传感器3节点"]);
@@ -137,7 +137,7 @@ namespace Tests.CommManager
                 frm = StartProgram(server.serverCfger.DCCListeningPort, "wrong");
                 ChooseDataCentre();
                 Label state = null;
-                Assert.True(StartTests.WaitFor(() => (state = Find<Label>("数据中心", "lblDCCState")) != null && state.Text == "数据中心拒绝登录"));
+                Assert.True(StartTests.WaitFor(() => (state = Find<Label>("数据中心页面", "lblDCCState")) != null && state.Text == "数据中心拒绝登录"));
                 Assert.False(frm.LinkModel.DataChannel.IsOpened);
             }
             finally

@@ -86,9 +86,15 @@ namespace Tests.CommManager
                 file = (ToolStripMenuItem)((MenuStrip)SpringIoc.Cxt["MainMenu"]).Items[0];
                 Assert.True(StartTests.WaitFor(() => file.Text == "File"), file.Text);
                 Assert.Equal("Threshold", ((Label)p.Page("传感器3节点", "传感器3页面").Controls.Find("label3", true)[0]).Text);
+                // A page whose title has an English text opens in English too.
+                Assert.Equal("Link settings", p.Page("连接设置节点", "连接设置页面").Text);
 
+                // Back to Chinese: the tree too, though its nodes were English from the start.
+                link = Tree(p.Page("导航菜单项", "导航窗口")).Nodes.Find("连接设置", true)[0];
+                Assert.Equal("Link settings", link.Text);
                 MenuItem("中文菜单项").PerformClick();
                 Assert.True(StartTests.WaitFor(() => file.Text == "文件"), file.Text);
+                Assert.Equal("连接设置", link.Text);
             }
             finally
             {
@@ -136,7 +142,7 @@ namespace Tests.CommManager
                 Assert.True(StartTests.WaitFor(() => !viewer.Visible));
 
                 // The serial fields show while the link is the serial port (Vi over DataChIndexRef), with their tips.
-                Form page = p.Page("连接设置节点", "连接设置");
+                Form page = p.Page("连接设置节点", "连接设置页面");
                 Control baud = Bound(page, "波特率");
                 Assert.True(StartTests.WaitFor(() => baud.Visible));
                 ToolTip tip = (ToolTip)typeof(ToolTipCon).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SpringIoc.Cxt["ToolTipCon"]);
@@ -146,7 +152,7 @@ namespace Tests.CommManager
                 Assert.False(Bound(page, "串口设置标签").Visible);
 
                 // The factory page's button clears the serial number to write.
-                Form factory = p.Page("厂家设置节点", "厂家设置");
+                Form factory = p.Page("厂家设置节点", "厂家设置页面");
                 MemAddress serial = ((OpenFileCon)SpringIoc.Cxt["OpenFileCon"]).GetAddrFrmUIRef("Serial number Flash");
                 MemsManager mems = (MemsManager)SpringIoc.Cxt["MemMan"];
                 mems.SetAlignmentOrBitLenValue(serial, 722000001);

@@ -107,10 +107,10 @@ namespace Tests.CommManager
         public void AWrongPasswordIsRefusedAndTheEngineersLogsOn()
         {
             ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["厂家设置节点"]);
-            Control status = PageControl("厂家设置", "lblPwdStatus");
+            Control status = PageControl("厂家设置页面", "lblPwdStatus");
 
             System.Windows.Forms.Timer t = Answer(new Queue<string>(new[] { "1234", "6666" }));
-            ((Button)PageControl("厂家设置", "btnLogon")).PerformClick();
+            ((Button)PageControl("厂家设置页面", "btnLogon")).PerformClick();
             StartTests.WaitFor(() => said.Contains("登录成功。") && status.Text == "3");
             t.Stop();
 
@@ -125,23 +125,23 @@ namespace Tests.CommManager
             try
             {
                 ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["厂家设置节点"]);
-                Control serialNo = PageControl("厂家设置", "lblSerialNo");
+                Control serialNo = PageControl("厂家设置页面", "lblSerialNo");
                 System.Windows.Forms.Timer t = Answer(new Queue<string>(new[] { "1234", "6666" }));
 
                 // The model and serial number as the controller has them.
-                ((Button)PageControl("厂家设置", "btnReadVer")).PerformClick();
+                ((Button)PageControl("厂家设置页面", "btnReadVer")).PerformClick();
                 StartTests.WaitFor(() => serialNo.Text == "722000001");
-                Assert.Equal("7220", PageControl("厂家设置", "lblModuleVer").Text);
+                Assert.Equal("7220", PageControl("厂家设置页面", "lblModuleVer").Text);
 
                 // A generated number, the first after the cursor that the ids file does not hold, written after the
                 // engineer password (a wrong one first); the controller leaves the factory status afterwards.
-                ((CheckBox)PageControl("厂家设置", "chkAutoSerialNo")).Checked = true;
-                ((Button)PageControl("厂家设置", "btnWriteSerialNo")).PerformClick();
+                ((CheckBox)PageControl("厂家设置页面", "chkAutoSerialNo")).Checked = true;
+                ((Button)PageControl("厂家设置页面", "btnWriteSerialNo")).PerformClick();
                 StartTests.WaitFor(() => serialNo.Text == "722002004");
                 t.Stop();
 
                 Assert.Equal("722002004", serialNo.Text);
-                Assert.Equal("0", PageControl("厂家设置", "lblPwdStatus").Text);
+                Assert.Equal("0", PageControl("厂家设置页面", "lblPwdStatus").Text);
                 Assert.Equal(new[] { "722002003", "722002004" }, File.ReadAllLines(Path.Combine(dir, "ModuleSNos.txt")).Where(l => l != ""));
                 Assert.Equal(2, said.Count(s => s == "FrmInputPwd"));
             }

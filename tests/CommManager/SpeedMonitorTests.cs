@@ -27,7 +27,7 @@ namespace Tests.CommManager
             using (StartTests.Program p = new StartTests.Program(""))
             {
                 // The page as its tree node docks it; the samples (raw 7250-7750, drawn x0.2) reach the live chart.
-                Form page = p.Page("转速监控节点", "转速监控");
+                Form page = p.Page("转速监控节点", "转速监控页面");
                 CFalse3DPicViewer chart = (CFalse3DPicViewer)page.Controls.Find("转速实时曲线", true)[0];
                 StartTests.WaitFor(() => chart.arrS.Count > 0, 100);
                 Assert.Equal(1, chart.arrS.Count);

@@ -37,7 +37,7 @@ namespace Tests.CommManager
                 // Main's start; the link's settings and the sensor page docked.
                 p = new StartTests.Program(null);
                 p.Frm.CommStateTracer.Work();
-                Form linkPage = p.Page("连接设置节点", "连接设置");
+                Form linkPage = p.Page("连接设置节点", "连接设置页面");
                 Form page = p.Page("传感器3节点", "传感器3页面");
 
                 // The device comes after the start; "USB 连接" in the link list lists it.

@@ -20,10 +20,10 @@ namespace Tests.CommManager
             try
             {
                 ((DockPanelCntsCon)SpringIoc.Cxt["DockPanelCntsCon"]).ControlWndByDic((Hashtable)UICntDicRef.Dic["厂家设置节点"]);
-                Control serialNo = PageControl("厂家设置", "lblSerialNo");
+                Control serialNo = PageControl("厂家设置页面", "lblSerialNo");
                 System.Windows.Forms.Timer t = Answer(new Queue<string>(new[] { "123", "6666" }));
-                ((CheckBox)PageControl("厂家设置", "chkAutoSerialNo")).Checked = true;
-                ((Button)PageControl("厂家设置", "btnWriteSerialNo")).PerformClick();
+                ((CheckBox)PageControl("厂家设置页面", "chkAutoSerialNo")).Checked = true;
+                ((Button)PageControl("厂家设置页面", "btnWriteSerialNo")).PerformClick();
                 StartTests.WaitFor(() => serialNo.Text == "722002004");
                 t.Stop();
 
