@@ -109,8 +109,11 @@ namespace VelriFen.ControllerFrame
                     // A tree bound before its node has recorded the node's text and may have translated it since.
                     ctrlDic[ECon.ViewOri] = (ctrl as TreeViewNodeToUC).Text;
                     foreach (Hashtable d in ctrlDics.Values)
-                        if (d[ECon.ViewOri] is Dictionary<TreeNode, string> && (d[ECon.ViewOri] as Dictionary<TreeNode, string>).ContainsKey(ctrl as TreeNode))
-                            ctrlDic[ECon.ViewOri] = (d[ECon.ViewOri] as Dictionary<TreeNode, string>)[ctrl as TreeNode];
+                    {
+                        Dictionary<TreeNode, string> treeOri = d[ECon.ViewOri] as Dictionary<TreeNode, string>;
+                        if (treeOri != null && treeOri.ContainsKey(ctrl as TreeNode))
+                            ctrlDic[ECon.ViewOri] = treeOri[ctrl as TreeNode];
+                    }
                 }
                 else if (ctrl is TreeView)
                 {
