@@ -32,19 +32,6 @@ namespace Tests.CommManager
             return null;
         }
 
-        static Control Bound(Control parent, string cntName)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                if (c.Tag is Hashtable && cntName.Equals(((Hashtable)c.Tag)[ECon.CntName]))
-                    return c;
-                Control found = Bound(c, cntName);
-                if (found != null)
-                    return found;
-            }
-            return null;
-        }
-
         /// <summary>The navigation tree the window shows (the model's, once its module is loaded).</summary>
         static TreeView Tree(Control parent)
         {
@@ -143,13 +130,13 @@ namespace Tests.CommManager
 
                 // The serial fields show while the link is the serial port (Vi over DataChIndexRef), with their tips.
                 Form page = p.Page("连接设置节点", "连接设置页面");
-                Control baud = Bound(page, "波特率");
+                Control baud = StartTests.Bound(page, "波特率");
                 Assert.True(StartTests.WaitFor(() => baud.Visible));
                 ToolTip tip = (ToolTip)typeof(ToolTipCon).GetField("t", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(SpringIoc.Cxt["ToolTipCon"]);
                 Assert.Equal("串口的波特率，与控制器的一致", tip.GetToolTip(baud));
                 p.Frm.LinkModel.DataChIndex = 2;
                 Assert.True(StartTests.WaitFor(() => !baud.Visible));
-                Assert.False(Bound(page, "串口设置标签").Visible);
+                Assert.False(StartTests.Bound(page, "串口设置标签").Visible);
 
                 // The factory page's button clears the serial number to write.
                 Form factory = p.Page("厂家设置节点", "厂家设置页面");

@@ -1,5 +1,4 @@
 using System.Collections;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Threading;
@@ -38,13 +37,7 @@ namespace Tests.CommManager
                 // the speed) from the first playback on.
                 SingleDataRealMonitorNoSysTime monitor = (SingleDataRealMonitorNoSysTime)SpringIoc.Cxt["SpeedMonitor"];
                 Assert.Equal(1000, monitor.PlaybackTimeMulti);
-                Stack<Control> controls = new Stack<Control>(new Control[] { page });
-                while (controls.Count > 0)
-                    foreach (Control c in controls.Pop().Controls)
-                        if (c.Text == "快放")
-                            ((Button)c).PerformClick();
-                        else
-                            controls.Push(c);
+                ((Button)StartTests.Bound(page, "转速快放")).PerformClick();
                 Assert.True(StartTests.WaitFor(() => monitor.PlaybackTimeMulti == 500), monitor.PlaybackTimeMulti.ToString());
             }
         }

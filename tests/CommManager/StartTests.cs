@@ -143,6 +143,20 @@ namespace Tests.CommManager
             frm.Dispose();
         }
 
+        /// <summary>The control in parent that is bound to the dictionary entry cntName.</summary>
+        internal static Control Bound(Control parent, string cntName)
+        {
+            foreach (Control c in parent.Controls)
+            {
+                if (c.Tag is Hashtable && cntName.Equals(((Hashtable)c.Tag)[ECon.CntName]))
+                    return c;
+                Control found = Bound(c, cntName);
+                if (found != null)
+                    return found;
+            }
+            return null;
+        }
+
         /// <summary>Runs the message loop until done holds, at most tenths of a second.</summary>
         internal static bool WaitFor(Func<bool> done, int tenths = 150)
         {
