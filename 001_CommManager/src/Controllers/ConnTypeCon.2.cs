@@ -144,12 +144,13 @@ namespace CommManager.Controllers
                 get;
             }
             /// <summary>
-            /// Always true, so any two objects compare equal; lookups such as IndexOf or Contains
-            /// match the first item. GetHashCode is not overridden to match.
+            /// Two elements are equal when their connection types and values are equal; lookups such as IndexOf or
+            /// Contains match the item with the same type and port. GetHashCode is not overridden to match.
             /// </summary>
             public override bool Equals(object obj)
             {               
-                return true;
+                ConnTypeEle other = obj as ConnTypeEle;
+                return other != null && Type == other.Type && Value == other.Value;
             }
         }
     }
