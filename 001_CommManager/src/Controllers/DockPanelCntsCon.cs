@@ -197,8 +197,8 @@ namespace CommManager.Controllers
                 {
                     // A container form takes its user control from the Spring object EditUCName
                     // first, otherwise by reflection from EditUCType.
-                    if (ctrlDic.Contains("EditUCName") && SpringIoc.Cxt.ContainsObject("EditUCName"))
-                        (retCnt as CommManager.Frms.FrmUCContainer).Cnt = SpringIoc.Cxt["EditUCName"] as UserControl;
+                    if (ctrlDic.Contains("EditUCName") && SpringIoc.Cxt.ContainsObject(ctrlDic["EditUCName"].ToString()))
+                        (retCnt as CommManager.Frms.FrmUCContainer).Cnt = SpringIoc.Cxt[ctrlDic["EditUCName"].ToString()] as UserControl;
                     else if (ctrlDic.Contains("EditUCType"))
                         (retCnt as CommManager.Frms.FrmUCContainer).Cnt = CCommon.ReflectionObj(ctrlDic["EditUCType"].ToString()) as UserControl;
                 }
