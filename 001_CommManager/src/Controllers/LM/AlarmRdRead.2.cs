@@ -273,8 +273,8 @@ namespace CommManager.Controllers.LM
                 //每条记录的长度为
                 ushort[] fmPara = fm.ReadParas.UIObjParas.ValuesToWord();
 
-                // Each stored record takes two words, so 12 words give 6 records.
-                ushort storagedCount = (ushort)(fmPara.Length / 2);
+                // Each stored record takes four words, so 12 words give 3 records.
+                ushort storagedCount = (ushort)(fmPara.Length / 4);
                 
                 //循环截取字内的为0的部分，然后再将各块拷贝到DataRow
                 for (int xuhaoCount = (int)(storagedCount - 1); xuhaoCount >= 0; --xuhaoCount)
