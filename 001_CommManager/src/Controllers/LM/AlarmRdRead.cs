@@ -193,7 +193,7 @@ namespace CommManager.Controllers.LM
 
                 }
                 // The busy flag must be set before the first command is queued. Every failure path
-                // later clears it. A successful read that ends normally leaves it set.
+                // later clears it, and so does a successful read that ends normally.
                 BIsOpingAlarm = true;//暂停通道周期通讯功能
                 dgv.Clear();
                 CMsg msg = new CMsg();
@@ -315,6 +315,10 @@ namespace CommManager.Controllers.LM
                         msg.Para = new object[] { residueCount, dgv };
                         msg.PostProcessor = new afterProcess(afterAlertionsRet);
                         LinkModel.ExeInstructionPrior(msg);
+                    }
+                    else
+                    {
+                        BIsOpingAlarm = false;//恢复读取遗闻功能
                     }
                     #endregion
                 }
