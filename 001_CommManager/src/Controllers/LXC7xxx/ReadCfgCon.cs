@@ -91,9 +91,10 @@ namespace CommManager.Controllers.LXC7xxx
         public override void Initial()
         {
             base.Initial();
-            // If the key is missing or cannot be parsed, TryParse still writes 0 into lenPerRead,
-            // which replaces the default of 350.
-            int.TryParse(env.AppCfg["单此读地址长度"], out lenPerRead);
+            // If the key is missing or cannot be parsed, lenPerRead keeps the default of 350.
+            int cfgLenPerRead;
+            if (int.TryParse(env.AppCfg["单此读地址长度"], out cfgLenPerRead))
+                lenPerRead = cfgLenPerRead;
         }
 
         /// <summary>
