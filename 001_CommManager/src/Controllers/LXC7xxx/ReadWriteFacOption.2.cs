@@ -104,11 +104,11 @@ namespace CommManager.Controllers.LXC7xxx
             #region 命令执行返回
             ModbusHostCmd hc = (ModbusHostCmd)para;
             ModbusSlaveCmd sc = (ModbusSlaveCmd)retPara;
-            DownDialog d = (DownDialog)this.FRUI.CntrlDic["frmDownDialog"];
-            DataGridViewWarp dgvw = (DataGridViewWarp)this.FRUI.CntrlDic["dgvLmaInitAndCorrt"];
+            DownDialog d = this.FRUI != null ? (DownDialog)this.FRUI.CntrlDic["frmDownDialog"] : null;
+            DataGridViewWarp dgvw = this.FRUI != null ? (DataGridViewWarp)this.FRUI.CntrlDic["dgvLmaInitAndCorrt"] : (DataGridViewWarp)this.FRReadWriteUcx.FRUI;
             // The dialog is closed here only if it was closed normally, and it is closed before
             // the reply is parsed.
-            if (d.IsNormalClose)
+            if (d != null && d.IsNormalClose)
             {
                 d.Close();
                 d.Dispose();
@@ -185,8 +185,11 @@ namespace CommManager.Controllers.LXC7xxx
                     default:
                         break;
                 }
-                d.Close();
-                d.Dispose();
+                if (d != null)
+                {
+                    d.Close();
+                    d.Dispose();
+                }
             }
             #endregion
         }
@@ -420,15 +423,15 @@ namespace CommManager.Controllers.LXC7xxx
                 DataGridViewWarp dgvw = (DataGridViewWarp)this.FRUI.CntrlDic["dgvLmaInitAndCorrt"];
                 //读状态
                 Configs myConfigs = LinkModel.Configs[typeof(LmaInitAndCorrt)];
-                // On failure the status is read again, and the result comes back to this same
-                // method. Repeated failures therefore keep re-reading.
+                // On failure the status is read again, and the result is handled by
+                // afterGetPwdStatus.
                 List<ModbusHostCmd> readCmds = myConfigs.GetReadCmds(false, 1, ((LmaInitAndCorrt)dgvw.HisRdBaseObj).Mems2Entity);
                 CachedFacMemAddressReadMemUIDic fm = LinkModel.CachedFmc.GetFacMemAddressAndCreate<CachedFacMemAddressReadMemUIDic>(dgvw.InterfaceMemAddressConfig);
                 readCmds[0].RelMems = fm.ReadParas.Assemble2RelMems(new ushort[fm.ReadParas.ReadMemAddrLen()]);
 
                 readCmds[0].SetValue("thisObj", this);
                 readCmds[0].ExecCmdPostProcess = OtherSendingProcessUtility.AfterGetPwdStatus;
-                this.MPTI.ComCmd(readCmds[0], this.FRUI.CntrlDic["AfterResettingPwd"]);
+                this.MPTI.ComCmd(readCmds[0], this.FRUI.CntrlDic["afterGetPwdStatus"]);
                 switch (hc.CmdResult)
                 {
                     case EModbusCmdResult.BlockErr:
@@ -454,6 +457,7 @@ namespace CommManager.Controllers.LXC7xxx
                 }
                 d.Close();
                 d.Dispose();
+                this.FRUI.CntrlDic["frmDownDialog"] = null;
             }
             #endregion
         }
