@@ -406,7 +406,7 @@ namespace CommManager.Controllers.LXC7xxx
                 memLs.Add(curPwd.MakeACopy());
                 Mems.SetAlignmentOrBitLenValue(curPwd, (ushort)6125);
                 memLs.Add(compPwd.MakeACopy());
-                Mems.SetAlignmentOrBitLenValue(curPwd, (ushort)1);
+                Mems.SetAlignmentOrBitLenValue(compPwd, (ushort)1);
                 memLs.Add(engiPwd);
                 // If a default password entry does not parse, TryParse sets defVal to 0 and 0 is
                 // written.
