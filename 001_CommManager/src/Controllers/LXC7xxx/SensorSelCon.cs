@@ -205,7 +205,7 @@ namespace CommManager.Controllers.LXC7xxx
                         btn.xAxis = xArr;
                     }
                 }
-                else if (index != 0 && index < sensorX.Length)
+                else if (index != 0 && sensorX != null && sensorY != null && index < sensorX.Length)
                 {
                     btn.xAxis = sensorX[index];
                     btn.yAxis = sensorY[index];
