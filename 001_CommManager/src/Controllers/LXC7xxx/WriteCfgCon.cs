@@ -59,11 +59,16 @@ namespace CommManager.Controllers.LXC7xxx
             {
                 this.SendWriteCmd(ht["writeAddrs"] as List<List<MemAddress>>, writeIndex, ht["funCodes"] as List<byte>);
             }
+            else
+            {
+                this.UiCtrl.Enabled = true;
+            }
 
         }
 
         private void afterFailed(object para, object retPara)
         {
+            this.UiCtrl.Enabled = true;
         }
         protected void WriteLock(bool bLock = false)
         {
@@ -94,7 +99,7 @@ namespace CommManager.Controllers.LXC7xxx
         /// </summary>
         protected void SendWriteCmd(List<List<MemAddress>> writeAddrs, int writeIndex, List<byte> funCodes)
         {
-            this.LinkModel.SendWriteCmd(writeAddrs[writeIndex] as List<MemAddress>, afterWritePreFinished, writeAddrs, writeIndex, funCodes);
+            this.LinkModel.SendWriteCmd(writeAddrs[writeIndex] as List<MemAddress>, afterSucceed, writeAddrs, writeIndex, funCodes);
         }
 
         private void btnCancel_Click(object sender, EventArgs e)
