@@ -65,9 +65,9 @@ namespace CommManager.Controllers
             {
                string fileAction= this.GetFileAction((ctrl as ToolStripItem).Tag as Hashtable);
                if (fileAction == "ReccentFiles")
-                   (ctrl as ToolStripMenuItem).MouseHover -= new EventHandler(OpenFileCon_MouseHover);
+                   (ctrl as ToolStripItem).MouseHover -= new EventHandler(OpenFileCon_MouseHover);
                 else
-                   (ctrl as ToolStripMenuItem).Click -= new EventHandler(GeneralFileCon_Click);
+                   (ctrl as ToolStripItem).Click -= new EventHandler(GeneralFileCon_Click);
             }
             else  if( ctrl is Control )
             {
@@ -368,10 +368,14 @@ namespace CommManager.Controllers
                             }
                             else
                             {
-                                if (File.Exists(CfgFilePath))
-                                    File.Delete(CfgFilePath);                                
+                                string tmpPath = CfgFilePath + ".tmp";
+                                if (File.Exists(tmpPath))
+                                    File.Delete(tmpPath);
                                 MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, Mems);
-                                (ConfigFileManager.Current as ConfigFile).Save(CfgFilePath,false);
+                                (ConfigFileManager.Current as ConfigFile).Save(tmpPath,false);
+                                if (File.Exists(CfgFilePath) && File.Exists(tmpPath))
+                                    File.Delete(CfgFilePath);                                
+                                File.Move(tmpPath, CfgFilePath);
                                 ConfigFileManager.Backup = ConfigFileManager.Current.MakeACopy() as IConfigBase;
                                 oriCfgMemMirror = MemAndCfgFileInteract.ExactMemsDependingCfg(ConfigFileManager.Current as ConfigFile, Mems);
                             }
@@ -447,7 +451,8 @@ namespace CommManager.Controllers
                     try
                     {
                         cfg = new ConfigFile();
-                        cfg.Open(theFilePath,false);
+                        if (!cfg.Open(theFilePath,false))
+                            return false;
                         cfgs.Add(cfg);
                     }
                     catch (Exception)
@@ -502,10 +507,11 @@ namespace CommManager.Controllers
                     }
                     else
                     {
+                        MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, Mems);
+                        (ConfigFileManager.Current as ConfigFile).Save(CfgFilePath + ".tmp",false);
                         if (File.Exists(CfgFilePath))
                             File.Delete(CfgFilePath);
-                        MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, Mems);
-                        (ConfigFileManager.Current as ConfigFile).Save(CfgFilePath,false);
+                        File.Move(CfgFilePath + ".tmp", CfgFilePath);
                     }
                     
                 }
@@ -547,10 +553,11 @@ namespace CommManager.Controllers
                 string filePath = sfd.FileName.ToString();
                 if (Path.GetExtension(filePath) != CfgFileExt)
                     filePath += CfgFileExt;
+                MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, this.Mems);
+                (ConfigFileManager.Current as ConfigFile).Save(filePath + ".tmp",false);
                 if (File.Exists(filePath))
                     File.Delete(filePath);
-                MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, this.Mems);
-                (ConfigFileManager.Current as ConfigFile).Save(filePath,false);
+                File.Move(filePath + ".tmp", filePath);
                 oriCfgMemMirror = MemAndCfgFileInteract.ExactMemsDependingCfg(ConfigFileManager.Current as ConfigFile, this.Mems);
                 OpenRecentRocord(filePath);
                 savedPath = filePath;
