@@ -83,6 +83,7 @@ namespace CommManager.Controllers
             // Rebuilds the page from the read data before releasing the read lock.
             this.LinkModelOftenLogic.InitialSerialPortProcessPageRe(this.LinkModelOftenLogic.OftenLogicUiFrmObj);
             ReadLock(true);
+            this.UiCtrl.Enabled = true;
         }
     }
 }
