@@ -103,9 +103,9 @@ namespace CommManager.Controllers
             // reply. It starts or refuses the loop and then returns.
             if ((msg.State is int) && ((int)msg.State) == JudgeContinueFlag)
             {
-                // Context is cast here to JudgeContinueResult, although above it was read as
-                // ModbusHostCmd.
-                JudgeContinueResult jc = (JudgeContinueResult)msg.Context;
+                // Context holds the ModbusHostCmd, so the check result is taken from the shared
+                // JudgeContinueResult instance.
+                JudgeContinueResult jc = JudgeContinueResult.GetInstance();
                 if (jc.JSResult == JudgeContinueState.Success)
                     Switch2ReadLoop(jc.LoopDic);
                 else
@@ -233,6 +233,8 @@ namespace CommManager.Controllers
             //从cmd中找到远端监控的起始地址,一般情况是0x1000
             MemAddress startAddr = cmd.RelMems.DeviceMemAddress();
             //从retCmd的结果中找到,设备的远端监测信息
+            if (retCmd == null)
+                return;
             List<ushort?> ph = retCmd.RelMems.ParaFromAddr(startAddr.Prototype, startAddr.Addr);
             // At least 12 words are needed, since word 11 holds the pS value. Shorter replies are
             // ignored.
