@@ -188,7 +188,7 @@ namespace CommManager.Controllers
             try
             {
                 curLoopDic = loopDic;
-                // The default is 60 s, but a failed TryParse sets it to 0.
+                // The default is 60 s, used when the configured value is missing or not positive.
                 int sendInterval = 60 * 1000;
                 if (LinkModel.DataChIndex == 1)
                     int.TryParse(AppCfg.GetValue("COM监控轮询时间"), out sendInterval);
@@ -196,6 +196,8 @@ namespace CommManager.Controllers
                     int.TryParse(AppCfg.GetValue("USB监控轮询时间"), out sendInterval);
                 else
                     int.TryParse(AppCfg.GetValue("DTU监控轮询时间"), out sendInterval);
+                if (sendInterval <= 0)
+                    sendInterval = 60 * 1000;
                 
                 List<MemAddress> readAddrs = ParseReadAddrs(loopDic);
                 ConsRemoteCmds(loopDic,readAddrs);
@@ -238,6 +240,7 @@ namespace CommManager.Controllers
                             tRemoteMonitor.Interval = (int)times[2];
                     }
                 }
+                para3 = null;
                 if (null != ld && ld.Contains("CusPara"))
                 {
                     para3 = ld["CusPara"];
