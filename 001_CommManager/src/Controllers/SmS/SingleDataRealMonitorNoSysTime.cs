@@ -610,9 +610,10 @@ namespace CommManager.Controllers.SmS
                                 // filled points lie a quarter, a half and three quarters of the
                                 // way across.
                                 double dVInterval = (cmd.addrCnt[0] - lastRCmd.addrCnt[lastRCmd.addrCnt.Length - 1]) * 1.0 / (addrCountInterval + 1);
-                                // Only the interpolated gap is added on this branch; none of the
-                                // new block's own values are appended.
+                                // The interpolated gap is added first, followed by the new
+                                // block's own values.
                                 for (int ii = 1; ii <= addrCountInterval; ii++) data.Add((ushort)(lastRCmd.addrCnt[lastRCmd.addrCnt.Length - 1] + ii * dVInterval));
+                                data.AddRange(cmd.addrCnt);
                             }
                             else
                             {
@@ -1085,7 +1086,7 @@ namespace CommManager.Controllers.SmS
                     // Halving the factor halves the tick interval, which doubles the speed. The
                     // factor is kept at 1 or more, and the setter still ignores values that would
                     // give a 0 ms tick.
-                    int pbFaster = PlaybackTimeMulti / 2;
+                    int pbFaster = (PlaybackTimeMulti > 0 ? PlaybackTimeMulti : 1000) / 2;
                     PlaybackTimeMulti = (pbFaster < 1) ? 1 : pbFaster;
                     break;
                 case "Slower":
@@ -1093,7 +1094,7 @@ namespace CommManager.Controllers.SmS
                     // Doubling the factor slows playback. The cap of 1000000 limits the tick to
                     // 10000 ms with the base 10 ms interval and keeps the doubling from
                     // overflowing.
-                    int pbSlower = PlaybackTimeMulti * 2;
+                    int pbSlower = (PlaybackTimeMulti > 0 ? PlaybackTimeMulti : 1000) * 2;
                     PlaybackTimeMulti = (pbSlower > 1000000) ? 1000000 : pbSlower;
                     break;
                 case "OpenAreaScaling":
