@@ -168,7 +168,9 @@ namespace CommManager.Controllers
         public virtual void SelNode(TreeViewSwitch tv, TreeViewNodeToUC node)
         {
 
-            NodeRefInfo.NodeCfg nc = node.NodeRefInfo.NdCfg;
+            NodeRefInfo.NodeCfg nc = default(NodeRefInfo.NodeCfg);
+            if (node != null)
+                nc = node.NodeRefInfo.NdCfg;
 
             this.SetLoopReadInterval(node);
         }
@@ -222,7 +224,7 @@ namespace CommManager.Controllers
 
         /// <summary>
         /// Stores a read command for the selected node, with the given interval, in the Tag of the
-        /// node after it; the node argument itself is not used.
+        /// selected node; the node argument itself is not used.
         /// </summary>
         protected virtual void SetReadCmdAndReadInterval(TreeViewNodeToUC node,int sendInterval)
         {
@@ -234,8 +236,8 @@ namespace CommManager.Controllers
 
             ModbusHostCmd hostCmd = VelriFen.ModbusBase.NodeRefInfo.AnalyzeCmd((tv.SelectedNode as TreeViewNodeToUC));
             hostCmd.SendInterval = sendInterval;
-            // Throws when the selected node is the last sibling, since NextNode is then null.
-            tv.SelectedNode.NextNode.Tag = hostCmd;
+            // The command is kept in the Tag of the selected node.
+            tv.SelectedNode.Tag = hostCmd;
         }
 
         /// <summary>
