@@ -268,8 +268,7 @@ namespace CommManager.Controllers
         }
 
         /// <summary>
-        /// TickBase throws if no node is selected or if lblHeader is unset, because both are used
-        /// without a null check.
+        /// TickBase does nothing if no node is selected or if lblHeader is unset.
         /// </summary>
         public override void MsgHandlerBody(CMsg msg)
         {
@@ -278,8 +277,10 @@ namespace CommManager.Controllers
             {
 
                 case EMsgType.LanguageChanged:
-                    TreeViewNodeToUC selNode =
+                    TreeViewNodeToUC selNode = tv == null ? null :
                     (TreeViewNodeToUC)((TreeView)tv).SelectedNode;
+                    if (selNode == null || lblHeader == null)
+                        break;
                     if (selNode.PanelHeader != "")
                         lblHeader.Text =
                              StrRes.GetString(selNode.PanelHeader);
@@ -573,8 +574,8 @@ namespace CommManager.Controllers
             {
                 tRemoteMonitor.Interval = sendInterval;
                 string nodeName = (node as TreeNode).Name;
-                // GetAddrFrmUIRef can return null for any of these. A null entry added here throws
-                // at memAddrEx.Len below.
+                // GetAddrFrmUIRef can return null for any of these. Null entries are removed
+                // before the read is built below.
                 lsExMas.Add(memAddrModuleVersion);
                 lsExMas.Add(memAddrPasswordStatus);
                 lsExMas.Add(memAddrAlarmRange);
@@ -615,6 +616,7 @@ namespace CommManager.Controllers
                         break;
                 }
             }
+            lsExMas.RemoveAll(m => m == null);
             // With no addresses, tabCmds stays empty and each tick sends nothing.
             if (lsExMas != null && lsExMas.Count > 0)
             {
@@ -648,8 +650,8 @@ namespace CommManager.Controllers
         {
             try
             {
-                // If the config value will not parse, TryParse leaves 0. Assigning 0 to
-                // Timer.Interval throws, and the catch below only logs it.
+                // If the config value will not parse, TryParse leaves 0, and the 60000 ms
+                // default is used instead.
                 int sendInterval = 60000;
                 if (LinkModel.DataChIndex == 1)
                     int.TryParse(AppCfg.GetValue("COM监控轮询时间"),
@@ -661,6 +663,8 @@ namespace CommManager.Controllers
                 else
                     int.TryParse(AppCfg.GetValue("DTU监控轮询时间"),
     out sendInterval);
+                if (sendInterval <= 0)
+                    sendInterval = 60000;
                 SetReadCmdAndReadInterval(node, sendInterval);
                 Hashtable ht = (node as TreeNode).Tag as Hashtable;
                 if (ht != null && ht.Contains("EmptyReadCmd")
@@ -700,10 +704,11 @@ namespace CommManager.Controllers
                     }
                 }
 
+                para3 = null;
                 if (ht != null && ht.Contains("CusPara"))
                 {
 
-                    // para3 keeps the previous node's value when this node has no "CusPara".
+                    // para3 stays null when this node has no "CusPara".
                     para3 = ht["CusPara"];
                 }
 
