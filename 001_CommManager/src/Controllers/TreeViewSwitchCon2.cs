@@ -212,8 +212,10 @@ namespace CommManager.Controllers
             {
                 case EMsgType.LanguageChanged:
                     {
-                        // Assumes a node is selected and the header label exists.
+                        // Does nothing when no node is selected; assumes the header label exists.
                         TreeViewNodeToUC node =(TreeViewNodeToUC) tv.SelectedNode;
+                        if (node == null)
+                            break;
                         if (node.PanelHeader != "")
                             lblHeader.Text = StrRes.GetString(node.PanelHeader);
                         else
