@@ -359,9 +359,11 @@ namespace CommManager.Controllers
         protected virtual void SetReadCmdAndReadInterval(TreeViewNodeToUC node,int sendInterval)
         {
             tabCmds.Clear();
-            // The Tag's "ExAddrs" list is appended to directly, so repeated calls can add the same
-            // addresses to it again.
+            // A copy of the Tag's "ExAddrs" list is appended to, so repeated calls start from the
+            // same addresses each time.
             List<MemAddress> ExAddrs = (node.Tag as Hashtable)["ExAddrs"] as List<MemAddress>;
+            if (ExAddrs != null)
+                ExAddrs = new List<MemAddress>(ExAddrs);
             bool luafbjxs = false;
 
             MemAddress luafbjxsRef = GetAddrFrmUIRef("全局报警量显示使能");
@@ -422,6 +424,7 @@ namespace CommManager.Controllers
                 }
                 
             }
+            ExAddrs.RemoveAll(m => m == null);
 
             if (ExAddrs != null && ExAddrs.Count > 0)
             {
@@ -455,7 +458,7 @@ namespace CommManager.Controllers
                 
                 int dataChIndex = LinkModel.DataChIndex;
                 // The default is 60 s. TryParse writes 0 when it fails, so a missing or bad config
-                // value leaves the interval at 0, not 60 s.
+                // value is set back to 60 s below.
                 int sendInterval = 60 * 1000;
                 if (dataChIndex == 1)
                     int.TryParse(AppCfg.GetValue("COM监控轮询时间"), out sendInterval);
@@ -463,6 +466,8 @@ namespace CommManager.Controllers
                     int.TryParse(AppCfg.GetValue("USB监控轮询时间"), out sendInterval);
                 else
                     int.TryParse(AppCfg.GetValue("DTU监控轮询时间"), out sendInterval);
+                if (sendInterval <= 0)
+                    sendInterval = 60 * 1000;
 
                 SetReadCmdAndReadInterval(node, sendInterval);
 
@@ -505,6 +510,7 @@ namespace CommManager.Controllers
                             tRemoteMonitor.Interval = (int)times[2];
                     }
                 }
+                para3 = null;
                 if (null != loopDic && loopDic.Contains("CusPara"))
                 {
                     para3 = loopDic["CusPara"];
