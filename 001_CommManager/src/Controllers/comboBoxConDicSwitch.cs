@@ -39,9 +39,12 @@ public class comboBoxConDicSwitch : ComboxConAutoWrite, IAddrComputer
         protected override void MemChangedControl(object ctrl, Hashtable ctrlDic)
         {
             Hashtable ht = GetModeDic(ctrlDic);
-            // Assumes a mode matched; with no match ht is null and this throws.
-            ctrlDic["ValueLs"] = ht["ValueLs"];
-            ctrlDic["ViewFmts"] = ht["ViewFmts"];
+            // With no matching mode ht is null and the current lists are kept.
+            if (ht != null)
+            {
+                ctrlDic["ValueLs"] = ht["ValueLs"];
+                ctrlDic["ViewFmts"] = ht["ViewFmts"];
+            }
             base.MemChangedControl(ctrl, ctrlDic);
         }
 
@@ -52,16 +55,16 @@ public class comboBoxConDicSwitch : ComboxConAutoWrite, IAddrComputer
             List<ulong> offsets = base.UIElePsr.GetAddrsValue(addrDicInfo, this.Mems);
             // The first address value selects the mode's offset from its offset/length list to
             // give the absolute address.
-            return base.UIElePsr.Offset2AbsoluteAddr(addr,(int)offsets[0],ht["模式偏移长度列表"] as List<ulong>);
+            return base.UIElePsr.Offset2AbsoluteAddr(addr,(int)offsets[0],ht == null ? null : ht["模式偏移长度列表"] as List<ulong>);
         }
 
         public int GetAddrLenPart(Hashtable addrDicInfo)
         {
             Hashtable ht = GetModeDic(addrDicInfo);
-            List<ulong> ls = ht["模式偏移长度列表"] as List<ulong>;
+            List<ulong> ls = ht == null ? null : ht["模式偏移长度列表"] as List<ulong>;
             List<ulong> offsets = base.UIElePsr.GetAddrsValue(addrDicInfo, this.Mems);
-            // The first address value indexes the mode length list; no values give length 0.
-            if (offsets != null && offsets.Count > 0)
+            // The first address value indexes the mode length list; no values or no mode give length 0.
+            if (ls != null && offsets != null && offsets.Count > 0)
                 return (int)ls[(int)offsets[0]];
             else
                 return 0;
