@@ -74,12 +74,13 @@ namespace VelriFen.Globals
                 RegistryKey usbDirKey = OpenUSBDeviceDir(nVid, nPid);
                 if (usbDirKey != null)
                 {
-                    // The subkey here is named after idString and holds no idString value, so
-                    // GetUSBDevices does not list it.
+                    // The subkey here is named after idString and holds both the ordinal and
+                    // idString, so GetUSBDevices lists it.
                     RegistryKey key = usbDirKey.CreateSubKey(idString);
                     if (key != null)
                     {
                         key.SetValue("ordinal", ordinal, RegistryValueKind.DWord);
+                        key.SetValue("idString", idString, RegistryValueKind.String);
                         key.Close();
                     }
                     usbDirKey.Close();
