@@ -126,9 +126,8 @@ namespace CommManager.CusCls
                 {
                     ipAddrParas = this.WKRemoteModuleData.ProcessFlowEnv[0] as IPAddrParas; 
                 }
-                // Reads index 1 whenever the array is not empty, so a one-element environment
-                // throws here.
-                if (this.WKRemoteModuleData.ProcessFlowEnv[1] is ushort)
+                // Reads index 1 only when the array holds a second element.
+                if (this.WKRemoteModuleData.ProcessFlowEnv.Length > 1 && this.WKRemoteModuleData.ProcessFlowEnv[1] is ushort)
                 {
                     tcpPort1 = (ushort)this.WKRemoteModuleData.ProcessFlowEnv[1];
                 }
@@ -197,17 +196,16 @@ namespace CommManager.CusCls
         /// </summary>
         public ushort CurrentCommModuleAddr
         {
-            // Stores the value's hex digits as decimal text; for example 0x12 is stored as "12",
+            // Stores the value's hex digits as text; for example 0x12 is stored as "12",
             // and the getter reads "12" back as hex 0x12.
             set
             {
                 try
                 {
-                    // Hex digits A to F fail int.Parse; the exception is swallowed and the stored
-                    // ID stays unchanged.
-                    int iSlaveModuleID = int.Parse(value.ToString("X2"));
+                    // Hex digits A to F are kept as hex text, which the getter reads back.
+                    int iSlaveModuleID = value;
 
-                    this.SlaveModuleIDPersistent = iSlaveModuleID.ToString("D2");
+                    this.SlaveModuleIDPersistent = iSlaveModuleID.ToString("X2");
                 }
                 catch
                 {
