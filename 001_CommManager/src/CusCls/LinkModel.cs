@@ -239,15 +239,16 @@ namespace CommManager.CusCls
 
         /// <summary>
         /// Channels are wired up and started before the active one is chosen. base.Start runs in
-        /// finally, so the worker starts even if config parsing throws (for example, a missing
-        /// DataChIndex makes int.Parse fail).
+        /// finally, so the worker starts even if config parsing throws. A missing or non-numeric
+        /// DataChIndex keeps the current index.
         /// </summary>
         public override void Start()
         {
             try
             {
                 comParas = new CComParas(env.AppCfg[COMParaPersistent]);
-                DataChIndex = int.Parse(env.AppCfg.GetValue(DataChIndexPersistent));
+                int tmpChIndex;
+                DataChIndex = int.TryParse(env.AppCfg.GetValue(DataChIndexPersistent), out tmpChIndex) ? tmpChIndex : dataChIndex;
 
                 #region Slave Comm Module ID of Host
                 ushort tmpSlaveAddr = 0;
@@ -755,8 +756,9 @@ namespace CommManager.CusCls
                                             {
                                                 // New coefficient = old × reference / measured. For
                                                 // example, old 10000 with reference 220 and measured
-                                                // 200 gives 11000.
-                                                defaultCoPara = (ushort)(cmd.addrCnt[k] * 1.0 * jzfList[j].coodiValue / jzfList[j].curValue);
+                                                // 200 gives 11000. A ratio above 65535 is held at
+                                                // 65535, so the 1000–60000 check below rejects it.
+                                                defaultCoPara = (ushort)Math.Min(cmd.addrCnt[k] * 1.0 * jzfList[j].coodiValue / jzfList[j].curValue, ushort.MaxValue);
                                             }
                                             else if (jzfList[j].coordiType == "附加电池校准")//附加电池校准
                                             {
@@ -764,7 +766,7 @@ namespace CommManager.CusCls
                                                 // from both values. For example, old 10000 with
                                                 // reference 12.7 and measured 10.7 gives 10000 × 12
                                                 // / 10 = 12000.
-                                                defaultCoPara = (ushort)(cmd.addrCnt[k] * 1.0 * (jzfList[j].coodiValue - 0.7) / (jzfList[j].curValue - 0.7));
+                                                defaultCoPara = (ushort)Math.Min(cmd.addrCnt[k] * 1.0 * (jzfList[j].coodiValue - 0.7) / (jzfList[j].curValue - 0.7), ushort.MaxValue);
                                             }
 
                                             else//可选传感器
@@ -912,9 +914,9 @@ namespace CommManager.CusCls
                                                     continue;
                                                 }
                                                 // Casting to ushort drops the fraction, and a ratio
-                                                // above 65535 wraps around. The 1000–60000 check
-                                                // below catches most out-of-range results.
-                                                defaultCoPara = (ushort)(cmd.addrCnt[k] * 1.0 * coodiVal / curVal);
+                                                // above 65535 is held at 65535, so the 1000–60000
+                                                // check below rejects it.
+                                                defaultCoPara = (ushort)Math.Min(cmd.addrCnt[k] * 1.0 * coodiVal / curVal, ushort.MaxValue);
                                             }
                                             #endregion
                                         }
