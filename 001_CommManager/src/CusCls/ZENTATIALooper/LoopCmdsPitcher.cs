@@ -43,12 +43,12 @@ namespace CommManager.CusCls.ZENTATIALooper
                 {
                     int len = ma.Len;
                     // A coil counts as one word; DispCoil bits pack 16 per word, e.g. 40 bits
-                    // gives 2, under 16 gives 1.
+                    // gives 3, under 16 gives 1.
                     if (ma.AddrType == MemAddress.AddressType.BitAlignment)
                         len = 1;
                     else if (ma.AddrType == MemAddress.AddressType.BitAlignment)
                     {
-                        if (ma.Len >= 16) len = ma.Len / 16;
+                        if (ma.Len >= 16) len = (ma.Len + 15) / 16;
                         else
                             len = 1;
                     }
