@@ -24,6 +24,7 @@ namespace CommManager.Frms.LXC7xxx
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(bool disposing)
         {
+            base.Dispose(disposing);
         }
         #region 组件设计器生成的代码
 
