@@ -20,9 +20,9 @@ namespace CommManager.Frms.LXC7xxx
 
         public virtual ushort[] XArr
         {
-            // This stores the caller's array itself, so X edits made in this form write straight
-            // into it.
-            set { this.xArr = value; }
+            // This stores a copy of the caller's array, so X edits do not reach the caller's array
+            // until it reads XArr back.
+            set { this.xArr = value == null ? null : (ushort[])value.Clone(); }
             get { return this.xArr; }
         }
 
