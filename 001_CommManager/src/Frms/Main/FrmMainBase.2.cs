@@ -49,11 +49,11 @@ namespace CommManager.Frms.Main
         }
 
         /// <summary>
-        /// Overrides WndProc without calling base.WndProc, so messages reaching it are not passed
-        /// on to the base window handling.
+        /// Overrides WndProc and passes every message on to the base window handling.
         /// </summary>
         protected override void WndProc(ref Message m)
         {
+            base.WndProc(ref m);
         }
     }
 }
