@@ -209,7 +209,7 @@ namespace VelriFen.ControllerFrame
         {
             Dictionary<string, List<string>> d=new Dictionary<string, List<string>>() ;
             d.Add(modelId,items);
-            SendKVMemChangeMsg(d);
+            SendKVMemChangeMsg(d, keepCtrls, para3, msgInPipe);
         }
 
 
@@ -220,7 +220,7 @@ namespace VelriFen.ControllerFrame
         public void SendKVMemChangeMsgSync2Controller(Dictionary<string, List<string>> ranges, ControllerBase c, List<object> keepCtrls = null, object para3 = null)
         {
             var msg = new CMsg();
-            msg.MsgType = EMsgType.MemChanged;
+            msg.MsgType = EMsgType.KVMemChanged;
             msg.MsgContent = ranges;
             msg.Para = keepCtrls;
             msg.Para3 = para3;
