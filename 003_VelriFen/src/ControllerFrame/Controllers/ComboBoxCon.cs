@@ -19,8 +19,8 @@ namespace VelriFen.ControllerFrame.Controllers
         public override void AddUIEle(Object ctrl, Hashtable ctrlDic)
         {
             // Assigns the "DefaultUpdateDic" object from the Spring context to "UpdateDicCon" only
-            // when the element's own dictionary has no "DefaultUpdateDic" key.
-            if (!ctrlDic.Contains("DefaultUpdateDic") && SpringIoc.Cxt.ContainsObject("DefaultUpdateDic"))
+            // when the element's own dictionary has no "UpdateDicCon" key.
+            if (!ctrlDic.Contains("UpdateDicCon") && SpringIoc.Cxt.ContainsObject("DefaultUpdateDic"))
                 ctrlDic["UpdateDicCon"] = SpringIoc.Cxt["DefaultUpdateDic"];
             base.AddUIEle(ctrl, ctrlDic);
             // Items are built before the SelectedIndexChanged handler is attached, so filling the
@@ -38,14 +38,22 @@ namespace VelriFen.ControllerFrame.Controllers
 
         protected override void SortVerChangeMsgBody(CMsg msg)
         {
-            foreach (Object ctrl in ctrlDics.Keys)
+            bLoading = true;
+            try
             {
-                // Rebuilds each element's dictionary before reloading its items, so the list
-                // reflects the new version's configuration.
-                env.UIControllerBinder.UpdateCtrlDicAtom(ctrl, false);
-                MemChangedControl(ctrl, ctrlDics[ctrl]);
-                if (ctrl is ComboBox)
-                    (ctrl as ComboBox).Refresh();
+                foreach (Object ctrl in ctrlDics.Keys)
+                {
+                    // Rebuilds each element's dictionary before reloading its items, so the list
+                    // reflects the new version's configuration.
+                    env.UIControllerBinder.UpdateCtrlDicAtom(ctrl, false);
+                    MemChangedControl(ctrl, ctrlDics[ctrl]);
+                    if (ctrl is ComboBox)
+                        (ctrl as ComboBox).Refresh();
+                }
+            }
+            finally
+            {
+                bLoading = false;
             }
         }
 
