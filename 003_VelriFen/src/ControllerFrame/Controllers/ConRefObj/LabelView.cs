@@ -36,9 +36,9 @@ namespace VelriFen.ControllerFrame.Controllers.ConRefObj
             if (ctrlDic.Contains("CntName") && ctrlDic["CntName"].ToString() == "3XXX起动成功频率range")
             { 
             }
-            // When the dictionary has no DefaultUpdateDic entry and the Spring context defines
-            // one, that object is stored under UpdateDicCon.
-            if (!ctrlDic.Contains("DefaultUpdateDic") && SpringIoc.Cxt.ContainsObject("DefaultUpdateDic"))
+            // When the dictionary has no UpdateDicCon entry and the Spring context defines
+            // a DefaultUpdateDic, that object is stored under UpdateDicCon.
+            if (!ctrlDic.Contains("UpdateDicCon") && SpringIoc.Cxt.ContainsObject("DefaultUpdateDic"))
                 ctrlDic["UpdateDicCon"] = SpringIoc.Cxt["DefaultUpdateDic"];
             base.AddUIEle( ctrl , ctrlDic );
             
