@@ -218,6 +218,7 @@ namespace VelriFen.ControllerFrame.Controllers
                     if (txtBox.Text.Length > 0)
                     {
                         // Packs two bytes per word, high byte first: "ABC" gives 0x4142, 0x4300.
+                        // With ReverseHLByte the low byte comes first: "ABC" gives 0x4241, 0x0043.
                         // The word count is capped at the address length Len.
                         byte[] btArry = Globals.StrHelper.Str2AscArr(txtBox.Text);
                         for (int i = 0; i < btArry.Length; i += 2)
@@ -227,6 +228,8 @@ namespace VelriFen.ControllerFrame.Controllers
 
                             if (i + 1 < btArry.Length)
                                 t |= (ushort)btArry[i + 1];
+                            if (ctrlDics[txtBox].Contains("ReverseHLByte"))
+                                t = (ushort)((t << 8) | (t >> 8));
                             if (shortAry.Count < addrs[0].Len)
                                 shortAry.Add(t);
                         }
