@@ -260,9 +260,10 @@ namespace VelriFen.ControllerFrame.Controllers
                                 }
                                 else
                                 {
-                                    // A trailing odd byte is added without the Len check that the
-                                    // paired branch uses.
-                                    lAbValue.Add(bytes[i]);
+                                    // A trailing odd byte is added under the same Len check that
+                                    // the paired branch uses.
+                                    if (lAbValue.Count < memAddrs[0].Len)
+                                        lAbValue.Add(bytes[i]);
                                 }
                             }
                             else
