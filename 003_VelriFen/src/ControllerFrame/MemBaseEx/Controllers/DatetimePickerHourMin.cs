@@ -62,9 +62,9 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
             if (vAddrs.Count > 0 
                 && Mems.GetAlignmentOrBitLenValue(vAddrs[0]))
             {
-                // Reverses the packing: the hour comes from the value shifted right by 8, and the
-                // minute from addrValue.bt. The date part is fixed, so only the time matters.
-                vDtpk.Value = new DateTime(2012, 1,1, (int)(vAddrs[0].addrValue.u64>>8), (int)vAddrs[0].addrValue.bt, 0);
+                // Reverses the packing: the hour comes from the high byte of the low 16 bits, and the
+                // minute from addrValue.bt, each wrapped into range. The date part is fixed, so only the time matters.
+                vDtpk.Value = new DateTime(2012, 1,1, (int)(((vAddrs[0].addrValue.u64>>8) & 0xFF) % 24), (int)(vAddrs[0].addrValue.bt % 60), 0);
             }            
         }
     }
