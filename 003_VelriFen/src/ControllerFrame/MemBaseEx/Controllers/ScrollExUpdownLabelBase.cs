@@ -359,13 +359,16 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
                                 if (sgGroup[i].value < (double)sgGroup[i].upDown.Minimum)
                                 {
                                     sgGroup[i].value = (double)sgGroup[i].upDown.Minimum;
-                                    // Once a slot hits its Minimum, every lower slot is also set
-                                    // to its own Minimum, and the chain is rebuilt below.
+                                    // Once a slot hits its Minimum, every non-null lower slot is
+                                    // also set to its own Minimum, and the chain is rebuilt below.
                                     i--;
                                     for (; i >= 0; i--)
                                     {
-                                        lDoNow.Add(sgGroup[i]);
-                                        sgGroup[i].value = (double)sgGroup[i].upDown.Minimum;
+                                        if (sgGroup[i] != null)
+                                        {
+                                            lDoNow.Add(sgGroup[i]);
+                                            sgGroup[i].value = (double)sgGroup[i].upDown.Minimum;
+                                        }
                                     }
                                     NoMatch = true;
                                     break;
