@@ -243,10 +243,12 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
                                         i--;
                                         for (; i >= 0; i--)
                                         {
-                                            // A null lower slot throws here, since this inner loop
-                                            // has no null check.
-                                            lDoNow.Add(sgGroup[i]);
-                                            sgGroup[i].value = (double)sgGroup[i].upDown.Minimum;
+                                            // Null lower slots are skipped.
+                                            if (sgGroup[i] != null)
+                                            {
+                                                lDoNow.Add(sgGroup[i]);
+                                                sgGroup[i].value = (double)sgGroup[i].upDown.Minimum;
+                                            }
                                         }
                                         NoMatch = true;
                                         break;
