@@ -48,9 +48,9 @@ namespace VelriFen.ControllerFrame.MemBaseEx.ControllersLocal
                 // text does not parse, TryParse sets fmt to 0.
                 if (ctrlDic.Contains("DecimalReserve"))
                     Double.TryParse(ctrlDic["DecimalReserve"].ToString(), out fmt);
-                ret = CCommon.GetFmtStrFromScaling(ntrlPercent, ntrl.ScalingFactor, true) + StrRes.GetString(ntrl.Unit) + "(" +
+                ret = CCommon.GetFmtStrFromScaling(ntrlPercent, ntrl.ScalingFactor, true) + (StrRes != null ? StrRes.GetString(ntrl.Unit) : ntrl.Unit) + "(" +
                     CCommon.GetFmtStrFromScaling(reslt, fmt, true) +
-                    StrRes.GetString(cN.Unit) + ")";
+                    (StrRes != null ? StrRes.GetString(cN.Unit) : cN.Unit) + ")";
             }
             return ret;
         }
@@ -198,11 +198,12 @@ namespace VelriFen.ControllerFrame.MemBaseEx.ControllersLocal
                 double inc = 1;
                 inc *= cN.ScalingFactor;
                 // DecimalReserve overrides the step, and the decimal places are derived from it.
-                if (ctrlDic.Contains("DecimalReserve"))
-                    Double.TryParse(ctrlDic["DecimalReserve"].ToString(), out inc);
+                if (ctrlDic.Contains("DecimalReserve") && !Double.TryParse(ctrlDic["DecimalReserve"].ToString(), out inc))
+                    inc = cN.ScalingFactor;
+                inc = Math.Abs(inc);
                 updown.Increment = (decimal)inc;
                 int loop = 0;
-                while (inc < 1)
+                while (inc > 0 && inc < 1)
                 {
                     loop++;
                     inc *= 10;
@@ -519,9 +520,9 @@ namespace VelriFen.ControllerFrame.MemBaseEx.ControllersLocal
                 cN = al[0] as MemUnit;
                 if (cN.ScalingFactor == 0)
                     cN.ScalingFactor = 1;
-                // Dividing by the factor gives a raw count, which is rounded up before it is
-                // written.
-                Mems.SetAlignmentOrBitLenValue(cN.ToMemAddr(), (ulong)Math.Ceiling(sg.value / cN.ScalingFactor));
+                // Dividing by the factor gives a raw count; passing it through decimal drops binary
+                // noise (0.07 / 0.01 gives 7, not 7.000000000000001), then it is rounded up and written.
+                Mems.SetAlignmentOrBitLenValue(cN.ToMemAddr(), (ulong)Math.Ceiling((double)(decimal)(sg.value / cN.ScalingFactor)));
                 return;
             }
             cN = al[1] as MemUnit;
@@ -674,7 +675,7 @@ namespace VelriFen.ControllerFrame.MemBaseEx.ControllersLocal
             MemUnit cN = al[0] as MemUnit;
             if (cN.ScalingFactor == 0)
                 cN.ScalingFactor = 1;
-            Mems.SetAlignmentOrBitLenValue(cN.ToMemAddr(), (ulong)Math.Ceiling(sg.value / cN.ScalingFactor));
+            Mems.SetAlignmentOrBitLenValue(cN.ToMemAddr(), (ulong)Math.Ceiling((double)(decimal)(sg.value / cN.ScalingFactor)));
             // The direct memory write always happens first. The base save runs in addition only
             // when SaveExps is configured.
             if(htControlCfgObj.Contains("SaveExps"))
