@@ -74,7 +74,7 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Print
                 if (unit.ScalingFactor != 0)
                 {
                     string fmtTmp = "0.";
-                    double scTmp = unit.ScalingFactor;
+                    double scTmp = Math.Abs(unit.ScalingFactor);
                     while (scTmp < 1)
                     {
                         fmtTmp += "0";
