@@ -204,7 +204,9 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Print
         public Dictionary<string, string> GetPrtStrs(string prtDicKey, bool bSortLineback = true)
         {
             Dictionary<string, string> rst = new Dictionary<string, string>();
-            List<PrintItemInfo> items = GetPrintItemInfos(GetPrtDic(), prtDicKey,bSortLineback);
+            UICntDic prtDic = GetPrtDic();
+            if (prtDic == null) return rst;
+            List<PrintItemInfo> items = GetPrintItemInfos(prtDic, prtDicKey,bSortLineback);
             if (items == null || items.Count <= 0) return rst;
             foreach (PrintItemInfo item in items)
             {
