@@ -126,9 +126,9 @@ namespace VelriFen.ControllerFrame
         {
             MemSpace a = new MemSpace();
             Type t = typeof(MemSpace);
-            // GetFields() with no flags returns public fields only, so lsRead, lsWrite and lsValid
-            // are shared with this instance by reference.
-            System.Reflection.FieldInfo[] prs = t.GetFields();
+            // Public and non-public instance fields are copied, so lsRead, lsWrite, lsValid and the
+            // range dictionaries are shared with this instance by reference.
+            System.Reflection.FieldInfo[] prs = t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
             for (int i = 0; i < prs.Length; i++)
             {
                 prs[i].SetValue(a, prs[i].GetValue(this));
