@@ -491,7 +491,7 @@ namespace VelriFen.ControllerFrame
             List<UInt64> CurVs = GetAddrsValue(ctrlDic, mems);
             List<UInt64> VsKey = ctrlDic["ValueLs"] as List<UInt64>;
             List<string> ViewFmts = ParseViewFmts(ctrlDic, mems);
-            if (CurVs != null && VsKey != null && ViewFmts!=null)
+            if (CurVs != null && CurVs.Count > 0 && VsKey != null && ViewFmts!=null)
                 return CCommon.GetStrByValue(CurVs[0], VsKey, ViewFmts, noDefault);
             else
                 return noDefault;
@@ -649,8 +649,7 @@ namespace VelriFen.ControllerFrame
             }
         }
         /// <summary>
-        /// Here the left-hand index is read with GetValueIndex, which removes only "Values[" and
-        /// "]". A target only parses if it is written as "Values[N]", or as a bare number.
+        /// The left-hand target is read as in SaveValues, e.g. "Addrs[1]" gives the second address.
         /// </summary>
         public List<MemAddress> ParseSaveAddrs(Hashtable ctrlDic, MemsManager mems)
         {
@@ -665,10 +664,10 @@ namespace VelriFen.ControllerFrame
                 if (idx > 0)
                 {
                     string saveAddrExp = exp.Substring(0, idx);
-                    List<string> addrs = ctrlDic["Addrs"] as List<string>;
-                    if (GetValueIndex(saveAddrExp, ref idx) && idx < addrs.Count && idx >= 0)
+                    List<MemAddress> addrs = ctrlDic["Addrs"] as List<MemAddress>;
+                    if (GetExpOrAddrOrRefAddrIndex(saveAddrExp, ref idx) && idx < addrs.Count && idx >= 0)
                     {
-                        MemAddress ma = new MemAddress(addrs[idx]);
+                        MemAddress ma = addrs[idx].MakeACopy();
                         ls.Add(ma);
                     }
                 }
@@ -695,7 +694,7 @@ namespace VelriFen.ControllerFrame
                     saveValueExp = ParseValueCntString(saveValueExp, values);
                     double v = 0.0;
                     v = MidfexExpressionCalculator.Calculate(saveValueExp);
-                    if (GetValueIndex(saveExp, ref idx) && idx < addrs.Count && idx >= 0)
+                    if (GetExpOrAddrOrRefAddrIndex(saveExp, ref idx) && idx < addrs.Count && idx >= 0)
                     {
                         // The computed values are keyed by address. If two entries target the same
                         // address, Dictionary.Add throws.
