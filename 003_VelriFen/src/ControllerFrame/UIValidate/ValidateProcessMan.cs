@@ -21,6 +21,10 @@ namespace VelriFen.ControllerFrame.UIValidate
         /// never reads this list.
         /// </summary>
         protected Hashtable validatorDic = new Hashtable();
+        /// <summary>
+        /// Maps a validation process name to a table of validation parameters keyed by parameter type.
+        /// </summary>
+        private Hashtable paraDic = new Hashtable();
 
         /// <summary>
         /// Registers every validator named in the control's "UIValiPara" entry. A control without
@@ -108,19 +112,17 @@ namespace VelriFen.ControllerFrame.UIValidate
         ///<param name="sender">具体参数对象</param>
         public virtual void AddValidatePara(string validateProcessName, string paraType, object sender)
         {
-            // This writes a Hashtable into conditionDic, but Validate casts each entry to
-            // Dictionary<int, ValidateNote>. Using both methods on one process name therefore
-            // throws an InvalidCastException.
-            if (conditionDic.Contains(validateProcessName))
+            // Parameters are kept apart from the notes in conditionDic.
+            if (paraDic.Contains(validateProcessName))
             {
-                Hashtable rawPara = (Hashtable)conditionDic[validateProcessName];
+                Hashtable rawPara = (Hashtable)paraDic[validateProcessName];
                 rawPara[paraType] = sender;
             }
             else
             {
                 Hashtable para = new Hashtable();
                 para[paraType] = sender;
-                conditionDic[validateProcessName] = para;
+                paraDic[validateProcessName] = para;
 
             }
         }
@@ -181,9 +183,9 @@ namespace VelriFen.ControllerFrame.UIValidate
         }
         public virtual bool Validate(string validateProcessName, bool silent = false)
         {
-            // A process name that was never registered gives null here, so the Count call throws.
+            // A process name that was never registered gives null here.
             Dictionary<int, ValidateNote> dicValidate = (Dictionary<int, ValidateNote>)conditionDic[validateProcessName];
-            if (dicValidate.Count > 0)
+            if (dicValidate != null && dicValidate.Count > 0)
             {
                 // Both lists are sorted by the same key, so validators[i] is always paired with
                 // the control dictionary of its own note.
@@ -191,7 +193,7 @@ namespace VelriFen.ControllerFrame.UIValidate
                 List<Hashtable> paras = dicValidate.OrderBy(ele => ele.Key).Select(ele => ele.Value.ctrlDic).ToList();
                 return Validate(paras, validators, silent);
             }
-            // A process that exists but has no notes passes.
+            // A process that is unknown or has no notes passes.
             return true;
         }
 
