@@ -87,6 +87,7 @@ namespace VelriFen.CtrlRelCls
 
             // retrieve the non-public static key field of the event
             FieldInfo fi = typeof(System.Windows.Forms.Control).GetField("Event" + eventname, nonpublicFlags);
+            if (fi == null) return;
 
             // get the delegate registered under that key in our current instance
             Delegate d = ehl[fi.GetValue(control)];
@@ -131,6 +132,9 @@ namespace VelriFen.CtrlRelCls
         [DllImport("gdi32.dll")]
         public static extern int DeleteDC(IntPtr hdc);
 
+        [DllImport("gdi32.dll")]
+        private static extern bool DeleteObject(IntPtr hObject);
+
         [DllImport("user32.dll")]
         public static extern bool PrintWindow(IntPtr hwnd, IntPtr hdcBlt, uint nFlags);
 
@@ -165,9 +169,10 @@ namespace VelriFen.CtrlRelCls
             Bitmap bitmap = Bitmap.FromHbitmap(compatibleBitmap);
 
             // The DC from GetWindowDC is passed to DeleteDC here, and the compatible bitmap handle
-            // is not freed in this method.
+            // is freed with DeleteObject.
             DeleteDC(dc);
             DeleteDC(hBitmap);
+            DeleteObject(compatibleBitmap);
 
             return bitmap;
         }
@@ -271,14 +276,15 @@ namespace VelriFen.CtrlRelCls
                         col.Visible = false;
                 }
                 
-                // DisplayIndex follows the list position. For example, ["B","A"] shows B first and
+                // DisplayIndex follows the list order. For example, ["B","A"] shows B first and
                 // then A, and names that do not exist are skipped.
+                int dispIdx = 0;
                 for (int j = 0; j < colViLs.Count; j++)
                 {
                     if (dgv.Columns.Contains(colViLs[j]))
                     {
                         dgv.Columns[colViLs[j]].Visible = true;
-                        dgv.Columns[colViLs[j]].DisplayIndex = j;
+                        dgv.Columns[colViLs[j]].DisplayIndex = dispIdx++;
                     }
                 }
             }
@@ -424,7 +430,8 @@ namespace VelriFen.CtrlRelCls
                     && idCol != null && idCol != "")
                 {
                     foreach (DataGridViewRow row in dgvObj.SelectedRows)
-                        lsSelectedID.Add(row.Cells[idCol].Value.ToString());
+                        if (!row.IsNewRow)
+                            lsSelectedID.Add(row.Cells[idCol].Value.ToString());
                 }
 
                 //取出数据源到输出中（copy数据取出的速度比直接从数据库中取出速度快）
@@ -459,7 +466,7 @@ namespace VelriFen.CtrlRelCls
                         // before is selected again and the rest are cleared.
                         foreach (DataGridViewRow row in dgvObj.Rows)
                         {
-                            if (lsSelectedID.Contains(row.Cells[idCol].Value.ToString()))
+                            if (!row.IsNewRow && lsSelectedID.Contains(row.Cells[idCol].Value.ToString()))
                                 row.Selected = true;
                             else
                             {
@@ -473,7 +480,7 @@ namespace VelriFen.CtrlRelCls
                         // before is selected again.
                         foreach (DataGridViewRow row in dgvObj.Rows)
                         {
-                            if (lsSelectedID.Contains(row.Cells[idCol].Value.ToString()))
+                            if (!row.IsNewRow && lsSelectedID.Contains(row.Cells[idCol].Value.ToString()))
                             {
                                 row.Selected = true;
                                 break;
@@ -570,6 +577,8 @@ namespace VelriFen.CtrlRelCls
             // The column type is read from x's table only, so both rows must share that schema.
             if (x.Table.Columns[cmpColumnName].DataType.Equals(typeof(DateTime)))
             {
+                if (xValue is DBNull || yValue is DBNull)
+                    return (xValue is DBNull ? 0 : 1) - (yValue is DBNull ? 0 : 1);
                 DateTime xTime = (DateTime)xValue;
                 DateTime yTime = (DateTime)yValue;
 
