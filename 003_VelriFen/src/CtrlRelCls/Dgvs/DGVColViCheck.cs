@@ -93,14 +93,15 @@ namespace VelriFen.CtrlRelCls.Dgvs
                 if (!colViLs.Contains(dgvc.Name))
                     dgvc.Visible = false;
             }
-            // DisplayIndex follows the list position. For example, with the list "B,A", B shows
+            // DisplayIndex follows the list order. For example, with the list "B,A", B shows
             // first and A second. Names with no matching column are skipped.
+            int dispIdx = 0;
             for (int j = 0; j < colViLs.Count; j++)
             {
                 if (Dgv.Columns.Contains(colViLs[j]))
                 {
                     Dgv.Columns[colViLs[j]].Visible = true;
-                    Dgv.Columns[colViLs[j]].DisplayIndex = j;
+                    Dgv.Columns[colViLs[j]].DisplayIndex = dispIdx++;
                 }
             }
         }
