@@ -73,6 +73,7 @@ namespace VelriFen.CtrlRelCls
             // Only pages present at registration are recorded; pages added later cannot be hidden
             // or shown through this class.
             BakeupPages(tab);
+            tabList.Add(tab);
         }
         /// <summary>
         /// 对多个Tab控件进行注册
