@@ -110,13 +110,19 @@ namespace VelriFen.DataCHMapping
                     iMe2.i.RcvedEvent += new dataRcved(RecvedData);
                     ITrans[toMapKey] = iMe2;
                 }
-                // Adding the same pair twice adds duplicate keys, so the partner receives each
-                // packet twice, and two deletions are needed to undo it.
-                iMe.mapTo.Add(toMapKey);
-                iMe2.bMappedAmount++;
+                // An existing link is not added or counted again, so adding the same pair twice
+                // forwards each packet once and one deletion undoes it.
+                if (!iMe.mapTo.Contains(toMapKey))
+                {
+                    iMe.mapTo.Add(toMapKey);
+                    iMe2.bMappedAmount++;
+                }
                 //建立逆对应
-                iMe2.mapTo.Add(mapKey);
-                iMe.bMappedAmount++;
+                if (!iMe2.mapTo.Contains(mapKey))
+                {
+                    iMe2.mapTo.Add(mapKey);
+                    iMe.bMappedAmount++;
+                }
             }
         }
         /// <summary>
@@ -144,11 +150,17 @@ namespace VelriFen.DataCHMapping
                 // silently.
                 if(iMe != null && iMe2 != null)
                 {
-                    iMe.mapTo.Add(id2);
-                    iMe2.bMappedAmount++;
+                    if (!iMe.mapTo.Contains(id2))
+                    {
+                        iMe.mapTo.Add(id2);
+                        iMe2.bMappedAmount++;
+                    }
                     //建立逆对应
-                    iMe2.mapTo.Add(id1);
-                    iMe.bMappedAmount++;
+                    if (!iMe2.mapTo.Contains(id1))
+                    {
+                        iMe2.mapTo.Add(id1);
+                        iMe.bMappedAmount++;
+                    }
                 }
             }
         }
@@ -285,11 +297,16 @@ namespace VelriFen.DataCHMapping
                     }
                 }
             }
-            // mapTo is read outside the lock so that slow sends do not block other threads, but a
-            // change to the mapping made at the same moment can break this loop.
+            // Sends happen outside the lock so that slow sends do not block other threads; mapTo
+            // is copied under the lock so a change to the mapping at the same moment cannot break this loop.
             if (mId != null)
             {
-                foreach (String mToId in mId.mapTo)
+                String[] targets;
+                lock (ITrans)
+                {
+                    targets = mId.mapTo.ToArray();
+                }
+                foreach (String mToId in targets)
                 {
                     InternalMapElement maToe = (InternalMapElement)ITrans[mToId];
                     if (maToe != null)
@@ -361,20 +378,23 @@ namespace VelriFen.DataCHMapping
         /// <returns></returns>
         public void AddInte(ITransition i)
         {
-            // Does not take the lock, unlike the other methods that change the table.
+            // Takes the lock, like the other methods that change the table.
             String mapKey = i.IType.ToString() + i.IID;
-            //第一个映射,如果已经存在，取出来，否则新创建一个
-            InternalMapElement iMe = null;
-            if (ITrans.Contains(mapKey))
+            lock (ITrans)
             {
-                iMe = (InternalMapElement)ITrans[mapKey];
-            }
-            else
-            {
-                iMe = new InternalMapElement();
-                iMe.i = i;
-                iMe.i.RcvedEvent += new dataRcved(RecvedData);
-                ITrans[mapKey] = iMe;
+                //第一个映射,如果已经存在，取出来，否则新创建一个
+                InternalMapElement iMe = null;
+                if (ITrans.Contains(mapKey))
+                {
+                    iMe = (InternalMapElement)ITrans[mapKey];
+                }
+                else
+                {
+                    iMe = new InternalMapElement();
+                    iMe.i = i;
+                    iMe.i.RcvedEvent += new dataRcved(RecvedData);
+                    ITrans[mapKey] = iMe;
+                }
             }
         }
     }
