@@ -82,10 +82,10 @@ namespace VelriFen.Globals
 
             //计算弧度
             if (b1 < 0) b1 = Math.PI / 2 + Math.Abs(b1);//南半球
-            if (b1 > 0) b1 = Math.PI / 2 - Math.Abs(b1);//北半球
+            else b1 = Math.PI / 2 - Math.Abs(b1);//北半球
             if (q1 < 0) q1 = Math.PI * 2 - Math.Abs(q1);//西经
             if (b2 < 0) b2 = Math.PI / 2 + Math.Abs(b2);//南半球
-            if (b2 > 0) b2 = Math.PI / 2 - Math.Abs(b2);//北半球
+            else b2 = Math.PI / 2 - Math.Abs(b2);//北半球
             if (q2 < 0) q2 = Math.PI * 2 - Math.Abs(q2);//西经
             //转换为三位标系中的x\y\z
             double x1 = EARTH_RADIUS * Math.Cos(q1) * Math.Sin(b1);
