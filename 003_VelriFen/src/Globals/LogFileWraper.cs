@@ -41,7 +41,9 @@ namespace VelriFen.Globals
                 bool bOpen = false;
                 bool.TryParse(AppCfgFile.GetValue("openLog"), out bOpen);
                 logFile.BOpened = bOpen;
-                bool.TryParse(AppCfgFile.GetValue("WriteLogOrMsgOut"), out bWriteLog);
+                bool bWrite;
+                if (bool.TryParse(AppCfgFile.GetValue("WriteLogOrMsgOut"), out bWrite))
+                    bWriteLog = bWrite;
             }
             catch (Exception) { }
         }
