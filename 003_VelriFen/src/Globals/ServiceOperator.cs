@@ -137,6 +137,7 @@ namespace VelriFen.Globals
                 process1.StartInfo.RedirectStandardError = true;
                 process1.StartInfo.CreateNoWindow = true;
                 process1.Start();
+                process1.BeginErrorReadLine();
                 return process1.StandardOutput.ReadToEnd();
             }
             catch (System.Exception ex)
