@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Globalization;
 
 namespace VelriFen.Globals
 {
@@ -43,9 +44,9 @@ namespace VelriFen.Globals
         protected static string ValueArr2Str<T>(object obj) where T : struct
         {
             if (obj is float[])
-                return (obj as float[]).Select(ii => ii.ToString("0.0000")).ToList().StrListToStr();
+                return (obj as float[]).Select(ii => ii.ToString("0.0000", CultureInfo.InvariantCulture)).ToList().StrListToStr();
             else if (obj is double[])
-                return (obj as double[]).Select(ii => ii.ToString("0.0000")).ToList().StrListToStr();
+                return (obj as double[]).Select(ii => ii.ToString("0.0000", CultureInfo.InvariantCulture)).ToList().StrListToStr();
             else
                 return (obj as T[]).Select(ii => ii.ToString()).ToList().StrListToStr();
         }
@@ -111,14 +112,16 @@ namespace VelriFen.Globals
             List<T> ret = new List<T>();
             var strs = str.StrSplitToList(",");
             if (strs == null || strs.Count <= 0)
-                return ret;
+                return ret.ToArray();
             Func<string, object> trans;
             if (dicFromstr.TryGetValue(typeof(T), out trans))
             {
+                if (typeof(T) == typeof(float) || typeof(T) == typeof(double))
+                    trans = s => { double d = 0; double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out d); return typeof(T) == typeof(float) ? (object)(float)d : (object)d; };
                 foreach (var ii in strs)
                     ret.Add((T)trans(ii));
             }
-            return ret;
+            return ret.ToArray();
         }
 
         public static object FromString(Type t, string str)
