@@ -79,7 +79,7 @@ namespace VelriFen.Globals
             List<string> comList = new List<string>();
             foreach (string port in ports)
             {
-                if (port.Contains("Pair"))
+                if (port.Contains("Pair") && !port.Contains("TPair"))
                     comList.Add(port.Replace("Pair", ""));
             }
             return comList;
