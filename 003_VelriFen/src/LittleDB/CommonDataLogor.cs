@@ -232,7 +232,7 @@ namespace VelriFen.LittleDB
                         this.length = 0;
                         fileOrdinal++;
                         string fName=System.IO.Path.GetFileNameWithoutExtension(tmpPath);
-                        this.FilePath=tmpPath.Replace(fName,fName+"_"+fileOrdinal.ToString());
+                        this.FilePath=System.IO.Path.Combine(System.IO.Path.GetDirectoryName(tmpPath),fName+"_"+fileOrdinal.ToString()+System.IO.Path.GetExtension(tmpPath));
                         AppendItem(this.FilePath, this.BEncrypt, this.Header);
                     }
                 }
