@@ -277,6 +277,10 @@ namespace VelriFen.LittleDB.MemDB
                     // Signed units of any other length leave v at 0.
                     v = (ulong)(Int32)(value);
                 }
+                else if (unit.Len == 64)
+                {
+                    v = (ulong)(Int64)(value);
+                }
             }
             else
             {
@@ -537,6 +541,10 @@ namespace VelriFen.LittleDB.MemDB
                 {
                     v = (ulong)(Int32)(value);
                 }
+                else if (unit.Len == 64)
+                {
+                    v = (ulong)(Int64)(value);
+                }
             }
             else
             {
@@ -637,9 +645,19 @@ namespace VelriFen.LittleDB.MemDB
                 else if (unit.sign == "2")
                 {
                     if (unit.Len == 32)
-                        res = (decimal)BitConverter.ToSingle(BitConverter.GetBytes(addr.addrValue.u32), 0);
+                    {
+                        float f = BitConverter.ToSingle(BitConverter.GetBytes(addr.addrValue.u32), 0);
+                        if (float.IsNaN(f) || float.IsInfinity(f))
+                            return false;
+                        res = (decimal)f;
+                    }
                     else if (unit.Len == 64)
-                        res = (decimal)BitConverter.ToDouble(BitConverter.GetBytes(addr.addrValue.u64), 0);
+                    {
+                        double d = BitConverter.ToDouble(BitConverter.GetBytes(addr.addrValue.u64), 0);
+                        if (double.IsNaN(d) || double.IsInfinity(d))
+                            return false;
+                        res = (decimal)d;
+                    }
                     else
                         return false;
                 }
