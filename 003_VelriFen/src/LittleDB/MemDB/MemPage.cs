@@ -21,11 +21,11 @@ namespace VelriFen.LittleDB.MemDB
         {
             get
             {
-                // Rebuilds only when the counts differ, so removing one unit and adding another
-                // leaves the dictionary stale. Duplicate IDs keep the first unit and keep the
-                // counts unequal, so the rebuild runs on every read.
-                if (!(unitDic.Count == Units.Count))
+                // Rebuilds when the dictionary does not hold exactly the units in Units. Duplicate
+                // IDs keep the first unit and keep the counts unequal, so the rebuild runs on every read.
+                if (!(unitDic.Count == Units.Count) || Units.Any(u => !unitDic.ContainsKey(u.ID) || !ReferenceEquals(unitDic[u.ID], u)))
                 {
+                    unitDic.Clear();
                     foreach (var item in Units)
                     {
                         item.PageNo = this.PageNo;
@@ -101,11 +101,13 @@ namespace VelriFen.LittleDB.MemDB
         }
 
         /// <summary>
-        /// Throws on null or a non-MemPage argument. Description is not compared.
+        /// Returns false for null or a non-MemPage argument. Description is not compared.
         /// </summary>
         public override bool Equals(object obj)
         {
             MemPage mp1 = obj as MemPage;
+            if ((object)mp1 == null)
+                return false;
             if (mp1.ID == this.ID && mp1.PageNo == this.PageNo && mp1.RWRight == this.RWRight && mp1.MemName == MemName)
             {
                 foreach (var item in this.Units)
