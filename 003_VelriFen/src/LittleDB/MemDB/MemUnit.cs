@@ -169,10 +169,9 @@ namespace VelriFen.LittleDB.MemDB
             ret.Add(this.BitAddr.ToString());
             ret.Add(this.Len.ToString());
             ret.Add(Unit);
-            // Writes the whole-number Min and Max, so the fractional dMin and dMax are lost after
-            // a save and reload.
-            ret.Add(this.Min.ToString());
-            ret.Add(this.Max.ToString());
+            // Writes the fractional dMin and dMax; loading restores Min and Max from them.
+            ret.Add(this.dMin.ToString("R"));
+            ret.Add(this.dMax.ToString("R"));
             ret.Add(this.sign);
             ret.Add(this.ScalingFactor.ToString());
             ret.Add(this.ValueStr);
