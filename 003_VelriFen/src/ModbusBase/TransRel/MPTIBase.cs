@@ -214,7 +214,11 @@ namespace VelriFen.ModbusBase.TransRel
                 Globals.CCommon.readcmdCfg("generalCofig", ref tryTimes, ref tryInterval, ref responseTime, timeSetFileName);
                 if (DataChIndex == 3)//只对网络的超时进行了专门设置
                 {
-                    int.TryParse(AppCfgFile.GetValue("NetResponseTime"), out responseTime);
+                    int netResponseTime;
+                    if (int.TryParse(AppCfgFile.GetValue("NetResponseTime"), out netResponseTime))
+                    {
+                        responseTime = netResponseTime;
+                    }
                 }
             }
         }
