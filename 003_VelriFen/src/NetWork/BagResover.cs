@@ -21,12 +21,12 @@ namespace VelriFen.NetWork
         public override List<Object> resolve(CusByteArray recvList)
         {
             List<Object> ret = new List<Object>();
+            int basAddr = -1;
             try
             {
                 
                 if (recvList.Length < 9)//最小长度为9
                     return ret;
-                int basAddr = -1;
                 int dataLen=0;
                 byte[] fourByte=new byte[]{90,95,93,92};
                 int step = 1;
@@ -93,7 +93,9 @@ namespace VelriFen.NetWork
             }
             catch (Exception ex)
             { 
-            
+                log.WriteLogWithCurTime("BagResover:" + ex.Message);
+                if (basAddr >= 0 && basAddr < recvList.Length)
+                    recvList.CutFront(basAddr + 1);
             }
             return ret;
         }
