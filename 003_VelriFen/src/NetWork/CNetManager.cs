@@ -173,6 +173,8 @@ namespace VelriFen.NetWork
                 DateTime dt1=DateTime.Now,dt2=DateTime.Now;
                 while (true)
                 {
+                    try
+                    {
                     Thread.Sleep(1);
                     int itemAmounts = 50;
                     while (msgQueue.Count > 0 && itemAmounts > 0)
@@ -309,11 +311,16 @@ namespace VelriFen.NetWork
                         dccBagQueues.Remove(item);
 
                     }
+                    }
+                    catch (Exception ex)
+                    {
+                        log.WriteLogWithCurTime("netman loop:" + ex.Message);
+                    }
                 }
             }
             catch (Exception ex)
             { 
-            
+                log.WriteLogWithCurTime("netman thread:" + ex.Message);
             }
         }
 

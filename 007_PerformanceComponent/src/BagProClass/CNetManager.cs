@@ -133,6 +133,8 @@ namespace PerformanceComponent.BagProClass
                 // advances each link's queue by one step.
                 while (true)
                 {
+                    try
+                    {
                     //逐条摘除处理不超过50条
                     System.Threading.Thread.Sleep(1);
                     int msgCounter = 50;
@@ -296,7 +298,11 @@ namespace PerformanceComponent.BagProClass
                         bagQueue.Clear();
                         dccBagQueues.Remove(s);
                     }
-
+                    }
+                    catch (System.Exception ex)
+                    {
+                        log.WriteLogWithCurTime("DCCAnalyser_threadRoute-" + ex.Message);
+                    }
                 }
             }
             catch (System.Exception ex)
