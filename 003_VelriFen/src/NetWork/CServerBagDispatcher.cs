@@ -19,8 +19,8 @@ namespace VelriFen.NetWork
         public WorkFlow.IMsgBroadCastor msgBroadcastor = null;
 
         /// <summary>
-        /// Worker loop. The loop has no exit, so only an exception ends it; that exception is
-        /// logged, and the thread then stops dispatching for every session.
+        /// Worker loop. The loop has no exit; an exception in one pass is logged and the loop
+        /// carries on with the next pass.
         /// </summary>
         protected override void threadRouteInternal()
         {
@@ -29,6 +29,8 @@ namespace VelriFen.NetWork
                 DateTime dtClearTimer = DateTime.Now;
                 while (true)
                 {
+                  try
+                  {
                     System.Threading.Thread.Sleep(10);
                     // Takes at most 50 messages per 10 ms pass, so a burst of incoming messages
                     // cannot starve the dispatch step below.
@@ -37,7 +39,7 @@ namespace VelriFen.NetWork
                     {
                         WorkFlow.IMsg obj = msgQueue.Dequeue();
                         // Every message on this queue is expected to carry a ProtocalBag. Any
-                        // other content throws an invalid cast, which ends the whole worker loop.
+                        // other content throws an invalid cast, which abandons the rest of that pass.
                         ProtocalBag bag = (ProtocalBag)obj.MsgContent;
                         Queue<ProtocalBag> curSess = null;
                         // The key is the sending session, which keeps each connection's packets in
@@ -100,6 +102,8 @@ namespace VelriFen.NetWork
                                 DCCProtocalBagAnalyserAndDispatcher(bag);
                             }
                         }
+                        else if (bIfClear)
+                            lstNeedClear.Add((session)ie.Current);
                     }
                     if (bIfClear)
                     {
@@ -110,6 +114,12 @@ namespace VelriFen.NetWork
                             dccBagQueues.Remove(ss);
                         }
                     }//end of if clear
+                  }
+                  catch (Exception ex)
+                  {
+                    if (log != null)
+                        log.WriteLogWithCurTime("CDCCBagDispatcher-" + ex.Message);
+                  }
                 }
             }
             catch (Exception ex)
