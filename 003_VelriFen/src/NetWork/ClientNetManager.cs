@@ -66,7 +66,8 @@ namespace VelriFen.NetWork
                 if (msgBroadcastor != null)
                 {
                     CMsg msg = new CMsg();
-                    msg.MsgType = EMsgType.ConnectedToDCCServer;
+                    msg.MsgType = EMsgType.ConnectToServerFailed;
+                    msg.MsgContent = ex;
                     msgBroadcastor.BroadcastMsg(msg);
                 }
             }
@@ -119,11 +120,15 @@ namespace VelriFen.NetWork
             {
                 if (msg.MsgType == EMsgType.SendBag)
                 {
-                    if (tcpClient != null)
-                        if (tcpClient.isconnected)
-                        {
-                            bagQueue.Enqueue((ProtocalBag)msg.MsgContent);
-                        }
+                    ProtocalBag sendBag = (ProtocalBag)msg.MsgContent;
+                    if (tcpClient != null && tcpClient.isconnected)
+                    {
+                        bagQueue.Enqueue(sendBag);
+                    }
+                    else if (sendBag != null && sendBag.postSent != null)
+                    {
+                        sendBag.postSent(sendBag, 0);
+                    }
                 }
             }
             catch (Exception ex)
