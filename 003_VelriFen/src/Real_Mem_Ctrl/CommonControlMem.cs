@@ -728,7 +728,7 @@ namespace VelriFen.Real_Mem_Ctrl
                     for (int i = 0; i < preCnt.dispStrs.Count; i++)
                         kuuS.Add(new KeyValuePair<ulong, ulong>((UInt64)i, (UInt64)i));
                 }
-                else if (preCnt.possibleValues.Count / preCnt.dispStrs.Count == 2)
+                else if (preCnt.possibleValues.Count == 2 * preCnt.dispStrs.Count)
                 {
                     for (int i = 0; i < preCnt.possibleValues.Count; i += 2)
                     {
@@ -816,9 +816,9 @@ namespace VelriFen.Real_Mem_Ctrl
             {
                 if (GetBitLenValue(cnt.memName, cnt.addr, cnt.bitAddr, cnt.len, ref value))
                 {
-                    // A bit field value must also index a display text, because that is how values
-                    // without a range list map to text.
-                    if ((int)value < cnt.dispStrs.Count)
+                    // Without an allowed-values list, a bit field value must also index a display
+                    // text, because that is how values without a range list map to text.
+                    if (cnt.possibleValues.Count > 0 || (int)value < cnt.dispStrs.Count)
                         got = true;
                 }
             }
