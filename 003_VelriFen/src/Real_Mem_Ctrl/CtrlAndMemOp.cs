@@ -1058,7 +1058,7 @@ namespace VelriFen.Real_Mem_Ctrl
                 return;
 
             string v = GetViCode(ctrl, mems);
-            if (v == "")
+            if (string.IsNullOrEmpty(v))
                 return;
             // The current visibility is passed to the calculator as replaceBool.
             bool bVisiable = IsVisibleByViCode(v, ctrl.Visible, mems);
@@ -1072,7 +1072,7 @@ namespace VelriFen.Real_Mem_Ctrl
         public void ShowControlRefreshedByMem(Control ctrl, List<MemRange> ranges, CommonControlMem mems)
         {
             string v = GetViCode(ctrl, mems);
-            if (v == "")
+            if (string.IsNullOrEmpty(v))
                 return;
 
             bool bRefesh = false;
