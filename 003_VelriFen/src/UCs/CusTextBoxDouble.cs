@@ -151,10 +151,9 @@ namespace VelriFen.UCs
                 {
                     if (tempD < min)
                     {
-                        // An entry below Min is replaced by the last accepted value; setting Text
-                        // re-enters this handler, which then sees an in-range number.
+                        // An entry below Min is kept while typing, since it may be the start of a
+                        // larger number; Value keeps the last accepted number and OnLeave restores it.
                         tempD = value;
-                        this.Text = tempD.ToString(formatString);
                     }
                     else if (tempD > max)
                     {
@@ -168,11 +167,9 @@ namespace VelriFen.UCs
                 else
                 {
 
-                    // Unparsable text such as "-" or "." alone is replaced by the last accepted
-                    // value, because TryParse leaves tempD at 0 on failure only if it was reset;
-                    // here it reports the parsed value or default, so the text is rewritten from
-                    // tempD.
-                    this.Text = tempD.ToString(formatString);
+                    // Unparsable text such as "-" or "." alone is kept while typing; Value keeps
+                    // the last accepted number and OnLeave restores the text.
+                    tempD = value;
                 }
                 value = tempD;
             }
@@ -186,7 +183,8 @@ namespace VelriFen.UCs
         }
         protected override void OnLeave(EventArgs e)
         {
-            if (Text == null || Text == "")
+            double tempD;
+            if (Text == null || Text == "" || !double.TryParse(Text, out tempD) || tempD < min)
                 this.Text = value.ToString(formatString);
 
             SetToolTipInternal();
