@@ -101,7 +101,7 @@ namespace VelriFen.UCs.DragToolStrip
                 // 获取应该在的位置，此Point的坐标均为屏幕坐标
                 Point mousePoint = new Point(floatForm.Location.X,floatForm.Location.Y);
                 // tsPanel左上角坐标
-                Point panelLocation = tsPanel.PointToScreen(tsPanel.Location);
+                Point panelLocation = tsPanel.PointToScreen(Point.Empty);
                 Point panelTR;
                 // Gives an empty or thin panel a drop zone at least 20 pixels tall.
                 if (tsPanel.Height > 20)
@@ -165,7 +165,7 @@ namespace VelriFen.UCs.DragToolStrip
 
             // Floats only when the cursor is released below the panel's bottom edge in the
             // parent's coordinates.
-            if (tsPanel.Parent.PointToClient(mPosition).Y > tsPanel.Height)
+            if (tsPanel.Parent.PointToClient(mPosition).Y > tsPanel.Bottom)
             {
                 // 创建一个Float Window，用于放置ToolStrip
 
