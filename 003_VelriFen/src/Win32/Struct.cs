@@ -50,7 +50,7 @@ namespace VelriFen.Win32
         public uint MESSAGE;
         public IntPtr WPARAM;
         public IntPtr LPARAM;
-        public long Time;
+        public uint Time;
         public POINT PT;
     }
 
