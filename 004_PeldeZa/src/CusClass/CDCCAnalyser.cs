@@ -116,11 +116,11 @@ namespace PeldeZa.CusClass
             try
             {
                 int logonConcernTime = 60;
-                // A failed TryParse sets the out value to 0, not the default written above. The
-                // same applies to the other settings read here.
-                int.TryParse(env.AppCfgFile.GetValue("dccLogonConcernTime"), out logonConcernTime);//登录超时
+                // A failed TryParse sets the out value to 0, so the default written above is
+                // restored. The same applies to the other settings read here.
+                if (!int.TryParse(env.AppCfgFile.GetValue("dccLogonConcernTime"), out logonConcernTime)) logonConcernTime = 60;//登录超时
                 int maxDispatchSpeed = 1;
-                int.TryParse(env.AppCfgFile.GetValue("dccEachCircleTimes"), out maxDispatchSpeed);//每次调度的量
+                if (!int.TryParse(env.AppCfgFile.GetValue("dccEachCircleTimes"), out maxDispatchSpeed)) maxDispatchSpeed = 1;//每次调度的量
                 bagDispatcher.Start();
                 ///开启DCC监听,并设置监听属性
                 DCCNetServer = new tcpsvr(env.trans.serverCfger.DCCListeningPort, env.trans.serverCfger.DCCLinkAmounts);
@@ -131,13 +131,13 @@ namespace PeldeZa.CusClass
                 ///设置解析器
                 DCCNetServer.resovlver = datagramResolver;
                 bool bKeepAlive = true;
-                bool.TryParse(env.AppCfgFile.GetValue("DCCKeepAliveHeartbeat"), out bKeepAlive);
+                if (!bool.TryParse(env.AppCfgFile.GetValue("DCCKeepAliveHeartbeat"), out bKeepAlive)) bKeepAlive = true;
                 uint keepAliveAfterHowManyMilliseconds = 5000;
-                uint.TryParse(env.AppCfgFile.GetValue("AfterHowlongToDetect"), out keepAliveAfterHowManyMilliseconds);
+                if (!uint.TryParse(env.AppCfgFile.GetValue("AfterHowlongToDetect"), out keepAliveAfterHowManyMilliseconds)) keepAliveAfterHowManyMilliseconds = 5000;
                 uint keepAliveTestInterval = 5000;
-                uint.TryParse(env.AppCfgFile.GetValue("DetectionInterval"), out keepAliveTestInterval);
+                if (!uint.TryParse(env.AppCfgFile.GetValue("DetectionInterval"), out keepAliveTestInterval)) keepAliveTestInterval = 5000;
                 int eachSendMaxLen = -1;
-                int.TryParse(env.AppCfgFile.GetValue("DCCEachSendMaxLen"), out eachSendMaxLen);
+                if (!int.TryParse(env.AppCfgFile.GetValue("DCCEachSendMaxLen"), out eachSendMaxLen)) eachSendMaxLen = -1;
                 DCCNetServer.BKeepAliveOnTcp = bKeepAlive;
                 DCCNetServer.AfterHowlongToDetect = keepAliveAfterHowManyMilliseconds;
                 DCCNetServer.DetectionInterval = keepAliveTestInterval;
