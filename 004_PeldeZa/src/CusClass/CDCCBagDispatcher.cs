@@ -115,6 +115,10 @@ namespace PeldeZa.CusClass
                                     }
                                 }
                             }
+                            else if (needCheck)
+                            {
+                                needRemoveSession.Add(se);
+                            }
 
                         }
 
