@@ -223,9 +223,11 @@ namespace PeldeZa.CusClass
                     }
 
                     ushort nPort = 8001;
-                    // TryParse writes 0 into nPort when the value is missing or not a valid
-                    // ushort, so the 8001 default does not survive a failed parse.
-                    ushort.TryParse(env.AppCfgFile.GetValue("Port"),out nPort);
+                    // TryParse writes 0 into its out value when the value is missing or not a valid
+                    // ushort, so nPort takes the parsed value only on success and keeps 8001 otherwise.
+                    ushort nParsedPort;
+                    if (ushort.TryParse(env.AppCfgFile.GetValue("Port"), out nParsedPort))
+                        nPort = nParsedPort;
 
         
 
