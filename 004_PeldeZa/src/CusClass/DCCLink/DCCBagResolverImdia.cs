@@ -132,7 +132,17 @@ namespace PeldeZa.CusClass.DCCLink
                                 dl = BitConverter.ToInt32(new byte[] { recvList[cPo + 70]
                                     , recvList[cPo + 71], recvList[cPo + 72], recvList[cPo + 73] }
                                     , 0);
-                                u = 4;
+                                if ((dl < 0) || (dl > int.MaxValue - cPo - 74))
+                                {
+                                    recvList.CutFront(fi + 1);
+
+                                    cPo = 0;
+                                    u = 1;
+                                }
+                                else
+                                {
+                                    u = 4;
+                                }
                             }
                             else
                             {
