@@ -25,6 +25,8 @@ namespace PeldeZa.CusClass
         {
             // The cast throws for a non-null object of any other type.
             DTUInfoForDCSimpleVersion temp = (DTUInfoForDCSimpleVersion)obj;
+            if (temp == null)
+                return false;
             if (temp.id == id)
                 return true;
             else
