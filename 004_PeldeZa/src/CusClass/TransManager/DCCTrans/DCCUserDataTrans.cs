@@ -6,12 +6,11 @@ namespace PeldeZa.CusClass.TransManager.DCCTrans
 {
     public class DCCUserDataTrans : DCCBagTrans
     {
-        private DCCProtocalBag retBag;
         protected override void ProcessDCCBagInQueue(DCCProtocalBag bag)
         {
             try
             {
-                retBag = new DCCProtocalBag();
+                DCCProtocalBag retBag = new DCCProtocalBag();
                 retBag.SendTo = bag.FromWhere;
                 retBag.DTUID = bag.DTUID;
                 retBag.MsgType = 0x14;
@@ -28,7 +27,7 @@ namespace PeldeZa.CusClass.TransManager.DCCTrans
                     dtuBag.MsgType = 0x17;
                     dtuBag.CntLen = (ushort)bag.CntLen;
                     dtuBag.Cnt = bag.Cnt;
-                    dtuBag.postSent = new VelriFen.WorkFlow.afterProcess(afterSendToDTU);
+                    dtuBag.postSent = new VelriFen.WorkFlow.afterProcess((para, retPara) => afterSendToDTU(retBag, retPara));
                     env.trans.dtuServices.dtuAnalyser.SendToDTU(dtuBag);     
                 }
                 else if (dtu == null)//请求的DTU不存在标志
@@ -53,6 +52,7 @@ namespace PeldeZa.CusClass.TransManager.DCCTrans
         }
         private void afterSendToDTU(object para, object retPara)
         {
+            DCCProtocalBag retBag = (DCCProtocalBag)para;
             int count = (int)retPara;
             if (count > 0)//发送成功
             {
