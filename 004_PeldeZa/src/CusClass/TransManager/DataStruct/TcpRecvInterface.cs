@@ -23,7 +23,10 @@ namespace PeldeZa.CusClass.TransManager.DataStruct
         {
             if(server==null)      
                 server=new tcpsvr(ushort.Parse( IID),1);
-            // Handlers are added on every Open, so calling Open again duplicates the events.
+            // Handlers are removed before being added, so calling Open again does not duplicate the events.
+            server.recvdata_event -= new netevent(server_recvdata_event);
+            server.clientconn -= new netevent(server_clientconn);
+            server.clientclose -= new netevent(server_clientclose);
             server.recvdata_event += new netevent(server_recvdata_event);
             server.clientconn+=new netevent(server_clientconn);
             server.clientclose +=new netevent(server_clientclose);
