@@ -48,9 +48,10 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
             DTUProtocalBag bag = new DTUProtocalBag();
             if (configStr == null || configStr.Length == 0)
             {
-                // With no payload Cnt stays unset, so AddCmdInList would fail when it writes the
+                // With no payload Cnt still gets a one-byte buffer, so AddCmdInList can write the
                 // send ID into Cnt[0]; a request must still carry a payload buffer.
                 bag.CntLen = 0; //空字符串表示请求，而不是命令
+                bag.Cnt = new byte[1];
             }
             else
             {
@@ -266,7 +267,8 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                             
                             lock(cmdsPool[i])
                             {
-                                cmdsPool[i].RemoveAt(0);
+                                if (cmdsPool[i].Count > 0)
+                                    cmdsPool[i].RemoveAt(0);
                             }
                         }
                     }
@@ -314,9 +316,17 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                 List<DTUCommand> linkCmds = null;
                 lock (configCmds)
                 {
-                    if (configCmds.Contains(dtuInfo))
-                        linkCmds = (List<DTUCommand>)configCmds[dtuInfo];
-                    configCmds.Remove(dtuInfo);
+                    object key = dtuInfo;
+                    if (key == null)
+                    {
+                        foreach (DictionaryEntry de in configCmds)
+                            if (((List<DTUCommand>)de.Value).Contains(cmd))
+                                key = de.Key;
+                    }
+                    if (key != null && configCmds.Contains(key))
+                        linkCmds = (List<DTUCommand>)configCmds[key];
+                    if (key != null)
+                        configCmds.Remove(key);
                 }
                 if (linkCmds != null)
                 {
