@@ -209,8 +209,9 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                     cmd.lastSendTime = DateTime.Now;//当前时间
                     DTUProtocalBag bag = new DTUProtocalBag();
                     bag.MsgType = (byte)EDTUProtocal.LinkCircleTestCmd;
-                    bag.CntLen = cmd.dataLen;
-                    bag.Cnt = new byte[cmd.dataLen];
+                    ushort cntLen = Math.Max(cmd.dataLen, (ushort)6);//至少容纳包ID和命令ID
+                    bag.CntLen = cntLen;
+                    bag.Cnt = new byte[cntLen];
                     Array.Copy(BitConverter.GetBytes(this.bagID), 0, bag.Cnt, 0, 2);
                     Array.Copy(BitConverter.GetBytes(cmd.cmdID), 0, bag.Cnt, 2, 4);
                     bag.SendTo = cmd.dtuInfo.relateDTUSession;
