@@ -576,9 +576,9 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
 
 
      
-                // If either end is null, because the DTU is unknown or an open failed, this throws
-                // and the catch returns false without closing the other end.
-                if (itranFrom.IsOpened && itranTo.IsOpened)
+                // If either end is null, because the DTU is unknown or an open failed, the other
+                // end is closed and false is returned.
+                if (itranFrom != null && itranTo != null && itranFrom.IsOpened && itranTo.IsOpened)
                 {
                     env.trans.mapManager.AddMapping(itranFrom, itranTo);
                     
@@ -610,8 +610,10 @@ namespace PeldeZa.CusClass.TransManager.KernelTrans
                 }
                 else
                 {
-                    itranFrom.Close();
-                    itranTo.Close();
+                    if (itranFrom != null)
+                        itranFrom.Close();
+                    if (itranTo != null)
+                        itranTo.Close();
                     return false;
                 }
             }
