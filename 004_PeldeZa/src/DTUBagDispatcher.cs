@@ -139,7 +139,7 @@ namespace PeldeZa
                                                     }
                                                 }
                                                 // A session becomes removable only on a periodic
-                                                // pass and only when its queue has just emptied.
+                                                // pass and only when its queue is empty.
                                                 if(checkPeriodly && q.Count <=0 )
                                                 {
                                                     finishedSession.Add(bag.FromWhere);
@@ -154,6 +154,10 @@ namespace PeldeZa
                                             bag.Delivered = true;
                                             DTUProtocalBagAnalyserAndDispatcher(bag);
                                         }
+                                }
+                                else if (checkPeriodly)
+                                {
+                                    finishedSession.Add((VelriFen.NetWork.session)obj);
                                 }
                             }
                             //回收收包队列用尽的会话 防止垃圾会话积攒越来越多 可能也是导致收发报不能交互的问题
