@@ -90,8 +90,8 @@ namespace PeldeZa
                     {
 
                         // Unlike the overload taking interfaces, this one does nothing unless both
-                        // keys are already registered, and it does not check for an existing
-                        // entry, so calling it twice adds the target twice and counts it twice.
+                        // keys are already registered; an existing entry is not added or counted
+                        // again.
                         lock (ITrans)
                         {
                             InternalMapElement ime1 = null;
@@ -103,10 +103,16 @@ namespace PeldeZa
 
                             if (ime1 != null && ime2 != null)
                             {
-                                ime1.mapTo.Add(id2);
-                                ime2.bMappedAmount += 1;
-                                ime2.mapTo.Add(id1);
-                                ime1.bMappedAmount += 1;
+                                if (!ime1.mapTo.Contains(id2))
+                                {
+                                    ime1.mapTo.Add(id2);
+                                    ime2.bMappedAmount += 1;
+                                }
+                                if (!ime2.mapTo.Contains(id1))
+                                {
+                                    ime2.mapTo.Add(id1);
+                                    ime1.bMappedAmount += 1;
+                                }
                             }
                         }
                     }
@@ -236,8 +242,9 @@ namespace PeldeZa
                             return ;
 
                         InternalMapElement ime = null;
-                        // Only the lookup is locked; sending happens outside the lock so a slow
-                        // TransData does not block mapping changes.
+                        ArrayList targets = null;
+                        // Only the lookup and a copy of the targets are locked; sending happens
+                        // outside the lock so a slow TransData does not block mapping changes.
                         lock (ITrans)
                         {
                             if (ITrans.Contains(i.IType.ToString() + i.IID))
@@ -251,13 +258,15 @@ namespace PeldeZa
 
                                 }
                             }
+                            if (ime != null)
+                                targets = new ArrayList(ime.mapTo);
                         }
                         //transition i: the recvdata trans , dataevent trans; targetid: the data is to trans
                         if (ime != null)
                         {
                             //将数据发送给点出目标:若传输接口存在，则发送数据，否则从映射关系中删除
                             var removenList = new List<String>();
-                            foreach (String targetid in ime.mapTo)
+                            foreach (String targetid in targets)
                             {
                                 var tid = targetid;
                                 // Hashtable returns null for a missing key, so a target deleted
@@ -271,9 +280,12 @@ namespace PeldeZa
                             }
                             // Stale targets are removed after the foreach, since changing mapTo
                             // inside it would break the enumeration.
-                            foreach (String tid in removenList)
+                            lock (ITrans)
                             {
-                                ime.mapTo.Remove(tid);
+                                foreach (String tid in removenList)
+                                {
+                                    ime.mapTo.Remove(tid);
+                                }
                             }
                         }
                     }
@@ -376,7 +388,7 @@ namespace PeldeZa
                     }
 
                     /// <summary>
-                    /// Registers an interface with no mappings. This runs without the lock used
+                    /// Registers an interface with no mappings. This runs under the lock used
                     /// elsewhere, and an entry added this way is removed by the next ClearNoMap
                     /// unless it gets a mapping first.
                     /// </summary>
@@ -386,15 +398,18 @@ namespace PeldeZa
                             return;
                         string id1 = i.IType.ToString() + i.IID;
 
-                        InternalMapElement ime1 = null;
-                        if (ITrans.Contains(id1))
-                            ime1 = (InternalMapElement)ITrans[id1];
-                        else
+                        lock (ITrans)
                         {
-                            ime1 = new InternalMapElement();
-                            ime1.i = i;
-                            i.RcvedEvent += new dataRcved(RecvedData);
-                            ITrans[id1] = ime1;
+                            InternalMapElement ime1 = null;
+                            if (ITrans.Contains(id1))
+                                ime1 = (InternalMapElement)ITrans[id1];
+                            else
+                            {
+                                ime1 = new InternalMapElement();
+                                ime1.i = i;
+                                i.RcvedEvent += new dataRcved(RecvedData);
+                                ITrans[id1] = ime1;
+                            }
                         }
 
                     }
