@@ -197,6 +197,8 @@ namespace LControllerCommonCls.CusClsRef
         {
             if (dccAnalyserForC.IsConnected)
                 dccAnalyserForC.CloseLinkToServer();
+            if (afterClosed != null)
+                afterClosed(this, null);
         }
 
 
@@ -266,17 +268,17 @@ namespace LControllerCommonCls.CusClsRef
 
                         return false;
                     }
-                    // The data-center option is replaced by the configured host name. This
-                    // overwrites env.model.dsn, so later calls see that name instead of the option
-                    // text.
-                    if (env.model.dsn == env.res.GetString("连接到厂家数据中心"))
+                    // The data-center option is replaced by the configured host name. Only a local
+                    // copy is replaced, so env.model.dsn keeps the option text for later calls.
+                    string strDsn = env.model.dsn;
+                    if (strDsn == env.res.GetString("连接到厂家数据中心"))
                     {
                         bDSNISP = true;
-                        env.model.dsn = env.AppCfgFile.GetValue("DSNP");
+                        strDsn = env.AppCfgFile.GetValue("DSNP");
                     }
-                    if (CDataValidator.IsDNSName(env.model.dsn))
+                    if (CDataValidator.IsDNSName(strDsn))
                     {
-                        IPAddress[] ips = Dns.GetHostAddresses(env.model.dsn);
+                        IPAddress[] ips = Dns.GetHostAddresses(strDsn);
                         if (ips != null && ips.Length > 0)
                             strIp = ips[0].ToString();
                         else
@@ -442,8 +444,8 @@ namespace LControllerCommonCls.CusClsRef
                         curTimeTicks = Environment.TickCount;
                         // Elapsed milliseconds since the call began, not since the last chunk, so
                         // a reply trickling in still ends at responseTime. Example: begin 1000,
-                        // now 1500 gives (500 + Int32.MaxValue) % Int32.MaxValue = 500.
-                        if (((curTimeTicks - begTimeTicks + Int32.MaxValue) % Int32.MaxValue) < responseTime)
+                        // now 1500 gives 500.
+                        if (unchecked((uint)((int)curTimeTicks - (int)begTimeTicks)) < responseTime)
                         {
                             continue;
                         }
@@ -462,7 +464,7 @@ namespace LControllerCommonCls.CusClsRef
                 else//end if 没有读到
                 {
                     curTimeTicks = Environment.TickCount;
-                    if (((curTimeTicks - begTimeTicks + Int32.MaxValue) % Int32.MaxValue) < responseTime)
+                    if (unchecked((uint)((int)curTimeTicks - (int)begTimeTicks)) < responseTime)
                         continue;
                     else
                         return null;
