@@ -135,9 +135,8 @@ namespace LControllerCommonCls.UCs
                     if (valTemp < min)
                     {
                         valTemp = value;
-                        // Setting Text here calls OnTextChanged again; the value written is
-                        // already in range, so the second pass ends.
-                        this.Text = valTemp.ToString(formatString);
+                        // A typed number below min may still be the start of one in range, so the
+                        // text is kept; OnLeave puts the value back if it stays out of range.
                     }
                     else if (valTemp > max)
                     {
@@ -148,7 +147,10 @@ namespace LControllerCommonCls.UCs
                 else
                 {
                     valTemp = value;
-                    this.Text = valTemp.ToString(formatString);
+                    // A lone "-" is the start of a negative number; OnLeave puts the value back if
+                    // it stays.
+                    if (this.Text != "-")
+                        this.Text = valTemp.ToString(formatString);
                 }
                 // value is only updated once the text has passed both the parse check and the
                 // range check.
@@ -166,7 +168,8 @@ namespace LControllerCommonCls.UCs
 
         protected override void OnLeave(EventArgs e)
         {
-            if (this.Text == null || this.Text == "")
+            double leaveVal;
+            if (this.Text == null || this.Text == "" || !double.TryParse(this.Text, out leaveVal) || leaveVal < min || leaveVal > max)
                 this.Text = value.ToString(formatString);
             SetToolTipInternal();
             base.OnLeave(e);
