@@ -307,6 +307,7 @@ namespace PerformanceComponent.BagProClass
             }
             catch (System.Exception ex)
             {
+                log.WriteLogWithCurTime("DCCAnalyser_threadRoute-" + ex.Message);
             }
         }
 
