@@ -21,10 +21,11 @@ namespace PerformanceComponent.BagProClass
         //重载线程方法
         protected override void threadRouteInternal()
         {
+            DateTime sendCountStartTick = DateTime.Now;
+            while (true)
+            {
             try
             {
-                DateTime sendCountStartTick = DateTime.Now;
-                while (true)
                 {
                     System.Threading.Thread.Sleep(10);
                     // At most 50 incoming messages are moved per 10 ms pass, so the dispatch loop
@@ -86,6 +87,10 @@ namespace PerformanceComponent.BagProClass
                                 DCCProtocalBagAnalyserAndDispatcher(bag);
                             }
                         }
+                        else if (bCalBagCount)
+                        {
+                            keyNeedDel.Add((session)msgQueues.Current);
+                        }
                     }
                     // Removal happens only on the 3-minute sweep. The keys collected then are all
                     // from queues found empty.
@@ -105,6 +110,7 @@ namespace PerformanceComponent.BagProClass
             {
                 if(log!=null)
                     log.WriteLogWithCurTime("CDCCBagDispatcher-"+ex.Message);
+            }
             }
         }
 
