@@ -26,6 +26,7 @@ namespace pictureView
         protected int arrLen;
         protected double xValuePerPixel;
         protected double yValuePerPixel;
+        private Image boxImage = null;
 
         /// <summary>
         /// Defaults to a one-day window ending now, so the axis has a nonzero span before any data
@@ -157,7 +158,7 @@ namespace pictureView
                         yMax = yArr[i];
                     }
                 }
-                if (!double.IsNaN(yMax))
+                if (!double.IsNaN(yMax) && (yMax * 3) / 2 > yMin)
                 {
                     yMaxOriginal = (yMax * 3) / 2;
                 }
@@ -418,16 +419,16 @@ namespace pictureView
             }
         }
         /// <summary>
-        /// Halves only yMax, with yMin as the fixed bottom. The floor keeps the span from reaching
-        /// zero and breaking the divisions in CalPoint.
+        /// Halves the span by moving only yMax, with yMin as the fixed bottom. The floor keeps the
+        /// span from reaching zero and breaking the divisions in CalPoint.
         /// </summary>
         public override void MakeYBigger()
         {
             try
             {
                 base.MakeYBigger(); 
-                double newY = yMax / 2.0;
-                if (newY < 0.000001) newY = 0.000001;
+                double newY = yMin + (yMax - yMin) / 2.0;
+                if (newY < yMin + 0.000001) newY = yMin + 0.000001;
                 yMax = newY;
                 CalPoint();
                 DrawPic();
@@ -762,7 +763,11 @@ namespace pictureView
                     penForDrawing.DashStyle = cursorLineStyle.Style;
                     penForDrawing.Width = cursorLineStyle.Width;
                     g.DrawRectangle(penForDrawing, rct);
+                    g.Dispose();
                     FrImage = _img;
+                    if (boxImage != null && boxImage != frImage)
+                        boxImage.Dispose();
+                    boxImage = _img;
                 }
             }
         }
