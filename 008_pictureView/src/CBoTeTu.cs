@@ -65,6 +65,7 @@ namespace pictureView
         }
         
         protected System.Drawing.Point leftMouseClickPos;//鼠标左键点击第一次的位置
+        private Image boxImage = null;
 
         public CBoTeTu()
         {
@@ -708,8 +709,12 @@ namespace pictureView
                     penForDrawing.DashStyle = this.cursorLineStyle.Style;
                     penForDrawing.Width = this.cursorLineStyle.Width;
                     g1.DrawRectangle(penForDrawing, rect);
+                    g1.Dispose();
 
                     FrImage = frImage;
+                    if (boxImage != null && boxImage != this.frImage)
+                        boxImage.Dispose();
+                    boxImage = frImage;
                 }
             }
             
