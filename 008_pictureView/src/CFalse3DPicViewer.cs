@@ -142,6 +142,7 @@ namespace pictureView
 		public double rotateHz = 20;
 
 		protected Point leftMouseClickPos;
+		private Image boxImage = null;
 		#endregion
 		
 		/// <summary>
@@ -996,7 +997,8 @@ namespace pictureView
 					if( headCV >= xMin && headCV <= xMax)
 					{
 						Rectangle rect = new Rectangle();
-						rect.X = (int)((headCV - xMin) / xValuePerPixel ) + drawRct.Left;
+						if( bIsLogCoordinate) rect.X = (int)((Math.Log10( headCV) - logXAxisMin) / xValuePerPixel ) + drawRct.Left;
+						else rect.X = (int)((headCV - xMin) / xValuePerPixel ) + drawRct.Left;
 						rect.Y = drawRct.Top + 2;
 						
 						penForDrawing.Color = Color.LightSkyBlue;
@@ -1635,8 +1637,12 @@ namespace pictureView
   			 	penForDrawing.DashStyle = cursorLineStyle.Style;
   			 	penForDrawing.Width = cursorLineStyle.Width;
 				graphics.DrawRectangle( penForDrawing, rect);
+				graphics.Dispose();
 				
 				FrImage = newFrImage;
+				if( boxImage != null && boxImage != frImage)
+					boxImage.Dispose();
+				boxImage = newFrImage;
 			}
 		}
 		
