@@ -517,10 +517,9 @@ namespace pictureView
                     continue;
                 }
 
-                // The data angle is used as a screen angle directly, without
-                // RotationClockValue2Real, so grid rotation and direction do not move the plotted
-                // points.
-                double angle=ConvertToPi(current.Value.y);
+                // The data angle is converted with RotationClockValue2Real, so grid rotation and
+                // direction move the plotted points with the grid.
+                double angle=ConvertToPi(RotationClockValue2Real(current.Value.y));
                 current.Value.pt2.X = originalPoint.X + (int)((current.Value.y2 )/ y2ValuePerPixel * Math.Cos(angle));
                 current.Value.pt2.Y = originalPoint.Y - (int)((current.Value.y2)/ y2ValuePerPixel * Math.Sin(angle));
 
@@ -766,24 +765,25 @@ namespace pictureView
                     double x;
                     double y;
                     // The cursor line always runs from the origin to the outer circle at the data
-                    // angle.
-                    if (xCursorValue == 0)
+                    // angle, turned by rotation and direction as the points are.
+                    double realCursor = RotationClockValue2Real(xCursorValue);
+                    if (realCursor == 0)
                     {
                         x = originalPoint.X + maxR;
                         y = originalPoint.Y;
                     }
-                    else if (xCursorValue == 90)
+                    else if (realCursor == 90)
                     {
                         x = originalPoint.X;
                         y = originalPoint.Y - maxR;
                     }
-                    else if (xCursorValue == 180)
+                    else if (realCursor == 180)
                     {
                         x = originalPoint.X - maxR;
                         y = originalPoint.Y;
 
                     }
-                    else if (xCursorValue == 270)
+                    else if (realCursor == 270)
                     {
                         x = originalPoint.X;
                         y = originalPoint.Y + maxR;
@@ -791,11 +791,11 @@ namespace pictureView
                     }
                     else
                     {
-                        double angle = ConvertToPi(xCursorValue);
+                        double angle = ConvertToPi(realCursor);
                         x = originalPoint.X + maxR * Math.Cos(angle);
                         y = originalPoint.Y - maxR * Math.Sin(angle);
-                        if ((xCursorValue > 90 && xCursorValue < 180)
-                            || (xCursorValue > 270 && xCursorValue < 360))
+                        if ((realCursor > 90 && realCursor < 180)
+                            || (realCursor > 270 && realCursor < 360))
                             rct.Y -= (int)sF.Height;
 
                     }
@@ -926,13 +926,13 @@ namespace pictureView
                     {
                         // The distance is a plain difference with no wrap-around, so a click at
                         // 359 will not snap to a point at 1.
-                        xMinDis = Math.Abs(current.Value.y - xCursorValue);
+                        xMinDis = Math.Abs(RotationClockValue2Real(current.Value.y) - xCursorValue);
                         tloXData = current.Value;
                         current = current.Next;
                     }
                     while (current != null)
                     {
-                        double curDis = Math.Abs(current.Value.y - xCursorValue);
+                        double curDis = Math.Abs(RotationClockValue2Real(current.Value.y) - xCursorValue);
                         if (curDis < xMinDis)
                         {
                             xMinDis = curDis;
