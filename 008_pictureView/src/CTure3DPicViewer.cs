@@ -515,8 +515,8 @@ namespace pictureView
             LinkedListNode<XYArrData> nodeTemp = dataList.Last;
             while (nodeTemp != null)
             {
-                // zMax is left out here, but the cursor test below includes it.
-                if (nodeTemp.Value.zValue >= zMin && nodeTemp.Value.zValue < zMax)
+                // zMax is included here, as in the cursor test below.
+                if (nodeTemp.Value.zValue >= zMin && nodeTemp.Value.zValue <= zMax)
                 {
                     // Distance along the Z axis in screen Y for this speed; the cotangent of the
                     // axis angle turns it into the matching X shift of the oblique view.
@@ -622,7 +622,7 @@ namespace pictureView
 
                 // The selected spectrum is drawn again on top, using the cursor pen, so it stands
                 // out from the rest.
-                if (nodeTemp != null && nodeTemp.Value.zValue >= zMin && nodeTemp.Value.zValue < zMax)
+                if (nodeTemp != null && nodeTemp.Value.zValue >= zMin && nodeTemp.Value.zValue <= zMax)
                 {
                     int pArrCount = 0;
                     Point[] pArr = new Point[nodeTemp.Value.arrLen + 2];
