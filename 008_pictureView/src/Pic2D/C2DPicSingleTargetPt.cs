@@ -78,6 +78,7 @@ namespace pictureView.Pic2D
         public bool bFirstMove = false;
 
         protected Point leftMouseClickPos = new Point();
+        private Image boxImage = null;
 
         public C2DPicSingleTargetPt()
         {
@@ -592,10 +593,10 @@ namespace pictureView.Pic2D
 
                 // Only yMax is changed, so zooming the y axis stretches from yMin. The floor of
                 // 0.000001 keeps the range from collapsing to zero.
-                double intervalHeigth = yMax / 2;
+                double intervalHeigth = (yMax - yMin) / 2;
                 double intervalHeigthDouble = 0.000001;
                 if (intervalHeigth < intervalHeigthDouble) intervalHeigth = intervalHeigthDouble;                
-                yMax = intervalHeigth;
+                yMax = yMin + intervalHeigth;
                 CalPoint();
                 DrawPic();
             }
@@ -1056,7 +1057,11 @@ namespace pictureView.Pic2D
                     penForDrawing.DashStyle = cursorLineStyle.Style;
                     penForDrawing.Width = cursorLineStyle.Width;
                     tmpFrContainer.DrawRectangle(penForDrawing, tmpRect);
+                    tmpFrContainer.Dispose();
                     FrImage = tmpFrImage;
+                    if (boxImage != null && boxImage != frImage)
+                        boxImage.Dispose();
+                    boxImage = tmpFrImage;
                 }
             }
         }
@@ -1134,12 +1139,13 @@ namespace pictureView.Pic2D
                 switch (e.KeyCode)
                 {
                     case Keys.Up:
-                        // Up is limited to the higher of the two neighbours. At either end, the
+                        // Up is limited to the higher of the two neighbours if it is above the
+                        // point, and otherwise to yMax. At either end, the
                         // single neighbour is the limit only if it is above the point, and
                         // otherwise the limit is yMax. With neighbours 3 and 7, a point at 6.5
                         // stops at 7.
                         if (selectedPointIdx - 1 >= 0 && selectedPointIdx + 1 < arrLen)
-                            tmpMaxValue = Math.Max(yArr[selectedPointIdx - 1], yArr[selectedPointIdx + 1]);
+                            tmpMaxValue = Math.Max(yArr[selectedPointIdx - 1], yArr[selectedPointIdx + 1]) > yArr[selectedPointIdx] ? Math.Max(yArr[selectedPointIdx - 1], yArr[selectedPointIdx + 1]) : yMax;
                         else if (selectedPointIdx - 1 < 0)
                         {
                             if (yArr[selectedPointIdx + 1] > yArr[selectedPointIdx])
@@ -1156,10 +1162,10 @@ namespace pictureView.Pic2D
                         if (yArr[selectedPointIdx] > tmpMaxValue) yArr[selectedPointIdx] = tmpMaxValue;
                         break;
                     case Keys.Down:
-                        // Down mirrors Up: the limit is the lower neighbour, or yMin at an end
-                        // when the neighbour is not below the point.
+                        // Down mirrors Up: the limit is the lower neighbour, or yMin when that
+                        // neighbour is not below the point.
                         if (selectedPointIdx - 1 >= 0 && selectedPointIdx + 1 < arrLen)
-                            tmpMaxValue = Math.Min(yArr[selectedPointIdx - 1], yArr[selectedPointIdx + 1]);
+                            tmpMaxValue = Math.Min(yArr[selectedPointIdx - 1], yArr[selectedPointIdx + 1]) <= yArr[selectedPointIdx] ? Math.Min(yArr[selectedPointIdx - 1], yArr[selectedPointIdx + 1]) : yMin;
                         else if (selectedPointIdx - 1 < 0)
                         {
                             if (yArr[selectedPointIdx + 1] <= yArr[selectedPointIdx])
