@@ -178,7 +178,7 @@ namespace pictureView
 
                 // The background is cleared first so that bars from the previous digit do not
                 // remain.
-                graphicObject.FillRectangle(bgSbr, this.ClientRectangle);
+                graphicObject.Clear(bgSbr.Color);
                 switch (digit)
                 {
                     case 0:
