@@ -27,7 +27,7 @@ namespace CommManager.Controllers
       
 
         /// <summary>
-        /// Replaced in Initial by the app config value "单此读地址长度".
+        /// Replaced in Initial by the app config value "单此读地址长度" when that parses.
         /// </summary>
         protected int lenPerRead = 100;//单次读取数据的最大长度
 
@@ -99,7 +99,9 @@ namespace CommManager.Controllers
         public override void Initial()
         {
             base.Initial();
-            Int32.TryParse(env.AppCfg["单此读地址长度"], out lenPerRead);
+            int cfgLenPerRead;
+            if (Int32.TryParse(env.AppCfg["单此读地址长度"], out cfgLenPerRead))
+                lenPerRead = cfgLenPerRead;
         }
 
         /// <summary>
