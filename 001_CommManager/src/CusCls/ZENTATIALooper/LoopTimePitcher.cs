@@ -33,8 +33,7 @@ namespace CommManager.CusCls.ZENTATIALooper
         //param1:param1.OpenTimer=0
         public object Work(params object[] paras)
         {
-            // 60 s default survives only when paras[0] is not an int; otherwise a bad config value
-            // yields 0.
+            // The default is 60 s, used when the configured value is missing or not positive.
             int retns = 60*1000;
             int param0 = 0;
 
@@ -52,6 +51,8 @@ namespace CommManager.CusCls.ZENTATIALooper
                 int.TryParse(AppCfg.GetValue("USB监控轮询时间"), out retns);
             else
                 int.TryParse(AppCfg.GetValue("DTU监控轮询时间"), out retns);
+            if (retns <= 0)
+                retns = 60 * 1000;
 
 
 
