@@ -26,7 +26,7 @@ namespace CommManager.Frms.LXC7xxx
         [MethodImpl(MethodImplOptions.NoInlining)]
         protected override void Dispose(bool disposing)
         {
-            
+            base.Dispose(disposing);
         }
 
         /// <summary>
