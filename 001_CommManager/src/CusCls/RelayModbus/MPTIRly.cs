@@ -303,8 +303,12 @@ namespace CommManager.CusCls.RelayModbus
                 if (DataChIndex == 3)//3为网口通道
                 {
                     // Only the general branch on channel 3 takes its response time from
-                    // NetResponseTime; a bad value makes it 0.
-                    int.TryParse(AppCfgFile.GetValue("NetResponseTime"), out responseTime);
+                    // NetResponseTime; a missing or bad value keeps the one read above.
+                    int netResponseTime;
+                    if (int.TryParse(AppCfgFile.GetValue("NetResponseTime"), out netResponseTime))
+                    {
+                        responseTime = netResponseTime;
+                    }
                 }
             }
         }
