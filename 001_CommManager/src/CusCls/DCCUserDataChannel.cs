@@ -212,6 +212,8 @@ namespace CommManager.CusCls
         {
             if (dccAnalyserForC.IsConnected)
                 dccAnalyserForC.CloseLinkToServer();
+            if (AfterClosed != null)
+                AfterClosed(this, null);
         }
 
         public bool IsOpened
@@ -418,9 +420,9 @@ namespace CommManager.CusCls
                         }
                     }
                     dwNow = Environment.TickCount;
-                    // Adding 0x7fffffff and taking the remainder keeps the elapsed value positive
-                    // when TickCount wraps. Example: old 2147483600, now -2147483600 gives 96 ms.
-                    if ((dwNow - dwOld + 0x7fffffff) % 0x7fffffff >= responseTime)
+                    // The difference is taken in 32 bits and read unsigned, so it stays right when
+                    // TickCount wraps. Example: old 2147483600, now -2147483600 gives 96 ms.
+                    if (unchecked((uint)((int)dwNow - (int)dwOld)) >= responseTime)
                     {
                         return null;
                     }
