@@ -45,6 +45,7 @@ namespace pictureView
         /// </summary>
         protected bool bLeftMouseClicked = false;
         protected Point leftMouseClickPos = new Point();
+        private Image boxImage = null;
         protected Rectangle rctSelected = new Rectangle();
 
         public C3DPicViewer()
@@ -213,6 +214,9 @@ namespace pictureView
                     g.DrawRectangle(penForDrawing, rctSelected);
                     g.Dispose();
                     FrImage = img;
+                    if (boxImage != null && boxImage != frImage)
+                        boxImage.Dispose();
+                    boxImage = img;
                 }
             }
         }
