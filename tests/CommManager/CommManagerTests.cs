@@ -63,6 +63,11 @@ namespace Tests.CommManager
             new MPTINSC<HostCmdNSC, SlaveCmdNSC>().GetHostCmdTryConditions(cmd, "none.xml", 1, new SimpleCfgFile(),
                 ref tries, ref interval, ref response);
             Assert.Equal(0x38, cmd.fucCode);
+
+            // A general command on the data-centre link (3) with no NetResponseTime setting keeps its response time.
+            new MPTINSC<HostCmdNSC, SlaveCmdNSC>().GetHostCmdTryConditions(new HostCmdNSC { fucCode = 3 }, "none.xml", 3,
+                new SimpleCfgFile(), ref tries, ref interval, ref response);
+            Assert.Equal(50, response);
         }
     }
 
@@ -163,6 +168,13 @@ namespace Tests.CommManager
             Assert.Equal(10000, ele.uOldCoPara);
             Assert.Equal(11000, ele.uNewCoPara);
             Assert.Equal(11000, dev.Regs[0x120]);
+
+            // Past 65535 (60000 x 230 / 200 = 69000) the coefficient is refused, not wrapped to 3464 and written.
+            dev.Regs[0x121] = 60000;
+            JiaoZhunFlowEle past = new JiaoZhunFlowEle { coordiType = "电参量校准", coodiParaAddr = 0x121, curValue = 200, coodiValue = 230 };
+            link.Process(new CMsg { MsgType = EMsgType.CoordinatePara, MsgContent = new List<JiaoZhunFlowEle> { past } });
+            Assert.Equal(11, past.coResult);
+            Assert.Equal(60000, dev.Regs[0x121]);
         }
     }
 

@@ -102,6 +102,20 @@ namespace Tests.CommManager
         }
 
         [Fact]
+        public void ReadConfigurationWithABlockLengthThatDoesNotParseReadsInBlocksOfTheDefault()
+        {
+            using (StartTests.Program p = new StartTests.Program("0=7220\n257=85\n300=3\n345=2\n", "单此读地址长度=x"))
+            {
+                Threshold(p);
+                Assert.True(StartTests.WaitFor(() => FileCon.CurModuleVer == 7220));
+                Tool(0).PerformClick();
+                Assert.True(StartTests.WaitFor(() => Flash(345) == 2 && !Reading()));
+                Assert.Equal(85UL, Flash(257));
+                Assert.Equal(3UL, Flash(300));
+            }
+        }
+
+        [Fact]
         public void WriteConfigurationSendsEveryItem()
         {
             using (StartTests.Program p = new StartTests.Program("0=7220\n257=85\n300=3\n"))
@@ -182,8 +196,17 @@ namespace Tests.CommManager
                     recent.DropDownItems[0].PerformClick();
                     Assert.True(StartTests.WaitFor(() => threshold.Text == "85℃"), threshold.Text);
                     Assert.Equal(file, FileCon.CfgFilePath);
-                    answer.Stop();
                     Assert.Empty(answered);
+
+                    // A live value changed (not in the configuration): New asks nothing; the configuration changed:
+                    // New asks whether to save it (answered No).
+                    Mems.SetAlignmentValue("MemRemote", 512, 16);
+                    FileMenu("新建 LXC7220").PerformClick();
+                    Mems.SetAlignmentValue("MemFlash", 257, 86);
+                    FileMenu("新建 LXC7220").PerformClick();
+                    Assert.True(StartTests.WaitFor(() => answered.Count > 0));
+                    answer.Stop();
+                    Assert.Equal(new[] { "保存修改" }, answered);
                 }
             }
             finally

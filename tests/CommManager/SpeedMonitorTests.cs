@@ -12,6 +12,7 @@ using VelriFen.ControllerFrame;
 using VelriFen.ControllerFrame.WorkEnvironment;
 using VelriFen.ControllerFrame.WorkFlowNew;
 using VelriFen.Globals;
+using VelriFen.ModbusBase;
 using WeifenLuo.WinFormsUI.Docking;
 using Xunit;
 
@@ -20,6 +21,16 @@ namespace Tests.CommManager
     // Issue 20: the speed monitor page, from the shipped configuration, against the controller stand-in's code-70 samples.
     public class SpeedMonitorTests
     {
+        /// <summary>Hands the monitor's sample buffer the replies given and returns the samples it makes of them.</summary>
+        class Samples : SingleDataRealMonitorNoSysTime
+        {
+            public System.Collections.Generic.List<ushort> Of(params ModbusSlaveCmd[] replies)
+            {
+                rBuffTmp.AddRange(replies);
+                return GetSpeedData();
+            }
+        }
+
         [Fact]
         public void TheSpeedPageDrawsTheControllersSamples()
         {
@@ -39,6 +50,11 @@ namespace Tests.CommManager
                 Assert.Equal(1000, monitor.PlaybackTimeMulti);
                 ((Button)StartTests.Bound(page, "转速快放")).PerformClick();
                 Assert.True(StartTests.WaitFor(() => monitor.PlaybackTimeMulti == 500), monitor.PlaybackTimeMulti.ToString());
+
+                // A reply missed (address 102): a straight line fills the gap, then the next block's own samples.
+                Samples samples = new Samples();
+                samples.Of(new ModbusSlaveCmd { iPara = 100, wordCount = 2, addrCnt = new ushort[] { 10, 10 } });
+                Assert.Equal(new ushort[] { 15, 20, 20 }, samples.Of(new ModbusSlaveCmd { iPara = 103, wordCount = 2, addrCnt = new ushort[] { 20, 20 } }));
             }
         }
     }

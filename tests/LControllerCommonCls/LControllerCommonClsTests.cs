@@ -174,6 +174,20 @@ namespace Tests.LControllerCommonCls
         }
     }
 
+    public class CusTextBoxDoubleTests
+    {
+        [Fact]
+        public void ANumberWhoseFirstDigitIsBelowMinCanBeTyped()
+        {
+            global::LControllerCommonCls.UCs.CusTextBoxDouble box = new global::LControllerCommonCls.UCs.CusTextBoxDouble { Min = 10, Max = 100 };
+            box.Value = 50;
+            box.Text = "1";
+            Assert.Equal("1", box.Text);
+            box.Text = "15";
+            Assert.Equal(15, box.Value);
+        }
+    }
+
     public class WriteCfgTests
     {
         /// <summary>An open link whose controller answers every frame.</summary>

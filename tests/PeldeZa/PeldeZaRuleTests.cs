@@ -293,12 +293,16 @@ namespace Tests.PeldeZa
         }
 
         [Fact]
-        public void DCCUserDataForAnUnknownDTUIsAnsweredToTheSender()
+        public void DCCUserDataIsAnsweredToItsSender()
         {
             CTrans t = Net.NewTrans();
             DCCAnalyserProbe probe = new DCCAnalyserProbe();
             t.dccServices.dccAnalyser = probe;
-            session from = Net.Loopback();
+            DTUAnalyserProbe dtus = new DTUAnalyserProbe();
+            t.dtuServices.dtuAnalyser = dtus;
+            foreach (string id in new[] { "U1", "U2" })
+                t.DTUList[id] = new DTUInfoForDC { ID = id, BIsOnline = true, relateDTUSession = Net.Loopback() };
+            session from = Net.Loopback(), from2 = Net.Loopback();
             t.dccServices.dccUserDataTrans.Start();
             try
             {
@@ -306,6 +310,17 @@ namespace Tests.PeldeZa
                 DCCProtocalBag answer = (DCCProtocalBag)probe.Next().MsgContent;
                 Assert.Equal(0x14, answer.MsgType);
                 Assert.Equal(1, answer.Cnt[0]);
+                Assert.Same(from, answer.SendTo);
+
+                // Two requests to online DTUs: each is answered when its own send to the DTU ends.
+                t.dccServices.dccUserDataTrans.ProcessDCCBag(new DCCProtocalBag { MsgType = 0x10, DTUID = "U1", Cnt = new byte[] { 1 }, CntLen = 1, FromWhere = from });
+                t.dccServices.dccUserDataTrans.ProcessDCCBag(new DCCProtocalBag { MsgType = 0x10, DTUID = "U2", Cnt = new byte[] { 2 }, CntLen = 1, FromWhere = from2 });
+                DTUProtocalBag first = (DTUProtocalBag)dtus.Next().MsgContent;
+                dtus.Next();
+                first.postSent(first, 1);
+                answer = (DCCProtocalBag)probe.Next().MsgContent;
+                Assert.Equal(0, answer.Cnt[0]);
+                Assert.Equal("U1", answer.DTUID);
                 Assert.Same(from, answer.SendTo);
             }
             finally

@@ -133,6 +133,26 @@ namespace Tests.VelriFen
         }
     }
 
+    public class CusTextBoxDoubleTests
+    {
+        [Fact]
+        public void ANumberWhoseFirstDigitIsBelowMinCanBeTypedAndTextBelowMinGoesBackOnLeave()
+        {
+            global::VelriFen.UCs.CusTextBoxDouble box = new global::VelriFen.UCs.CusTextBoxDouble { Min = 10, Max = 100 };
+            box.Value = 20;
+            box.Text = "5";
+            Assert.Equal("5", box.Text);
+            Assert.Equal(20, box.Value);
+            box.Text = "50";
+            Assert.Equal(50, box.Value);
+
+            box.Text = "5";
+            typeof(Control).GetMethod("OnLeave", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+                .Invoke(box, new object[] { EventArgs.Empty });
+            Assert.Equal(50, double.Parse(box.Text));
+        }
+    }
+
     public class PrintCfgTests
     {
         [Fact]

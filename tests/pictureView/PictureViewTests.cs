@@ -83,6 +83,7 @@ namespace Tests.PictureView
             public Point[] Pts { get { return pts; } }
             public void Press(MouseButtons b, Point p) { OnMouseDown(new MouseEventArgs(b, 1, p.X, p.Y, 0)); }
             public void Drag(Point p) { OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, p.X, p.Y, 0)); }
+            public void Key(Keys k) { OnKeyDown(new KeyEventArgs(k)); }
         }
 
         [Fact]
@@ -97,6 +98,15 @@ namespace Tests.PictureView
             v.Drag(new Point(v.Pts[2].X + 100, v.Pts[1].Y - 1000));
             Assert.Equal(60, xs[1]);
             Assert.Equal(10, ys[1]);
+
+            // The keys: Up raises a peak and Down lowers a valley (their neighbours are no limit that way).
+            ys[1] = 8;
+            v.selectedPointIdx = 1;
+            v.Key(Keys.Up);
+            Assert.Equal(9, ys[1]);
+            ys[1] = 2;
+            v.Key(Keys.Down);
+            Assert.Equal(1, ys[1]);
         }
     }
 
