@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 15: the alarms as the program joins them (its shipped objects and dictionaries), against the controller
+    // The alarms as the program joins them (its shipped objects and dictionaries), against the controller
     // stand-in on a socat pty pair: the indication, the system-control keys, the alarm history and its grid tools.
     public class AlarmTests : IDisposable
     {

@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 6: the NSC frames, the address blocks, calibration and the alarm history records.
+    // The NSC frames, the address blocks, calibration and the alarm history records.
 
     public class NscFrameTests
     {

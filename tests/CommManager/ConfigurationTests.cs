@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 14: Read and Write configuration (the tool strip CfgStrip) and the configuration files (the menu 文件), as
+    // Read and Write configuration (the tool strip CfgStrip) and the configuration files (the menu 文件), as
     // the program starts them, against the controller stand-in on a socat pty pair or with no controller at all.
     public class ConfigurationTests
     {

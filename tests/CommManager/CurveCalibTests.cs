@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 16: the sensor curve editor and the calibration, from the shipped configuration, against the controller
+    // The sensor curve editor and the calibration, from the shipped configuration, against the controller
     // stand-in on a socat pty pair; what reaches the controller is read from the frames the stand-in prints.
     public class CurveCalibTests
     {

@@ -21,7 +21,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 19: the data-centre link, from the program's start against the server in this process, the DTU stand-in
+    // The data-centre link, from the program's start against the server in this process, the DTU stand-in
     // and the controller stand-in behind it on a socat pty pair.
     public class DataCentreTests
     {

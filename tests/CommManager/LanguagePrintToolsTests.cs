@@ -19,7 +19,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 21: the language switch, the print of the configuration, the window tools and the communication-error
+    // The language switch, the print of the configuration, the window tools and the communication-error
     // state of the status bar, through the program's start from the configuration it ships.
     public class LanguagePrintToolsTests
     {

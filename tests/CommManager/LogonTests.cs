@@ -17,7 +17,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 17: the logon and the factory options, from the shipped configuration, against the controller stand-in
+    // The logon and the factory options, from the shipped configuration, against the controller stand-in
     // (passwords: engineer 6666, technician 2222, operator 1111; model 7220, serial number 722000001).
     public partial class LogonTests : IDisposable
     {

@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 13: a settings page (006's UCAnalog3) as the program starts and docks it, against the controller stand-in
+    // A settings page (006's UCAnalog3) as the program starts and docks it, against the controller stand-in
     // on a socat pty pair: the configuration read when the link comes up reaches its controls, and an edit reaches the
     // controller.
     public class SettingsPagesTests

@@ -18,7 +18,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 20: the speed monitor page, from the shipped configuration, against the controller stand-in's code-70 samples.
+    // The speed monitor page, from the shipped configuration, against the controller stand-in's code-70 samples.
     public class SpeedMonitorTests
     {
         /// <summary>Hands the monitor's sample buffer the replies given and returns the samples it makes of them.</summary>

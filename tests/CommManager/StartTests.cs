@@ -20,7 +20,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 8: the program's start, from the configuration it ships (copied beside the test assembly), against the
+    // The program's start, from the configuration it ships (copied beside the test assembly), against the
     // controller stand-in on a socat pty pair.
     public class StartTests
     {

@@ -13,7 +13,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 18: the USB link, from the configuration the program ships, against the controller stand-in's HID side
+    // The USB link, from the configuration the program ships, against the controller stand-in's HID side
     // alone (no serial port), started after the program: choosing USB lists the device and opens it, the sensor page is polled over it, and
     // pulling the device breaks the link.
     public class USBLinkTests

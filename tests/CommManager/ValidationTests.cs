@@ -9,7 +9,7 @@ using Xunit;
 
 namespace Tests.CommManager
 {
-    // Issue 24: input validation through the program's UIValidateMan with the shipped entries (UIDics/Logon.dat, the
+    // Input validation through the program's UIValidateMan with the shipped entries (UIDics/Logon.dat, the
     // validator of Objects.xml), on the factory page's engineer password (FrmInputPwd); LogonTests' start and stand-in.
     public partial class LogonTests
     {

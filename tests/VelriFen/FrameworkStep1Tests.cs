@@ -18,7 +18,7 @@ using SimDALOperator = VelriFen.DBClass.SimDAL.sqlceOperator;
 
 namespace Tests.VelriFen
 {
-    // Issue 3: Modbus framing, SimpleCfgFile, TCP packets, the small database.
+    // Modbus framing, SimpleCfgFile, TCP packets, the small database.
     public class ModbusTests
     {
         static readonly MPTIBase<ModbusHostCmd, ModbusSlaveCmd> mpti = new MPTIBase<ModbusHostCmd, ModbusSlaveCmd>();

@@ -15,7 +15,7 @@ using Xunit;
 
 namespace Tests.VelriFen
 {
-    // Issue 4: binding controls to memory, the UI dictionaries, validation, printing.
+    // Binding controls to memory, the UI dictionaries, validation, printing.
 
     /// <summary>
     /// Starts the environment as the main program does: the objects XML in SpringIoc, the UI dictionaries
