@@ -70,7 +70,7 @@ namespace CommManager.Controllers
                 return;
             // Watched, the server passes the DTU's user data to this client both ways.
             DCCChannel.dispather.AddMonitorDTU(item.ID);
-            ((IDCCSetCurDTU)DCCChannel).curMonitorDTUID = item.ID;
+            DCCChannel.curMonitorDTUID = item.ID;
         }
 
         public override void MsgHandlerBody(CMsg msg)

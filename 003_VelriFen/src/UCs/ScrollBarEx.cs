@@ -353,8 +353,7 @@ namespace VelriFen.UCs
             }
             if (pressedPart == HitPart.None)
             {
-                HitPart hot = HitTest(e.Location);
-                SetStates(hot);
+                SetStates(HitTest(e.Location));
             }
         }
 
