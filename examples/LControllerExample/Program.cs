@@ -94,7 +94,7 @@ namespace LControllerExample
                 env.model.WriteCfg();
             });
             AddButton("修改密码", ChangePwd);
-            AddButton("历史报警", () => env.model.UIFuncs.SendCmd(3, RecordCountAddr, 2));
+            AddButton("历史报警", () => env.model.UIFuncs.SendCmd(ModbusHostCmd.ModbusFuc_ReadHoldingReg, RecordCountAddr, 2));
             AddButton("合闸/分闸", () => switcher.BSwitchOn = !switcher.BSwitchOn);
             buttons.Controls.Add(switcher);
             Controls.Add(grid);
@@ -185,7 +185,7 @@ namespace LControllerExample
             else if (cmd.memAddr == RecordCountAddr && ret.addrCnt[0] == 0)
                 status.Text = "no alarm record";
             else if (cmd.memAddr == RecordCountAddr)
-                env.model.UIFuncs.SendCmd(3, (ushort)(RecordBase + ret.addrCnt[1] * RecordLen), RecordWords);
+                env.model.UIFuncs.SendCmd(ModbusHostCmd.ModbusFuc_ReadHoldingReg, (ushort)(RecordBase + ret.addrCnt[1] * RecordLen), RecordWords);
             else
             {
                 AlertionRdViewObj rd = new AlertionRdViewObj { xuhao = 1 };

@@ -57,7 +57,7 @@ namespace Tests.CommManager
         [Fact]
         public void NscTransportTakesVelriFenTryConditions()
         {
-            // 0x72 goes out as 0x38 (write); CommManager's MPTIBase used to stop this.
+            // 0x72 goes out as 0x38 (write) through CommManager's MPTIBase too.
             ModbusHostCmd cmd = new HostCmdNSC { fucCode = 0x72 };
             int tries = 1, interval = 20, response = 50;
             new MPTINSC<HostCmdNSC, SlaveCmdNSC>().GetHostCmdTryConditions(cmd, "none.xml", 1, new SimpleCfgFile(),

@@ -78,10 +78,10 @@ namespace Tests.PeldeZa
             LogOn();
         }
 
-        /// <summary>The DTU links to the server and logs on; the server's answer (0x0F) has come.</summary>
+        /// <summary>The DTU links to the server and logs on; the server's answer (LogonRet) has come.</summary>
         public void LogOn()
         {
-            Func<CMsg, bool> answer = m => m.MsgContent is DTUProtocalBag && ((DTUProtocalBag)m.MsgContent).MsgType == 0x0F;
+            Func<CMsg, bool> answer = m => m.MsgContent is DTUProtocalBag && ((DTUProtocalBag)m.MsgContent).MsgType == (byte)EDTUProtocal.LogonRet;
             int answers;
             lock (dtuPipe.msgs)
                 answers = dtuPipe.msgs.Count(answer);

@@ -155,7 +155,7 @@ namespace Tests.PeldeZa
         [Fact]
         public void DCCBagAfterNoiseSplitAcrossTwoReadsComesOutOnceWhole()
         {
-            DCCProtocalBag bag = new DCCProtocalBag { MsgType = 0x10, DTUID = "1001", DTUAlias = "pump", Cnt = new byte[] { 7, 8, 9 }, CntLen = 3 };
+            DCCProtocalBag bag = new DCCProtocalBag { MsgType = (byte)EDCCMsg.DCC_APPDATA, DTUID = "1001", DTUAlias = "pump", Cnt = new byte[] { 7, 8, 9 }, CntLen = 3 };
             byte[] bytes = new byte[] { 0x9C, 0x01 }.Concat(bag.GetBytes()).ToArray();
             Pipe pipe = new Pipe();
             DCCBagResolverImdia r = new DCCBagResolverImdia { dccBagMsgPipe = pipe };
@@ -306,15 +306,15 @@ namespace Tests.PeldeZa
             t.dccServices.dccUserDataTrans.Start();
             try
             {
-                t.dccServices.dccUserDataTrans.ProcessDCCBag(new DCCProtocalBag { MsgType = 0x10, DTUID = "none", Cnt = new byte[] { 1 }, CntLen = 1, FromWhere = from });
+                t.dccServices.dccUserDataTrans.ProcessDCCBag(new DCCProtocalBag { MsgType = (byte)EDCCMsg.DCC_APPDATA, DTUID = "none", Cnt = new byte[] { 1 }, CntLen = 1, FromWhere = from });
                 DCCProtocalBag answer = (DCCProtocalBag)probe.Next().MsgContent;
                 Assert.Equal(0x14, answer.MsgType);
                 Assert.Equal(1, answer.Cnt[0]);
                 Assert.Same(from, answer.SendTo);
 
                 // Two requests to online DTUs: each is answered when its own send to the DTU ends.
-                t.dccServices.dccUserDataTrans.ProcessDCCBag(new DCCProtocalBag { MsgType = 0x10, DTUID = "U1", Cnt = new byte[] { 1 }, CntLen = 1, FromWhere = from });
-                t.dccServices.dccUserDataTrans.ProcessDCCBag(new DCCProtocalBag { MsgType = 0x10, DTUID = "U2", Cnt = new byte[] { 2 }, CntLen = 1, FromWhere = from2 });
+                t.dccServices.dccUserDataTrans.ProcessDCCBag(new DCCProtocalBag { MsgType = (byte)EDCCMsg.DCC_APPDATA, DTUID = "U1", Cnt = new byte[] { 1 }, CntLen = 1, FromWhere = from });
+                t.dccServices.dccUserDataTrans.ProcessDCCBag(new DCCProtocalBag { MsgType = (byte)EDCCMsg.DCC_APPDATA, DTUID = "U2", Cnt = new byte[] { 2 }, CntLen = 1, FromWhere = from2 });
                 DTUProtocalBag first = (DTUProtocalBag)dtus.Next().MsgContent;
                 dtus.Next();
                 first.postSent(first, 1);

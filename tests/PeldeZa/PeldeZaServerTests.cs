@@ -57,8 +57,8 @@ namespace Tests.PeldeZa
 
                 // The second status comes from the monitor request, after which user data may pass.
                 Assert.NotNull(ui.WaitFor(m => m.MsgType == EMsgType.UIDTUModified, 2));
-                dcc.SendToDCCServer(new DCCProtocalBag { MsgType = 0x10, DTUID = "T1001", Cnt = StrHelper.Str2AscArr("ping"), CntLen = 4 });
-                DCCProtocalBag back = (DCCProtocalBag)ui.WaitFor(m => m.MsgType == EMsgType.rcvedDCCBag && ((DCCProtocalBag)m.MsgContent).MsgType == 0x10).MsgContent;
+                dcc.SendToDCCServer(new DCCProtocalBag { MsgType = (byte)EDCCMsg.DCC_APPDATA, DTUID = "T1001", Cnt = StrHelper.Str2AscArr("ping"), CntLen = 4 });
+                DCCProtocalBag back = (DCCProtocalBag)ui.WaitFor(m => m.MsgType == EMsgType.rcvedDCCBag && ((DCCProtocalBag)m.MsgContent).MsgType == (byte)EDCCMsg.DCC_APPDATA).MsgContent;
                 Assert.Equal("T1001", back.DTUID);
                 Assert.Equal("ping", StrHelper.AscArr2Str(back.Cnt));
             }

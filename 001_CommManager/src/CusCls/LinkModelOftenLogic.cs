@@ -25,7 +25,7 @@ namespace CommManager.CusCls
     {
         protected CWorkEnvironment env = CWorkEnvRef.env;
 
-        protected byte readFunCode = 0x36;
+        protected byte readFunCode = (byte)FreeModbusDefine.MBFunctionCode.MB_FUNC_READ_CONFIGINFO_2;
         protected byte writeFunCode = 0x38;
 
         #region 地址排序与分段
