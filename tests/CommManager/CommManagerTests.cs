@@ -194,6 +194,8 @@ namespace Tests.CommManager
         [Fact]
         public void RecordWithWrongCrcIsNotListed()
         {
+            // The program's UI dictionary, where the reader looks up its busy flag's address when the read ends.
+            UICntDicRef.Dic = new UICntDic();
             ushort[] good = { 1, 2, 3, 0 };
             good[3] = CCommon.GenCRCCode(good, 3);
             ushort[] bad = { 4, 5, 6, (ushort)(CCommon.GenCRCCode(new ushort[] { 4, 5, 6 }, 3) ^ 1) };
