@@ -368,14 +368,7 @@ namespace CommManager.Controllers
                             }
                             else
                             {
-                                string tmpPath = CfgFilePath + ".tmp";
-                                if (File.Exists(tmpPath))
-                                    File.Delete(tmpPath);
-                                MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, Mems);
-                                (ConfigFileManager.Current as ConfigFile).Save(tmpPath,false);
-                                if (File.Exists(CfgFilePath) && File.Exists(tmpPath))
-                                    File.Delete(CfgFilePath);                                
-                                File.Move(tmpPath, CfgFilePath);
+                                SaveCurrentCfgTo(CfgFilePath);
                                 ConfigFileManager.Backup = ConfigFileManager.Current.MakeACopy() as IConfigBase;
                                 oriCfgMemMirror = MemAndCfgFileInteract.ExactMemsDependingCfg(ConfigFileManager.Current as ConfigFile, Mems);
                             }
@@ -507,11 +500,7 @@ namespace CommManager.Controllers
                     }
                     else
                     {
-                        MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, Mems);
-                        (ConfigFileManager.Current as ConfigFile).Save(CfgFilePath + ".tmp",false);
-                        if (File.Exists(CfgFilePath))
-                            File.Delete(CfgFilePath);
-                        File.Move(CfgFilePath + ".tmp", CfgFilePath);
+                        SaveCurrentCfgTo(CfgFilePath);
                     }
                     
                 }
@@ -553,16 +542,25 @@ namespace CommManager.Controllers
                 string filePath = sfd.FileName.ToString();
                 if (Path.GetExtension(filePath) != CfgFileExt)
                     filePath += CfgFileExt;
-                MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, this.Mems);
-                (ConfigFileManager.Current as ConfigFile).Save(filePath + ".tmp",false);
-                if (File.Exists(filePath))
-                    File.Delete(filePath);
-                File.Move(filePath + ".tmp", filePath);
+                SaveCurrentCfgTo(filePath);
                 oriCfgMemMirror = MemAndCfgFileInteract.ExactMemsDependingCfg(ConfigFileManager.Current as ConfigFile, this.Mems);
                 OpenRecentRocord(filePath);
                 savedPath = filePath;
             }
             return result;
+        }
+
+        /// <summary>
+        /// Writes the current configuration to filePath through filePath.tmp, so a write that fails leaves the file
+        /// that was there.
+        /// </summary>
+        private void SaveCurrentCfgTo(string filePath)
+        {
+            MemAndCfgFileInteract.Mem2Cfg(ConfigFileManager.Current as ConfigFile, Mems);
+            (ConfigFileManager.Current as ConfigFile).Save(filePath + ".tmp", false);
+            if (File.Exists(filePath))
+                File.Delete(filePath);
+            File.Move(filePath + ".tmp", filePath);
         }
 
         private MemsManager oriCfgMemMirror = null;
