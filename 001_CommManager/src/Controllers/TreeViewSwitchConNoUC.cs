@@ -361,9 +361,7 @@ namespace CommManager.Controllers
             tabCmds.Clear();
             // A copy of the Tag's "ExAddrs" list is appended to, so repeated calls start from the
             // same addresses each time.
-            List<MemAddress> ExAddrs = (node.Tag as Hashtable)["ExAddrs"] as List<MemAddress>;
-            if (ExAddrs != null)
-                ExAddrs = new List<MemAddress>(ExAddrs);
+            List<MemAddress> ExAddrs = UIElePsr.CopyLsAddrs((node.Tag as Hashtable)["ExAddrs"] as List<MemAddress>);
             bool luafbjxs = false;
 
             MemAddress luafbjxsRef = GetAddrFrmUIRef("全局报警量显示使能");
