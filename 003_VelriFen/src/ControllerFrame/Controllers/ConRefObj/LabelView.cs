@@ -89,6 +89,13 @@ namespace VelriFen.ControllerFrame.Controllers.ConRefObj
         {
             return GetText(ctrlDic);
         }
+        /// <summary>
+        /// A unit as the language resources give it, or as written when there are none.
+        /// </summary>
+        protected string UnitText( string unit )
+        {
+            return StrRes != null ? StrRes.GetString(unit) : unit;
+        }
 
     }
 }

@@ -51,7 +51,7 @@ namespace VelriFen.ControllerFrame.MemBaseEx.ControllersLocal
                         max0=Math.Max(mU.Min * mU.ScalingFactor, mU.Max * mU.ScalingFactor);
                         min0= Math.Min(mU.Min * mU.ScalingFactor, mU.Max * mU.ScalingFactor);
                     }
-                    return string.Format(r, CCommon.GetFmtStrFromScaling(min0, mU.ScalingFactor), CCommon.GetFmtStrFromScaling(max0, mU.ScalingFactor),(StrRes != null ? StrRes.GetString(mU.Unit) : mU.Unit));
+                    return string.Format(r, CCommon.GetFmtStrFromScaling(min0, mU.ScalingFactor), CCommon.GetFmtStrFromScaling(max0, mU.ScalingFactor),UnitText(mU.Unit));
                 }
                 else
                 {
@@ -62,10 +62,10 @@ namespace VelriFen.ControllerFrame.MemBaseEx.ControllersLocal
                     {
                         double max0 = Math.Max(mU.Min * mU.ScalingFactor, mU.Max * mU.ScalingFactor);
                         double min0 = Math.Min(mU.Min * mU.ScalingFactor, mU.Max * mU.ScalingFactor);
-                        return string.Format(r, min0, max0, (StrRes != null ? StrRes.GetString(mU.Unit) : mU.Unit));
+                        return string.Format(r, min0, max0, UnitText(mU.Unit));
                     }
                     else
-                        return string.Format(r, mU.Min, mU.Max, (StrRes != null ? StrRes.GetString(mU.Unit) : mU.Unit));
+                        return string.Format(r, mU.Min, mU.Max, UnitText(mU.Unit));
                 }
             }
             else if (r == "Percent")
@@ -88,9 +88,9 @@ namespace VelriFen.ControllerFrame.MemBaseEx.ControllersLocal
                 double d0 = MemAndCfgFileInteract.GetMemUnitValue(Mems, mU,false);
                 if (mU.ScalingFactor != 0)
                 {
-                    return CCommon.GetFmtStrFromScaling(d0 * mU.ScalingFactor, mU.ScalingFactor)+(StrRes != null ? StrRes.GetString(mU.Unit) : mU.Unit);
+                    return CCommon.GetFmtStrFromScaling(d0 * mU.ScalingFactor, mU.ScalingFactor)+UnitText(mU.Unit);
                 }
-                return d0.ToString()+(StrRes != null ? StrRes.GetString(mU.Unit) : mU.Unit);
+                return d0.ToString()+UnitText(mU.Unit);
             }
             return "";
         }
@@ -147,11 +147,11 @@ namespace VelriFen.ControllerFrame.MemBaseEx.ControllersLocal
                     // rounded by ToString.
                     if (!ctrlDic.Contains("Occur45"))
                         d0 = CCommon.CutDecimalWithN(d0, fmt0.Replace("0.", "").Length);
-                    return d0.ToString(fmt0) + (StrRes != null ? StrRes.GetString(mU.Unit) : mU.Unit);
+                    return d0.ToString(fmt0) + UnitText(mU.Unit);
                 }
                 else
                 {
-                    return d0.ToString("0.") + (StrRes != null ? StrRes.GetString(mU.Unit) : mU.Unit);
+                    return d0.ToString("0.") + UnitText(mU.Unit);
                 }
             }
             else return retVlue;         

@@ -48,9 +48,9 @@ namespace VelriFen.ControllerFrame.MemBaseEx.ControllersLocal
                 // text does not parse, TryParse sets fmt to 0.
                 if (ctrlDic.Contains("DecimalReserve"))
                     Double.TryParse(ctrlDic["DecimalReserve"].ToString(), out fmt);
-                ret = CCommon.GetFmtStrFromScaling(ntrlPercent, ntrl.ScalingFactor, true) + (StrRes != null ? StrRes.GetString(ntrl.Unit) : ntrl.Unit) + "(" +
+                ret = CCommon.GetFmtStrFromScaling(ntrlPercent, ntrl.ScalingFactor, true) + UnitText(ntrl.Unit) + "(" +
                     CCommon.GetFmtStrFromScaling(reslt, fmt, true) +
-                    (StrRes != null ? StrRes.GetString(cN.Unit) : cN.Unit) + ")";
+                    UnitText(cN.Unit) + ")";
             }
             return ret;
         }
