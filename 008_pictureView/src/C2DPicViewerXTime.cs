@@ -26,7 +26,6 @@ namespace pictureView
         protected int arrLen;
         protected double xValuePerPixel;
         protected double yValuePerPixel;
-        private Image boxImage = null;
 
         /// <summary>
         /// Defaults to a one-day window ending now, so the axis has a nonzero span before any data
@@ -764,10 +763,7 @@ namespace pictureView
                     penForDrawing.Width = cursorLineStyle.Width;
                     g.DrawRectangle(penForDrawing, rct);
                     g.Dispose();
-                    FrImage = _img;
-                    if (boxImage != null && boxImage != frImage)
-                        boxImage.Dispose();
-                    boxImage = _img;
+                    ShowBoxImage(_img);
                 }
             }
         }

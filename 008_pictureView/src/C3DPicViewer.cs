@@ -45,7 +45,6 @@ namespace pictureView
         /// </summary>
         protected bool bLeftMouseClicked = false;
         protected Point leftMouseClickPos = new Point();
-        private Image boxImage = null;
         protected Rectangle rctSelected = new Rectangle();
 
         public C3DPicViewer()
@@ -213,10 +212,7 @@ namespace pictureView
                     penForDrawing.Width = cursorLineStyle.Width;
                     g.DrawRectangle(penForDrawing, rctSelected);
                     g.Dispose();
-                    FrImage = img;
-                    if (boxImage != null && boxImage != frImage)
-                        boxImage.Dispose();
-                    boxImage = img;
+                    ShowBoxImage(img);
                 }
             }
         }

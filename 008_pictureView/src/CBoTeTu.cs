@@ -65,7 +65,6 @@ namespace pictureView
         }
         
         protected System.Drawing.Point leftMouseClickPos;//鼠标左键点击第一次的位置
-        private Image boxImage = null;
 
         public CBoTeTu()
         {
@@ -711,10 +710,7 @@ namespace pictureView
                     g1.DrawRectangle(penForDrawing, rect);
                     g1.Dispose();
 
-                    FrImage = frImage;
-                    if (boxImage != null && boxImage != this.frImage)
-                        boxImage.Dispose();
-                    boxImage = frImage;
+                    ShowBoxImage(frImage);
                 }
             }
             

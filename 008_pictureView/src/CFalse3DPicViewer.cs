@@ -142,7 +142,6 @@ namespace pictureView
 		public double rotateHz = 20;
 
 		protected Point leftMouseClickPos;
-		private Image boxImage = null;
 		#endregion
 		
 		/// <summary>
@@ -1639,10 +1638,7 @@ namespace pictureView
 				graphics.DrawRectangle( penForDrawing, rect);
 				graphics.Dispose();
 				
-				FrImage = newFrImage;
-				if( boxImage != null && boxImage != frImage)
-					boxImage.Dispose();
-				boxImage = newFrImage;
+				ShowBoxImage(newFrImage);
 			}
 		}
 		

@@ -271,6 +271,19 @@ namespace pictureView
                 }//end try
             }//end set
         }//end  FrImage
+
+        private Image boxImage = null;
+        /// <summary>
+        /// Shows a copy of the frame with the zoom box drawn on it, and releases the copy shown before it (never the
+        /// frame itself), so each mouse move of an area zoom leaves no image behind.
+        /// </summary>
+        protected void ShowBoxImage(Image img)
+        {
+            FrImage = img;
+            if (boxImage != null && boxImage != frImage)
+                boxImage.Dispose();
+            boxImage = img;
+        }
         #endregion
 
         #region 窗体事件处理

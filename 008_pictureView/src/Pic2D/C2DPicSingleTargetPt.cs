@@ -78,7 +78,6 @@ namespace pictureView.Pic2D
         public bool bFirstMove = false;
 
         protected Point leftMouseClickPos = new Point();
-        private Image boxImage = null;
 
         public C2DPicSingleTargetPt()
         {
@@ -1058,10 +1057,7 @@ namespace pictureView.Pic2D
                     penForDrawing.Width = cursorLineStyle.Width;
                     tmpFrContainer.DrawRectangle(penForDrawing, tmpRect);
                     tmpFrContainer.Dispose();
-                    FrImage = tmpFrImage;
-                    if (boxImage != null && boxImage != frImage)
-                        boxImage.Dispose();
-                    boxImage = tmpFrImage;
+                    ShowBoxImage(tmpFrImage);
                 }
             }
         }
