@@ -36,9 +36,8 @@ namespace CommManager.Controllers.LXC7xxx
                 else
                 {
 
-                    // Larger values fall back to a word write at the base address 0x1930, with
-                    // offset 0.
-                    MemAddr memAddr = MemAddr.MakeWord(0x1900 + 3 * 16 + 0);
+                    // Larger values are written as the word at the base address 0x1930.
+                    MemAddr memAddr = new MemAddr(0x1900 + 3 * 16 + 0, (ushort)logonFrm.LogonPwd);
                     ModbusHostCmd hostCmd = HostCmd.GetSetRegCmd((byte)(this.LinkModel.SerialPort.Tag as HeadModuleInfo).CommAddrIncre, memAddr);
                     hostCmd.TipNameLocStr = "ReportInfo_LS300SetPassWord";
                     this.LinkModel.SendComWriteCmd(hostCmd, memAddr);
