@@ -80,6 +80,35 @@ namespace Tests.VelriFen
         }
     }
 
+    public class ScrollExUpdownLabelsConTests
+    {
+        class SlotForm : FrmBaseController
+        {
+            public readonly NumericUpDown Low = new NumericUpDown { Tag = "Cnt/Slot0" };
+            public readonly NumericUpDown High = new NumericUpDown { Tag = "Cnt/Slot1" };
+
+            public SlotForm()
+            {
+                Controls.Add(Low);
+                Controls.Add(High);
+            }
+        }
+
+        [Fact]
+        public void LoweringASlotInsideItsNeighboursIntervalMovesTheNeighbour()
+        {
+            MemsManager mems = FrameEnv.Start();
+            mems.SetAlignmentValues("Para", 0, new ulong[] { 5, 8 });
+            using (SlotForm frm = new SlotForm())
+            {
+                frm.Show();
+                frm.High.Value = 6;
+                Assert.Equal(6ul, mems.GetAlignmentValues("Para", 1, 1)[0]);
+                Assert.Equal(4ul, mems.GetAlignmentValues("Para", 0, 1)[0]);
+            }
+        }
+    }
+
     public class UICntTests
     {
         [Fact]
@@ -115,6 +144,40 @@ namespace Tests.VelriFen
             Assert.Same(runCon, Assert.Single((List<ControllerBase>)run["Controllers"]));
             Assert.Equal(new[] { 5, 6 }, ((List<MemAddress>)run["Addrs"]).ConvertAll(a => a.Addr));
             Assert.Equal("run #1", run["Tip"]);
+        }
+    }
+
+    public class UICntDicTests
+    {
+        [Fact]
+        public void OverWriteResolvesNewEntriesInThisStoreAndKeepsWhatWasResolved()
+        {
+            FrameEnv.Start();
+            UICntDic dic = UICntDicRef.Dic;
+            string dir = Path.Combine(Path.GetTempPath(), "UIDics" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dir);
+            File.WriteAllText(Path.Combine(dir, "New.dat"), "StopChk=Cnt,Addrs=Para,1,7,-1,-1#Controllers=[RunCon]\n");
+            try
+            {
+                dic.OverWrite(dir, false);
+                ControllerBase runCon = (ControllerBase)dic["RunCon"];
+                Assert.Same(runCon, Assert.Single((List<ControllerBase>)((Hashtable)dic["StopChk"])["Controllers"]));
+                Hashtable run = (Hashtable)dic["RunChk"];
+                Assert.Same(runCon, Assert.Single((List<ControllerBase>)run["Controllers"]));
+                Assert.Equal(new[] { 5, 6 }, ((List<MemAddress>)run["Addrs"]).ConvertAll(a => a.Addr));
+            }
+            finally
+            {
+                Directory.Delete(dir, true);
+            }
+        }
+
+        [Fact]
+        public void MergeWithOneReferenceStoreKeepsThatStore()
+        {
+            UICntDic withRefs = new UICntDic { UIRefs = new ConfigFile() };
+            Assert.Same(withRefs.UIRefs, UICntDic.Merge(withRefs, new UICntDic()).UIRefs);
+            Assert.Same(withRefs.UIRefs, UICntDic.Merge(new UICntDic(), withRefs).UIRefs);
         }
     }
 

@@ -8,6 +8,8 @@ using System.Linq;
 using System.Net.Sockets;
 using System.Threading;
 using VelriFen.Globals;
+using VelriFen.LittleDB;
+using VelriFen.LittleDB.MemDB;
 using VelriFen.ModbusBase;
 using VelriFen.ModbusBase.TransRel;
 using VelriFen.NetWork;
@@ -63,20 +65,38 @@ namespace Tests.VelriFen
         public void ReadSkipsCommentsAndSaveKeepsKeyOrder()
         {
             string path = Path.GetTempFileName();
-            File.WriteAllText(path, "// link\nPort=COM3\n/* serial\n speed */\nBaud=9600 // default\nIp=10.0.0.1\n");
+            File.WriteAllText(path, "// link\nPort=COM3\n/* serial\n speed */\nBaud=9600 // default\nIp=10.0.0.1\nUrl=http://host/a // site\n");
             SimpleCfgFile cfg = new SimpleCfgFile();
             Assert.True(cfg.Open(path, false));
-            Assert.Equal(new[] { "Port", "Baud", "Ip" }, cfg.Keys.Cast<string>());
+            Assert.Equal(new[] { "Port", "Baud", "Ip", "Url" }, cfg.Keys.Cast<string>());
             Assert.Equal("9600", cfg["Baud"]);
+            Assert.Equal("http://host/a", cfg["Url"]);
 
             cfg["Baud"] = "19200";
             cfg["Name"] = "a";
             cfg.Flush();
             SimpleCfgFile again = new SimpleCfgFile();
             again.Open(path, false);
-            Assert.Equal(new[] { "Port", "Baud", "Ip", "Name" }, again.Keys.Cast<string>());
+            Assert.Equal(new[] { "Port", "Baud", "Ip", "Url", "Name" }, again.Keys.Cast<string>());
+            Assert.Equal("http://host/a", again["Url"]);
             Assert.Equal("19200", again["Baud"]);
             Assert.Equal("a", again["Name"]);
+            File.Delete(path);
+        }
+    }
+
+    public class DbBaseTests
+    {
+        [Fact]
+        public void AFieldWithADoubleSlashReadsBackWhole()
+        {
+            string path = Path.GetTempFileName();
+            ConfigFile cfg = new ConfigFile();
+            cfg["Site"] = new DataItemString { ID = "Site", Type = "String", Str = "http://host/a" };
+            cfg.Save(path, false);
+            ConfigFile again = new ConfigFile();
+            again.Open(path, false);
+            Assert.Equal("http://host/a", ((DataItemString)again["Site"]).Str);
             File.Delete(path);
         }
     }

@@ -92,12 +92,13 @@ namespace VelriFen.ControllerFrame
         /// <summary>
         /// Loads the folder into a separate store, then applies it on top of this one. Existing
         /// "Cnt" tables are updated key by key, and other entries are replaced. New names are
-        /// added. Entries are shared with the temporary store, not copied.
+        /// added. Entries are shared with the temporary store, not copied. References are
+        /// resolved in this store, so new entries may refer to entries only this store holds.
         /// </summary>
         public void OverWrite(String dirPath, bool bEncrypt, bool bParseRef = true)
         {
             UICntDic tmpDic = new UICntDic();
-            tmpDic.LoadStaticDataFromDir(dirPath, bEncrypt, bParseRef);
+            tmpDic.LoadStaticDataFromDir(dirPath, bEncrypt, false);
             IEnumerator it = tmpDic.UICnts.Keys.GetEnumerator();
             while (it.MoveNext())
             {
@@ -176,6 +177,9 @@ namespace VelriFen.ControllerFrame
             while (it.MoveNext())
             {
                 string key = it.Current.ToString();
+                // A value resolved before (a list or an object) is no text to read again.
+                if (!(htTmp[it.Current] is string))
+                    continue;
                 string str = htTmp[it.Current].ToString();
                 int idx = key.IndexOf(".");
                 if (idx >= 0)
@@ -354,8 +358,8 @@ namespace VelriFen.ControllerFrame
             while (it.MoveNext())
             {
                 UICntEle uleT = (UICntEle)it.Current;
-                // "Cnt" tables are resolved in place. Running this twice on the same table
-                // re-reads values that are already lists, so it should run once per load.
+                // "Cnt" tables are resolved in place; a second run reads only the values that are
+                // still text.
                 if (uleT.type == "Cnt")
                 {
 
@@ -635,9 +639,10 @@ namespace VelriFen.ControllerFrame
             else
             {
                 // When the reference stores differ, dic2's store is used and changed in place with
-                // dic1's content, so dic2 sees the change too. dic2.UIRefs must not be null here.
-                toRt.UIRefs = dic2.UIRefs;
-                toRt.UIRefs.OverWriteJustCnt(dic1.UIRefs);
+                // dic1's content, so dic2 sees the change too. With only one store, that one is used.
+                toRt.UIRefs = dic2.UIRefs ?? dic1.UIRefs;
+                if (dic1.UIRefs != null && dic2.UIRefs != null)
+                    toRt.UIRefs.OverWriteJustCnt(dic1.UIRefs);
             }
 
             return toRt;

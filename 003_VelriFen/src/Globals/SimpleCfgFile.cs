@@ -42,8 +42,8 @@ namespace VelriFen.Globals
             //去掉注释( /* */)
             r = new Regex(@"(?<!/)/\*([^*/]|\*(?!/)|/(?<!\*))*((?=\*/))(\*/)");
             str = r.Replace(str, "");
-            //去掉注释(// )
-            r = new Regex(@"[ ]*[/]{2,}.*" + System.Environment.NewLine);
+            //去掉注释(// ), at a row's start or after a space, so a value such as "http://host" is kept
+            r = new Regex(@"(^|[ ]+)[/]{2,}.*" + System.Environment.NewLine, RegexOptions.Multiline);
             str = r.Replace(str, System.Environment.NewLine);
             // A row ending in "/" is joined to the next row with the slash removed, so "a=1 /"
             // then "2" gives a=12. This runs after "//" removal so the pair is not taken as a

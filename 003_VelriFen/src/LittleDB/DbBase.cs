@@ -206,9 +206,10 @@ namespace VelriFen.LittleDB
             s = regex.Replace(s, "\r\n");
             regex = new Regex(@"(?<!/)/\*([^*/]|\*(?!/)|/(?<!\*))*((?=\*/))(\*/)");
             s = regex.Replace(s, "");
-            // A run of two or more slashes comments out the rest of its line. Only a comment
-            // followed by a line break is removed.
-            regex = new Regex("[ ]*[/]{2,}.*\r\n");
+            // A run of two or more slashes at a line's start or after a space comments out the
+            // rest of its line (a field such as "http://host" is kept). Only a comment followed
+            // by a line break is removed.
+            regex = new Regex("(^|[ ]+)[/]{2,}.*\r\n", RegexOptions.Multiline);
             s = regex.Replace(s, "\r\n");
             // A single trailing '/' joins the line with the next one and also swallows any blank
             // lines in between.

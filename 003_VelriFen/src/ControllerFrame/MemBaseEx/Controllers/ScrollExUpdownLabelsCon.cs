@@ -9,7 +9,7 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
 {
     /// <summary>
     /// Same spacing rules as ScrollExUpdownLabelBase, but values are compared directly in
-    /// number-box units and every moved slot is saved from its number box.
+    /// number-box units and every moved slot is saved with its computed value.
     /// </summary>
     public class ScrollExUpdownLabelsCon : MemChangedCon
     {
@@ -361,9 +361,8 @@ namespace VelriFen.ControllerFrame.MemBaseEx.Controllers
                     List<Control> lRefresh = new List<Control>();
                     foreach (SubGroup sg in lDoNow)
                     {
-                        // The box value is saved, not the computed value field; the field is only
-                        // used for neighbour comparisons.
-                        SaveNumericUpDown(sg.upDown, ctrlDics[sg.upDown]);
+                        // Each slot's computed value is saved, so the neighbours move with it.
+                        UIElePsr.SaveValues(ctrlDics[sg.upDown], mems, new object[] { sg.value });
                         // A null source sends the change to every view, including the one that
                         // started it.
                         SendMemChangeMsg(ctrlDics[sg.upDown], null, null);
