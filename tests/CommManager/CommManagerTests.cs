@@ -99,7 +99,7 @@ namespace Tests.CommManager
         /// <summary>
         /// Answers the combined read (0x36) from its registers and stores a write (0x38).
         /// </summary>
-        class Controller : IDataChannel
+        internal class Controller : IDataChannel
         {
             public Dictionary<int, ushort> Regs = new Dictionary<int, ushort>();
             public IMPTIBase Mpti;

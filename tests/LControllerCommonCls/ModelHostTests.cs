@@ -7,6 +7,7 @@ using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using CommManager.CusCls.LXC7xxxModbus;
+using LControllerCommonCls.CusCls;
 using LControllerCommonCls.CusClsRef;
 using LControllerCommonCls.Frms;
 using LControllerCommonCls.UCs;
@@ -119,6 +120,68 @@ namespace Tests.LControllerCommonCls
                 Assert.Equal(2, Assert.Single(cmd.lsSubCmd).memAddr);
             }
             model.Stop();
+        }
+
+        [Fact]
+        public void ACommandThatCannotGoOutFailsAndLeavesTheChannelNotBusy()
+        {
+            Model model = LEnv.NewModel();
+            model.MPTI = new MPTIBase<ModbusHostCmd, ModbusSlaveCmd>();
+            // The USB channel (2) is not opened for a command; it is not open here.
+            model.DataChIndex = 2;
+            model.dataChannel = model.usbDataCh;
+            model.Start();
+            try
+            {
+                using (HostInbox inbox = new HostInbox())
+                {
+                    model.SendComReadCmd(model.MPTI.ConstructCmd(3, 0, 1));
+                    Assert.Equal(EModbusCmdResult.ERROR, inbox.WaitFor(EMsgType.ComCmdResult).RetPara);
+                    Assert.False(model.usbDataCh.bIsBusy);
+                    Assert.Equal((object)false, inbox.Msgs.Last(m => m.MsgType == EMsgType.IsBusy).MsgContent);
+
+                    // A command without a reply on a serial port that does not open is no success either.
+                    inbox.Msgs.Clear();
+                    model.DataChIndex = 1;
+                    model.comParas.comPort = "/tmp/nosuchport";
+                    model.serialPort.comPara = model.comParas;
+                    model.dataChannel = model.serialPort;
+                    model.SendComReadCmd(model.MPTI.ConstructCmd(6, 0, 1, false));
+                    Assert.Equal(EModbusCmdResult.ERROR, inbox.WaitFor(EMsgType.ComCmdResult).RetPara);
+                }
+            }
+            finally
+            {
+                model.Stop();
+            }
+        }
+
+        class CalibModel : Model
+        {
+            public void Process(IMsg msg) { ProcessEachMsg(msg); }
+        }
+
+        [Fact]
+        public void CalibrationMatchesTheReadCoefficientsToTheItemsStillToDo()
+        {
+            CalibModel model = new CalibModel { MPTI = new MPTINSC<HostCmdNSC, SlaveCmdNSC>() };
+            CRefEnvironment.GetEnvironment().model = model;
+            SimpleCfgFile mem = new SimpleCfgFile(false);
+            mem.SetValue("Mems", "Flash,8,2;FlashEx,8,2");
+            mem.SetValue("AccessRight", "Flash,0.7,0.7,0.7;FlashEx,0.7,0.7,0.7");
+            model.Mems.LoadStaticData(mem);
+            global::Tests.CommManager.CalibrationTests.Controller dev = new global::Tests.CommManager.CalibrationTests.Controller { Mpti = model.MPTI };
+            dev.Regs[52] = 1000;
+            dev.Regs[53] = 2000;
+            model.dataChannel = dev;
+            // The first item is done already (coResult 5), so the read holds the second item's coefficient alone.
+            JiaoZhunFlowEle done = new JiaoZhunFlowEle { coodiParaAddr = 2, coResult = 5 };
+            JiaoZhunFlowEle todo = new JiaoZhunFlowEle { coodiParaAddr = 3, curValue = 200, coodiValue = 220 };
+            model.Process(new CMsg { MsgType = EMsgType.CoordinatePara, MsgContent = new List<JiaoZhunFlowEle> { done, todo } });
+
+            Assert.Equal(2000, todo.uOldCoPara);
+            Assert.Equal(2200, todo.uNewCoPara);
+            Assert.Equal(2200, dev.Regs[3]);
         }
 
         [Fact]

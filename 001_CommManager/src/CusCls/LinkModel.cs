@@ -443,15 +443,18 @@ namespace CommManager.CusCls
                         try
                         {
                             // For a broadcast on a closed serial port, the port is opened just for
-                            // this send and then closed again. Any failure here is swallowed and
-                            // the result stays Success.
-                            DataChannel.Open();
+                            // this send and then closed again. A failed open or send gives Break
+                            // and leaves the port closed.
+                            if (!DataChannel.Open())
+                                result = EModbusCmdResult.Break;
                             Thread.Sleep(delayBetweenPackAndRecvStart);
                             DataChannel.SendData(cmd.Bag2Bytes());
                             DataChannel.Close();
                         }
                         catch (Exception ex)
                         {
+                            result = EModbusCmdResult.Break;
+                            DataChannel.Close();
                         }
                     }
                 }
@@ -459,10 +462,10 @@ namespace CommManager.CusCls
             else
             {
                 bool bIsOpened = DataChannel.IsOpened;
-                // This early return skips the final bIsBusy reset, so the channel is still marked
-                // busy after a failed send on an unopened USB or network channel.
+                // An unopened USB or network channel fails at once, and is no longer busy.
                 if (!bIsOpened && dataChIndex != 1)
                 {
+                    DataChannel.bIsBusy = false;
                     return EModbusCmdResult.Break;
                 }
                 // If Open throws here, the exception escapes the try below. It propagates to the
@@ -584,8 +587,8 @@ namespace CommManager.CusCls
                             msg.RetPara = EModbusCmdResult.OK;
 
                             // The startup plugin is told not to block (false) before the 0x71 read
-                            // and to block again (true) afterwards. If SendEachCmd throws, the
-                            // restoring message is never sent.
+                            // and to block again (true) afterwards, also when SendEachCmd throws
+                            // (the read then ends as Break).
                             CMsg aMsg = new CMsg();
                             aMsg.MsgType = EMsgType.SignalSwitchesBtn;
                             aMsg.MsgContent = false;
@@ -594,7 +597,14 @@ namespace CommManager.CusCls
                             // This case forces function code 0x71 onto the caller's command
                             // object, which is modified in place.
                             cmd.fucCode = 0x71;
-                            result = SendEachCmd(cmd, ref retObj);
+                            try
+                            {
+                                result = SendEachCmd(cmd, ref retObj);
+                            }
+                            catch (Exception)
+                            {
+                                result = EModbusCmdResult.Break;
+                            }
 
                             CMsg bMsg = new CMsg();
                             bMsg.MsgType = EMsgType.SignalSwitchesBtn;

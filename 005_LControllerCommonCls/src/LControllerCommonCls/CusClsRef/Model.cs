@@ -500,18 +500,21 @@ namespace LControllerCommonCls.CusClsRef
                 else
                 {//对于通讯通道处没有打开的，或者通道为无的状态，直接提示发送失败
                     // For serial, a closed port is opened, used and closed again for this one
-                    // send; any failure here is swallowed and the result stays eSuccess.
+                    // send; a failed open or send gives ERROR and leaves the port closed.
                     if (DataChIndex == 1)
                     {//如果是COM端口，那么则尝试再打开
                         try
                         {
-                            dataChannel.Open();
+                            if (!dataChannel.Open())
+                                optRet = EModbusCmdResult.ERROR;
                             Thread.Sleep(intervalAfterSend);
                             dataChannel.SendData(cmd.Bag2Bytes());
                             dataChannel.Close();
                         }
                         catch (Exception ex)
                         {
+                            optRet = EModbusCmdResult.ERROR;
+                            dataChannel.Close();
                         }
                     }
                     else
@@ -532,6 +535,11 @@ namespace LControllerCommonCls.CusClsRef
                     // Setting the count to 6 marks the link as down, so the next successful reply
                     // will broadcast connect-OK again.
                     noResponseTimes = 6;
+                    dataChannel.bIsBusy = false;
+                    busyBtnBusy = new CMsg();
+                    busyBtnBusy.MsgType = EMsgType.IsBusy;
+                    busyBtnBusy.MsgContent = dataChannel.bIsBusy;
+                    env.frmMsgBroadcastor.BroadcastMsg(busyBtnBusy);
                     return EModbusCmdResult.ERROR;
                 }
                 if (!bPreviouslyOpened)
@@ -604,8 +612,8 @@ namespace LControllerCommonCls.CusClsRef
                 dataChannel.bOpCanceled = false;   //清除操作取消标志
                 optRet = EModbusCmdResult.UserCanceled;
             }
-            // The busy flag and the busy notice are always reset here, on every path except the
-            // early return for an unopened non-serial channel, which leaves bIsBusy true.
+            // The busy flag and the busy notice are reset here, as on the early return for an
+            // unopened non-serial channel.
             dataChannel.bIsBusy = false;
             //有界面主窗体启动busy按钮
             busyBtnBusy = new CMsg();
@@ -756,13 +764,21 @@ namespace LControllerCommonCls.CusClsRef
                             msg.RetPara = EModbusCmdResult.OK;
                             CMsg displayStoneGray = new CMsg();
                             // The switch buttons are disabled before sending and enabled again
-                            // afterwards; both notices are sent even if the command fails.
+                            // afterwards; both notices are sent even if the command fails or
+                            // throws (it then ends as ERROR).
                             displayStoneGray.MsgType = EMsgType.SignalSwitchesBtn;
                             displayStoneGray.MsgContent = false;
                             env.frmMsgBroadcastor.BroadcastMsg(displayStoneGray);
                             // Function code 0x71 is forced onto the command.
                             aliceCmd.fucCode = 0x71;
-                            aliceCmdRet = SendEachCmd(aliceCmd, ref aliceRetCmdObj);
+                            try
+                            {
+                                aliceCmdRet = SendEachCmd(aliceCmd, ref aliceRetCmdObj);
+                            }
+                            catch (Exception)
+                            {
+                                aliceCmdRet = EModbusCmdResult.ERROR;
+                            }
                             displayStoneGray = new CMsg();
                             displayStoneGray.MsgType = EMsgType.SignalSwitchesBtn;
                             displayStoneGray.MsgContent = true;
@@ -798,32 +814,33 @@ namespace LControllerCommonCls.CusClsRef
                                 retCmd = (ModbusSlaveCmd)retCmdObj;
                                 //处理读取到的系数
                                 List<ushort> lsNewCoVals = new List<ushort>();
+                                int readIndex = -1;
                                 for (coIndex = 0; coIndex < corrects.Count; coIndex++)
                                 {
                                     if (corrects[coIndex].coResult != 0)
                                         continue;
                                     ushort newCorrectValue = 0;
                                     ushort.TryParse(env.AppCfgFile.GetValue(corrects[coIndex].CoParaName+"_DefaultCoPara"), out newCorrectValue);
-                                    // addrCnt is indexed by the position in the full list, while
-                                    // the read above only includes items whose coResult was 0, so
-                                    // the positions match only when no item was skipped.
-                                    corrects[coIndex].uOldCoPara = retCmd.addrCnt[coIndex];
-                                    if (retCmd.addrCnt[coIndex] != 0 && corrects[coIndex].curValue != 0)
+                                    // The read above holds only the items whose coResult was 0,
+                                    // so readIndex counts those items alone.
+                                    readIndex++;
+                                    corrects[coIndex].uOldCoPara = retCmd.addrCnt[readIndex];
+                                    if (retCmd.addrCnt[readIndex] != 0 && corrects[coIndex].curValue != 0)
                                     {
                                         // New coefficient = old × target / current, truncated to
                                         // ushort. Example: old 1000, target 220, current 200 gives
                                         // 1100. An old value of 0 or a current value of 0 keeps
                                         // the configured default.
-                                        newCorrectValue = (ushort)(retCmd.addrCnt[coIndex] * 1.0d * corrects[coIndex].coodiValue / corrects[coIndex].curValue);
+                                        newCorrectValue = (ushort)(retCmd.addrCnt[readIndex] * 1.0d * corrects[coIndex].coodiValue / corrects[coIndex].curValue);
                                     }
                                     // coResult codes: 1 means no coefficient was read, 2 means the
                                     // current value was 0, and 5 means the resulting coefficient
                                     // is 0, so nothing is written for it.
-                                    if (retCmd.addrCnt[coIndex] == 0)
+                                    if (retCmd.addrCnt[readIndex] == 0)
                                     {//表示控制器还没有读到该值
                                         corrects[coIndex].coResult = 1;
                                     }
-                                    if(retCmd.addrCnt[coIndex] != 0 && corrects[coIndex].curValue == 0)
+                                    if(retCmd.addrCnt[readIndex] != 0 && corrects[coIndex].curValue == 0)
                                     {//系数读到了，但是查询当前参数为0
                                         corrects[coIndex].coResult = 2;
                                     }
