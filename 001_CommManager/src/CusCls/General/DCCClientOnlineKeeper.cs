@@ -300,8 +300,9 @@ namespace CommManager.CusCls.General {
                     // from this branch.
                     msg.MsgType = EMsgType.异断连接DCC;
                     DCCClientLinkState macrostatus = curLinkState;
-                    // A zero reply to the logon bag means success. Any other reply triggers a new
-                    // logon attempt only while still waiting for logon.
+                    // A zero reply to the logon bag means success. Any other reply, while still
+                    // waiting for logon, restarts the wait: AfterProcessMsgQueue logs on again
+                    // after relogWaitSecs.
                     if (ret == 0) {
                         curLinkState = DCCClientLinkState.正常连接;
 
@@ -314,7 +315,6 @@ namespace CommManager.CusCls.General {
                     } else {
                         if (curLinkState == DCCClientLinkState.等待登录状态) {
                             EnterStatus(DCCClientLinkState.等待登录状态);
-                            LogonDC(dccUserName, dccPwd);
                         }
                     }
                     break;
