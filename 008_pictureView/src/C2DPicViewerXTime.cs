@@ -399,8 +399,7 @@ namespace pictureView
             }
         }
         /// <summary>
-        /// Restores the original ranges. yMin is not reset, so after an area zoom the lower bound
-        /// stays where the zoom left it.
+        /// Restores the original ranges, yMin too, so an area zoom is undone.
         /// </summary>
         public override void DrawOriginal()
         {
@@ -410,6 +409,7 @@ namespace pictureView
                 xMax = xMaxOriginal;
                 xMin = xMinOriginal;
                 yMax = yMaxOriginal;
+                yMin = yMinOriginal;
                 CalPoint();
                 DrawPic();
             }

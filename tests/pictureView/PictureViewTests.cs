@@ -110,6 +110,23 @@ namespace Tests.PictureView
         }
     }
 
+    public class DrawOriginalTests
+    {
+        [Fact]
+        public void DrawOriginalUndoesTheLowerYBoundOfAnAreaZoom()
+        {
+            C2DPicSingleTargetPt single = new C2DPicSingleTargetPt { YMinOriginal = -5, YMaxOriginal = 50 };
+            single.YMin = 12;
+            single.DrawOriginal();
+            Assert.Equal(-5, single.YMin);
+
+            C2DPicViewerXTime xTime = new C2DPicViewerXTime { YMinOriginal = -5 };
+            xTime.YMin = 12;
+            xTime.DrawOriginal();
+            Assert.Equal(-5, xTime.YMin);
+        }
+    }
+
     public class CTure3DPicViewerTests
     {
         class Probe : CTure3DPicViewer

@@ -571,11 +571,11 @@ namespace pictureView.Pic2D
             try
             {
                 base.DrawOriginal();
-                // Restores the x range, and yMax, to the values last set as originals, then
-                // redraws.
+                // Restores the x and y ranges to the values last set as originals, then redraws.
                 xMax = xMaxOriginal;
                 xMin = xMinOriginal;
                 yMax = yMaxOriginal;
+                yMin = yMinOriginal;
                 CalPoint();
                 DrawPic();
             }
