@@ -182,6 +182,12 @@ namespace Tests.LControllerCommonCls
             Assert.Equal(2000, todo.uOldCoPara);
             Assert.Equal(2200, todo.uNewCoPara);
             Assert.Equal(2200, dev.Regs[3]);
+
+            // Past 65535 (60000 x 230 / 200 = 69000) the coefficient is held at 65535, not wrapped to 3464.
+            dev.Regs[53] = 60000;
+            JiaoZhunFlowEle past = new JiaoZhunFlowEle { coodiParaAddr = 3, curValue = 200, coodiValue = 230 };
+            model.Process(new CMsg { MsgType = EMsgType.CoordinatePara, MsgContent = new List<JiaoZhunFlowEle> { past } });
+            Assert.Equal(65535, dev.Regs[3]);
         }
 
         [Fact]

@@ -828,10 +828,10 @@ namespace LControllerCommonCls.CusClsRef
                                     if (retCmd.addrCnt[readIndex] != 0 && corrects[coIndex].curValue != 0)
                                     {
                                         // New coefficient = old × target / current, truncated to
-                                        // ushort. Example: old 1000, target 220, current 200 gives
-                                        // 1100. An old value of 0 or a current value of 0 keeps
-                                        // the configured default.
-                                        newCorrectValue = (ushort)(retCmd.addrCnt[readIndex] * 1.0d * corrects[coIndex].coodiValue / corrects[coIndex].curValue);
+                                        // ushort and held at 65535, not wrapped. Example: old 1000,
+                                        // target 220, current 200 gives 1100. An old value of 0 or
+                                        // a current value of 0 keeps the configured default.
+                                        newCorrectValue = (ushort)Math.Min(retCmd.addrCnt[readIndex] * 1.0d * corrects[coIndex].coodiValue / corrects[coIndex].curValue, ushort.MaxValue);
                                     }
                                     // coResult codes: 1 means no coefficient was read, 2 means the
                                     // current value was 0, and 5 means the resulting coefficient
