@@ -410,8 +410,8 @@ namespace CommManager.CusCls
                 ref sendRetryCount, ref delayBetweenPackAndRecvStart, ref retryDelayTime);
 
             // Clearing the cancel flag before sending means only a cancel raised during this
-            // command is reported as Cancelled at the end. bIsBusy stays true until the end of the
-            // method.
+            // command is reported as Cancelled at the end. bIsBusy stays true until the command
+            // ends.
             DataChannel.bOpCanceled = false;
             DataChannel.bIsBusy = true;
             object retObj = null;
