@@ -178,6 +178,36 @@ namespace Tests.CommManager
         }
     }
 
+    public class LinkCommandTests
+    {
+        class Link : LinkModel
+        {
+            public int Index { set { dataChIndex = value; } }
+            public void Process(IMsg msg) { ProcessEachMsg(msg); }
+        }
+
+        [Fact]
+        public void ACommandThatCannotGoOutFailsAndLeavesTheChannelNotBusy()
+        {
+            GeneralProcessFlowEnv.env.AppCfg = new SimpleCfgFile();
+            GeneralProcessFlowEnv.env.GeneralRefCon = new ControllerBase();
+            UICntDicRef.Dic = new UICntDic();
+            CSeialPortModbus port = new CSeialPortModbus { comPara = new CComParas { comPort = "/tmp/nosuchport" } };
+            Link link = new Link { MPTI = new MPTINSC<HostCmdNSC, SlaveCmdNSC>(), DataChannel = port, Index = 2 };
+            // The USB channel (2) is not opened for a command; it is not open here.
+            CMsg msg = new CMsg { MsgType = EMsgType.ComCmd, MsgContent = link.MPTI.ConstructCmd(3, 0, 1) };
+            link.Process(msg);
+            Assert.Equal(EModbusCmdResult.Break, msg.RetPara);
+            Assert.False(port.bIsBusy);
+
+            // A command without a reply on a serial port that does not open is no success either.
+            link.Index = 1;
+            msg = new CMsg { MsgType = EMsgType.ComCmd, MsgContent = link.MPTI.ConstructCmd(6, 0, 1, false) };
+            link.Process(msg);
+            Assert.Equal(EModbusCmdResult.Break, msg.RetPara);
+        }
+    }
+
     public class AlarmHistoryTests
     {
         class Record : AlertionRd
