@@ -94,6 +94,23 @@ namespace Tests.CommManager
         }
     }
 
+    /// <summary>
+    /// LinkModel with its message handler and channel index open to a test, in the environment its address lookups need.
+    /// </summary>
+    class Link : LinkModel
+    {
+        public int Index { set { dataChIndex = value; } }
+        public void Process(IMsg msg) { ProcessEachMsg(msg); }
+
+        public static Link New()
+        {
+            GeneralProcessFlowEnv.env.AppCfg = new SimpleCfgFile();
+            GeneralProcessFlowEnv.env.GeneralRefCon = new ControllerBase();
+            UICntDicRef.Dic = new UICntDic();
+            return new Link { MPTI = new MPTINSC<HostCmdNSC, SlaveCmdNSC>() };
+        }
+    }
+
     public class CalibrationTests
     {
         /// <summary>
@@ -141,18 +158,10 @@ namespace Tests.CommManager
             public DelResolveRecvBuff resolver { get; set; }
         }
 
-        class Link : LinkModel
-        {
-            public void Process(IMsg msg) { ProcessEachMsg(msg); }
-        }
-
         [Fact]
         public void NewCoefficientIsOldTimesReferenceOverMeasuredAndIsWritten()
         {
-            GeneralProcessFlowEnv.env.AppCfg = new SimpleCfgFile();
-            GeneralProcessFlowEnv.env.GeneralRefCon = new ControllerBase();
-            UICntDicRef.Dic = new UICntDic();
-            Link link = new Link { MPTI = new MPTINSC<HostCmdNSC, SlaveCmdNSC>() };
+            Link link = Link.New();
             Controller dev = new Controller { Mpti = link.MPTI };
             dev.Regs[0x120] = 10000;
             link.DataChannel = dev;
@@ -180,20 +189,13 @@ namespace Tests.CommManager
 
     public class LinkCommandTests
     {
-        class Link : LinkModel
-        {
-            public int Index { set { dataChIndex = value; } }
-            public void Process(IMsg msg) { ProcessEachMsg(msg); }
-        }
-
         [Fact]
         public void ACommandThatCannotGoOutFailsAndLeavesTheChannelNotBusy()
         {
-            GeneralProcessFlowEnv.env.AppCfg = new SimpleCfgFile();
-            GeneralProcessFlowEnv.env.GeneralRefCon = new ControllerBase();
-            UICntDicRef.Dic = new UICntDic();
             CSeialPortModbus port = new CSeialPortModbus { comPara = new CComParas { comPort = "/tmp/nosuchport" } };
-            Link link = new Link { MPTI = new MPTINSC<HostCmdNSC, SlaveCmdNSC>(), DataChannel = port, Index = 2 };
+            Link link = Link.New();
+            link.DataChannel = port;
+            link.Index = 2;
             // The USB channel (2) is not opened for a command; it is not open here.
             CMsg msg = new CMsg { MsgType = EMsgType.ComCmd, MsgContent = link.MPTI.ConstructCmd(3, 0, 1) };
             link.Process(msg);
